@@ -1,0 +1,1467 @@
+using SpectraSnap.Utils;
+using Microsoft.Toolkit.Uwp.UI.Controls;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Windows.ApplicationModel;
+using Windows.ApplicationModel.Resources.Core;
+using Windows.Foundation;
+using Windows.Graphics.Display;
+using Windows.Phone.UI.Input;
+using Windows.Storage;
+using Windows.UI;
+using Windows.UI.Core;
+using Windows.UI.ViewManagement;
+using Windows.UI.Xaml;
+using Windows.UI.Xaml.Controls;
+using Windows.UI.Xaml.Controls.Primitives;
+using Windows.UI.Xaml.Input;
+using Windows.UI.Xaml.Markup;
+using Windows.UI.Xaml.Media;
+using Windows.UI.Xaml.Navigation;
+using Windows.UI.Xaml.Shapes;
+
+namespace SpectraSnap
+{
+    public sealed partial class MainPage : Page, IComponentConnector, IComponentConnector2
+    {
+        /// <summary>
+        /// Saves the current live measurement as an XML file and puts it at the top of the list. It
+        /// returns false for scope modes, when a running save does not finish in time, or when any
+        /// step throws. It returns true once the file is written, and also when there was no new
+        /// measurement to save.
+        /// </summary>
+        public async Task<bool> SaveFullMeasurement()
+        {
+            // Scope modes are never saved. Both the setting and the mode of the live measurement
+            // are checked, because the live measurement may still hold data from a mode that was
+            // just switched away from.
+            if (App.AppData.ApplicationSettings.Mode == "Scope(Transmittance)" || App.AppData.ApplicationSettings.Mode == "Scope(Reflectance)")
+            {
+                return false;
+            }
+
+            if (tempLiveMeasurement.Mode == "Scope(Transmittance)" || tempLiveMeasurement.Mode == "Scope(Reflectance)")
+            {
+                return false;
+            }
+
+            int waitCount = 0;
+
+            //if for some reason the live save is running wait for it.
+            if (SavingMeasurement)
+            {
+                // Without live preview this waits for the other save, polling every 100 ms, and
+                // gives up after 5 polls (about 500 ms). With live preview a busy save makes this
+                // call return at once.
+                if (!App.AppData.ApplicationSettings.LivePreview)
+                {
+                    while (SavingMeasurement)
+                    {
+                        await Task.Delay(100);
+                        waitCount++;
+
+                        //timeout after 500ms
+                        if (waitCount == 5)
+                        {
+                            return false;
+                        }
+                    }
+                }
+                else
+                {
+                    //if its still saving dont save
+
+                    return false;
+                }
+            }
+
+
+            try
+            {
+                // The flag is set before the first await below so that a second call sees it and
+                // waits or returns.
+                SavingMeasurement = true;
+
+                //Create XmlMeasurements folder
+                StorageFolder folder = ApplicationData.Current.LocalFolder.CreateFolderAsync("XmlMeasurements", CreationCollisionOption.OpenIfExists).AsTask().Result;
+
+                // While the spectrometer is reading, this polls every 10 ms until a fresh
+                // measurement arrives. There is no timeout on this loop.
+                if (StartedReading)
+                {
+                    while (!NewMeasurementUpdated)
+                    {
+                        await Task.Delay(10);
+                    }
+                }
+
+                // When no reading is running and no new data exists, there is nothing to save.
+                // This still reports success.
+                if (!NewMeasurementUpdated)
+                {
+                    return true;
+                }
+
+                Measurement newMeasurementToSave = new Measurement();
+                // The format yields 17 digits, from year down to milliseconds. File names that
+                // start with it therefore sort in time order and differ for saves at least 1 ms
+                // apart.
+                string sDate = DateTime.Now.ToString("yyyyMMddHHmmssfff");
+                DateTime date = DateTime.Now;
+
+                // The instance created above is discarded. From here on the live measurement
+                // object itself is filled in and saved.
+                newMeasurementToSave = tempLiveMeasurement;
+
+                MostRecentGUID = newMeasurementToSave.UniqueID;
+
+                Color newMeasurementColor = CreateRandomColor();
+
+                // With no raw spectra, integration time, scan count and smoothing come from the
+                // first derived data set present. The order checked is absorbance, then
+                // reflectance, then transmittance. Integration time gets a " ms" suffix.
+                if (newMeasurementToSave.SpectraData == null)
+                {
+                    if (newMeasurementToSave.AbsorbanceData != null)
+                    {
+
+                        newMeasurementToSave.IntegrationTime = newMeasurementToSave.AbsorbanceData.IntegrationTime + " ms";
+                        newMeasurementToSave.ScansToAverage = newMeasurementToSave.AbsorbanceData.ScansToAverage.ToString();
+                        newMeasurementToSave.Smoothing = newMeasurementToSave.AbsorbanceData.Smoothing.ToString();
+                    }
+                    else if (newMeasurementToSave.ReflectanceData != null)
+                    {
+                        newMeasurementToSave.IntegrationTime = newMeasurementToSave.ReflectanceData.IntegrationTime + " ms";
+                        newMeasurementToSave.ScansToAverage = newMeasurementToSave.ReflectanceData.ScansToAverage.ToString();
+                        newMeasurementToSave.Smoothing = newMeasurementToSave.ReflectanceData.Smoothing.ToString();
+                    }
+                    else if (newMeasurementToSave.TransmittanceData != null)
+                    {
+                        newMeasurementToSave.IntegrationTime = newMeasurementToSave.TransmittanceData.IntegrationTime + " ms";
+                        newMeasurementToSave.ScansToAverage = newMeasurementToSave.TransmittanceData.ScansToAverage.ToString();
+                        newMeasurementToSave.Smoothing = newMeasurementToSave.TransmittanceData.Smoothing.ToString();
+                    }
+                }
+
+                // A GPS fix is used only if it is under 20 seconds old. The division is integer
+                // division, so 19.9 s counts as 19 and is accepted, while 20.0 s is rejected.
+                if ((DateTime.Now.Ticks - GPS.LastUpdated) / TimeSpan.TicksPerSecond < 20)
+                {
+                    // The surrounding quotes keep "lat,lon" together as one value despite the
+                    // comma.
+                    newMeasurementToSave.Coordinates = "\"" + GPS.Latitude + "," + GPS.Longitude + "\"";
+                }
+                else
+                {
+                    newMeasurementToSave.Coordinates = "";
+                }
+
+                newMeasurementToSave.Version = GetAppVersion();
+                newMeasurementToSave.Color = newMeasurementColor;
+                newMeasurementToSave.Date = date.ToString();
+                newMeasurementToSave.sDate = sDate;
+
+                // Cooler temperature is recorded only for device type 1.
+                if (App.DeviceType == 1)
+                {
+                    newMeasurementToSave.Temperature = CoolerTemperature;
+                }
+
+                // The save pauses here until the tag window completes continueClicked. The tag is
+                // read only after that, so it holds whatever the user entered.
+                if (App.AppData.ApplicationSettings.PromptForTag)
+                {
+                    TagWindow.Visibility = Visibility.Visible;
+                    continueClicked = new TaskCompletionSource<object>();
+                    await continueClicked.Task;
+
+                }
+
+                newMeasurementToSave.Tag = newMeasurementTag;
+
+                //local name of the measurement
+                string newFileName = sDate + " " + newMeasurementToSave.Mode.ToString();
+
+                // Stored as Visible so that the new item shows as selected, matching its addition
+                // to SelectedMeasurements below.
+                newMeasurementToSave.IsSelectedVisiblity = Visibility.Visible;
+
+
+
+                //save the new measurement
+                if (!await XmlIO.SaveObjectToXmlAsync(newMeasurementToSave, newFileName, folder))
+                {
+                    //if something went wrong with saving
+                    throw new Exception();
+                }
+
+                //global name of the measurement
+                newFileName = folder.Path + @"\" + newFileName;
+
+                App.AppData.SelectedMeasurements.Add(newFileName);
+
+                //Create a new list item with the measurement
+                LazyListItem newMeasurementListItem = new LazyListItem(newFileName);
+                // Inserted at index 0 so that the newest measurement is listed first.
+                listOfMeasurements.Insert(0, newMeasurementListItem);
+
+                // The flag is cleared before the button is re-enabled and the view refreshed, so a
+                // click after this point can start a new save.
+                SavingMeasurement = false;
+
+                if (!App.AppData.ApplicationSettings.AutoSaveMode && App.AppData.ApplicationSettings.LivePreview)
+                {
+                    MeasurementButton.IsEnabled = true;
+
+                }
+
+                // The 500 ms pause comes before the refresh.
+                await Task.Delay(500);
+                Updater(true);
+            }
+            catch (Exception)
+            {
+                SavingMeasurement = false;
+                return false;
+            }
+
+            return true;
+        }
+
+        public string GetAppVersion()
+        {
+            var version = Package.Current.Id.Version;
+            string assemblyVersion = string.Format("{0}.{1}.{2}.{3}", version.Major, version.Minor, version.Build, version.Revision);
+            return assemblyVersion;
+        }
+
+
+
+        /// <summary>
+        /// Auto-save counterpart of SaveFullMeasurement. It polls every 20 ms with no timeout until
+        /// a new measurement exists. It takes the coordinates without checking their age, and it
+        /// throws when the write fails; the caller is async void, so that exception is not returned
+        /// as a value.
+        /// </summary>
+        private async Task AutoMeasurementWork()
+        {
+            while (!NewMeasurementUpdated)
+            {
+                await Task.Delay(20);
+            }
+            //Create XmlMeasurements folder
+            StorageFolder folder = ApplicationData.Current.LocalFolder.CreateFolderAsync("XmlMeasurements", CreationCollisionOption.OpenIfExists).AsTask().Result;
+
+            Measurement newMeasurementToSave = new Measurement();
+            string sDate = DateTime.Now.ToString("yyyyMMddHHmmssfff");
+            DateTime date = DateTime.Now;
+
+
+            newMeasurementToSave = tempLiveMeasurement;
+            MostRecentGUID = newMeasurementToSave.UniqueID;
+
+            
+            Color newMeasurementColor = CreateRandomColor();
+
+            // Uses the USA latitude and longitude fields, unquoted and with no 20-second age
+            // check.
+            newMeasurementToSave.Coordinates = GPS.USALatitude + "," + GPS.USALongitude;
+
+            newMeasurementToSave.Version = GetAppVersion();
+            newMeasurementToSave.Color = newMeasurementColor;
+            newMeasurementToSave.Date = date.ToString();
+            newMeasurementToSave.sDate = sDate;
+
+            if (App.DeviceType == 1)
+            {
+                newMeasurementToSave.Temperature = CoolerTemperature;
+            }
+
+            if (App.AppData.ApplicationSettings.PromptForTag)
+            {
+                TagWindow.Visibility = Visibility.Visible;
+                continueClicked = new TaskCompletionSource<object>();
+                await continueClicked.Task;
+
+            }
+
+            newMeasurementToSave.Tag = newMeasurementTag;
+
+            //local name of the measurement
+            string newFileName = sDate + " " + newMeasurementToSave.Mode.ToString();
+
+            newMeasurementToSave.IsSelectedVisiblity = Visibility.Visible;
+
+
+
+            //save the new measurement
+            if (await XmlIO.SaveObjectToXmlAsync(newMeasurementToSave, newFileName, folder))
+            {
+                //global name of the measurement
+                newFileName = folder.Path + @"\" + newFileName;
+
+                App.AppData.SelectedMeasurements.Add(newFileName);
+
+                //Create a new list item with the measurement
+                LazyListItem newMeasurementListItem = new LazyListItem(newFileName);
+                listOfMeasurements.Insert(0, newMeasurementListItem);
+
+                SavingMeasurement = false;
+                if (!App.AppData.ApplicationSettings.AutoSaveMode && App.AppData.ApplicationSettings.LivePreview)
+                {
+                    MeasurementButton.IsEnabled = true;
+
+                }
+
+                await Task.Delay(200);
+                Updater(true);
+
+            }
+            else
+            {
+                //if something went wrong with saving
+                throw new Exception();
+            }
+
+            // SavingMeasurement is cleared only on the success path above.
+            return;
+        }
+
+        /// <summary>
+        /// Runs the auto-save first when that mode is on, then starts the next measurement unless
+        /// reading was aborted. As async void, callers cannot await it or catch its exceptions.
+        /// </summary>
+        public async void StartReadingData()
+        {
+            if (App.AppData.ApplicationSettings.AutoSaveMode)
+            {
+                await AutoMeasurementWork();
+            }
+
+            if (Spectrometer.AbortReading)
+            {
+                return;
+            }
+
+            // Started on the thread pool and not awaited, so a blocking measurement does not hold
+            // the UI thread.
+            Task.Run(() =>
+            {
+                Spectrometer.StartMeasurement();
+            });
+        }
+
+        private void ResizeButton_Tapped(object sender, TappedRoutedEventArgs e)
+        {
+            GraphViewChange.Invoke(3);
+            Updater.Invoke(true);
+        }
+
+        public static event GraphViewChanged GraphViewChange;
+
+        private void ModeButton_Tapped(object sender, TappedRoutedEventArgs e)
+        {
+            if (App.AppData.ApplicationSettings.LivePreview)
+            {
+                (Resources["ModeFlyout"] as Flyout).ShowAt(ModeButton);
+            }
+            else
+            {
+                Flyout flyout = (Resources["ModeFlyout"] as Flyout);
+                flyout.Placement = FlyoutPlacementMode.RightEdgeAlignedBottom;
+
+
+
+                flyout.ShowAt(ModeButton);
+            }
+
+        }
+
+        /// <summary>
+        /// Rebuilds the mode list each time the flyout opens. Reflectance is offered only for
+        /// device type 0. Scope modes are offered only with live preview, and Scope(Reflectance)
+        /// again only for device type 0. The Contains checks keep repeated openings from adding
+        /// duplicates.
+        /// </summary>
+        private void Flyout_Opened_1(object sender, object e)
+        {
+            ModeListView.SelectedItem = CurrentMode;
+
+            if (App.DeviceType == 0)
+            {
+                if (!ModeListView.Items.Contains("Reflectance"))
+                {
+                    ModeListView.Items.Add("Reflectance");
+                }
+            }
+            else if (App.DeviceType == 1)
+            {
+                if (ModeListView.Items.Contains("Reflectance"))
+                {
+                    ModeListView.Items.Remove("Reflectance");
+                }
+            }
+
+
+
+            if (App.AppData.ApplicationSettings.LivePreview)
+            {
+
+                if (App.DeviceType == 0)
+                {
+                    if (!ModeListView.Items.Contains("Scope(Reflectance)"))
+                    {
+                        ModeListView.Items.Add("Scope(Reflectance)");
+                    }
+                }
+                else if (App.DeviceType == 1)
+                {
+                    if (ModeListView.Items.Contains("Scope(Reflectance)"))
+                    {
+                        ModeListView.Items.Remove("Scope(Reflectance)");
+                    }
+                }
+
+                if (!ModeListView.Items.Contains("Scope(Transmittance)"))
+                {
+                    ModeListView.Items.Add("Scope(Transmittance)");
+                }
+            }
+            else
+            {
+                if (ModeListView.Items.Contains("Scope(Reflectance)"))
+                {
+                    ModeListView.Items.Remove("Scope(Reflectance)");
+                }
+
+                if (ModeListView.Items.Contains("Scope(Transmittance)"))
+                {
+                    ModeListView.Items.Remove("Scope(Transmittance)");
+                }
+            }
+
+        }
+
+        /// <summary>
+        /// Switches the measuring mode. It stores the mode, disables saving for scope modes,
+        /// restarts any running read under the new mode and persists the settings.
+        /// </summary>
+        private async void ChangeMode_Tapped(object sender, TappedRoutedEventArgs e)
+        {
+            string newMode = ((ListView)sender).SelectedValue.ToString();
+
+
+            App.AppData.ApplicationSettings.Mode = newMode;
+            CurrentMode = newMode;
+
+            // Both comparisons are on bools, so the non-short-circuit | gives the same result as
+            // ||.
+            if (CurrentMode == "Scope(Reflectance)" | CurrentMode == "Scope(Transmittance)")
+            {
+                SaveButton.IsEnabled = false;
+            }
+            else
+            {
+                SaveButton.IsEnabled = true;
+            }
+
+            if (App.AppData.ApplicationSettings.LivePreview)
+            {
+                (Resources["ModeFlyout"] as Flyout).Hide();
+
+
+            }
+            else
+            {
+                (Resources["ModeFlyout"] as Flyout).Hide();
+
+            }
+
+            //check if measuring is happening so we don't change dark signal while metering
+            if (StartedReading)
+            {
+                // Stop, wait, then restart: the restart has to wait until the previous reading has
+                // fully ended.
+                Spectrometer.StopMeasurement();
+                await WaitForMeasureFinish();
+                StartReadingData();
+            }
+
+            Updater(false);
+
+            //Save Mode change to settings
+            _ = Task.Run(() =>
+            {
+                // The settings write is queued on the UI dispatcher at low priority and not
+                // awaited, so the mode change does not wait for the file.
+                return Dispatcher.RunAsync(CoreDispatcherPriority.Low, () =>
+                {
+                    StorageFolder folder = ApplicationData.Current.LocalFolder;
+                    _ = XmlIO.SaveObjectToXml(App.AppData.ApplicationSettings, "ApplicationSettings.xml", folder);
+
+                });
+            });
+
+        }
+
+
+        private async void DeleteMeasurementButton_Tapped(object sender, TappedRoutedEventArgs e)
+        {
+            //if only one measurement in the list is selected do the bulk delete
+            if (SelectedMeasurements.Count() == 1)
+            {
+                // Gathers every item marked selected and passes that list for deletion.
+                DeletingMeasurements = true;
+
+                //otherwise find the ones that are selected and delete them/add them to a list to be deleted
+                var listOfItemsToBeDeleted = new List<LazyListItem>();
+                foreach (var item in listOfMeasurements)
+                {
+                    if (item.MeasurementDataAllAccess.IsSelectedVisiblity == Visibility.Visible)
+                    {
+                        listOfItemsToBeDeleted.Add(item);
+                    }
+                }
+
+                DataToBeDeleted(listOfItemsToBeDeleted);
+                listOfItemsToBeDeleted.Clear();
+                //end bulk delete
+                DeletingMeasurements = true;
+            }
+            //if the list is not empty show the flyout options for deleting (all//selected)
+            else if (listOfMeasurements.Count() != 0)
+            {
+                (Resources["DeleteMeasurementOptions"] as Flyout).ShowAt(DeleteMeasurementButton);
+            }
+
+        }
+
+        private void DeleteMeasurementOptions_Opened(object sender, object e)
+        {
+            // Looks up localized strings for the language in the settings. If a resource key is
+            // missing, the exception is swallowed and the controls keep their current text.
+            ResourceContext context = new ResourceContext();
+            context.Languages = new[] { App.AppData.ApplicationSettings.Language };
+            var resourceMap = ResourceManager.Current.MainResourceMap.GetSubtree("Resources");
+
+            //Chanage Language
+            try
+            {
+                DeleteAllOptionButton.Content = resourceMap.GetValue("All/Text", context).ValueAsString;
+                DeleteSelectedOptionButton.Content = resourceMap.GetValue("Selected/Text", context).ValueAsString;
+                DeleteOptionsTextBlock.Text = resourceMap.GetValue("DeleteOptionsTextBlock/Text", context).ValueAsString;
+            }
+            catch (Exception)
+            {
+
+            }
+        }
+
+        private async void DeleteAllButton_Tapped(object sender, TappedRoutedEventArgs e)
+        {
+            (Resources["DeleteMeasurementOptions"] as Flyout).Hide();
+            // Gives the options flyout 100 ms to close before the confirmation flyout opens on the
+            // same button.
+            await Task.Delay(100);
+            (Resources["DeleteAllFlyout"] as Flyout).ShowAt(DeleteMeasurementButton);
+        }
+
+        private void DeleteAllFlyout_Opened(object sender, object e)
+        {
+            ResourceContext context = new ResourceContext();
+            context.Languages = new[] { App.AppData.ApplicationSettings.Language };
+            var resourceMap = ResourceManager.Current.MainResourceMap.GetSubtree("Resources");
+
+            //Chanage Language
+            try
+            {
+                DeleteAllMeasurementsTextBlock.Text = resourceMap.GetValue("DeleteAllDoubleCheck/Text", context).ValueAsString;
+                ForSureDeleteAll.Content = resourceMap.GetValue("Yes/Text", context).ValueAsString;
+                CloseDeleteAllFlyout.Content = resourceMap.GetValue("No/Text", context).ValueAsString;
+            }
+            catch (Exception)
+            {
+
+            }
+        }
+
+        private void ForSureDeleteAll_Tapped(object sender, TappedRoutedEventArgs e)
+        {
+            //Delete all the items
+            DeletingMeasurements = true;
+            // Passes a copy of the list rather than the live collection, so the collection can
+            // change while the items are handled.
+            DataToBeDeleted(listOfMeasurements.ToList());
+
+            (Resources["DeleteAllFlyout"] as Flyout).Hide();
+        }
+
+        private void CloseDeleteAllFlyout_Tapped(object sender, TappedRoutedEventArgs e)
+        {
+            (Resources["DeleteAllFlyout"] as Flyout).Hide();
+        }
+
+        private void DeleteAllSelectedMeasurementsButton_Tapped(object sender, TappedRoutedEventArgs e)
+        {
+            DeletingMeasurements = true;
+            var listOfItemsToBeDeleted = new List<LazyListItem>();
+            foreach (var item in listOfMeasurements)
+            {
+                if (item.MeasurementDataAllAccess.IsSelectedVisiblity == Visibility.Visible)
+                {
+                    listOfItemsToBeDeleted.Add(item);
+                }
+            }
+
+            DataToBeDeleted(listOfItemsToBeDeleted);
+            listOfItemsToBeDeleted.Clear();
+            (Resources["DeleteMeasurementOptions"] as Flyout).Hide();
+        }
+
+        private async void ExportButton_Tapped(object sender, TappedRoutedEventArgs e)
+        {
+            //if selected shows something worth exporting
+            if (SelectedMeasurements.Count() != 0)
+            {
+                (Resources["ExportFlyout"] as Flyout).ShowAt(ExportButton);
+            }
+
+        }
+
+
+        public static event MeasurementsListHandler RefreshList;
+
+        /// <summary>
+        /// Debounce: the filter runs only if the text length is the same after 300 ms. Length is
+        /// the only test, so replacing "ab" with "cd" within that time still counts as unchanged.
+        /// </summary>
+        private async void TextBox_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            TextBox tb = (TextBox)sender;
+            int startLength = tb.Text.Length;
+            await Task.Delay(300);
+            if (startLength == tb.Text.Length)
+            {
+                TextBox_TextChangedOld(sender, e);
+            }
+        }
+
+        //updates listmeasure depending on settings
+        private async void TextBox_TextChangedOld(object sender, TextChangedEventArgs e)
+        {
+
+            // The start index for averaging comes from the X value of the start point in the
+            // settings.
+            double aveStartIndex = App.AppData.ApplicationSettings.Get_x_start.X;
+            string filter = "";
+            if (ListMeasureText != null && ListMeasureText.Text.Length > 0)
+            {
+                filter = ListMeasureText.Text;
+
+            }
+            if ((string)(ListMeasureType.SelectedItem) == "Peak")
+            {
+                double listmeasurepeak = Convert.ToDouble(listMeasurePeakInput.Text);
+                if (isListMeasureGT)
+                {
+                    await FilterFilesEx(filter);
+                    if (listmeasurepeak > ListMeasureValue)
+                    {
+                        ListMeasureValue = listmeasurepeak;
+                        try
+                        {
+                            if (queries.Count == 0)
+                            {
+
+                            }
+                            else
+                            {
+                                for (int i = 0; i < queries.Count; i++)
+                                {
+                                    LazyListItem currentItem = queries[i];
+                                    // Greater-than mode keeps only items whose MaxAmp is at least
+                                    // the threshold.
+                                    if (currentItem.MeasurementDataAllAccess.MaxAmp < ListMeasureValue)
+                                    {
+                                        queries.Remove(currentItem);
+                                        // Removing shifts the next item into index i, so i is
+                                        // stepped back to check that item too.
+                                        i--;
+                                    }
+                                }
+
+                            }
+                        }
+                        catch
+                        {
+
+                        }
+                        finally
+                        {
+                            // Runs whether or not the loop threw, so the displayed count and the
+                            // busy flag are always updated.
+                            displayingMeasurements = queries.Count;
+                            findingMeasurementsNow = false;
+                        }
+                    }
+                    else
+                    {
+                        ListMeasureValue = listmeasurepeak;
+                    }
+                }
+                else
+                {
+                    await FilterFilesEx(filter);
+
+                    // Less-than mode: filters only when the new threshold is lower than the stored
+                    // one, and then keeps items with MaxAmp at most that value.
+                    if (listmeasurepeak < ListMeasureValue)
+                    {
+                        ListMeasureValue = listmeasurepeak;
+                        try
+                        {
+                            if (queries.Count == 0)
+                            {
+
+                            }
+                            else
+                            {
+                                for (int i = 0; i < queries.Count; i++)
+                                {
+                                    LazyListItem currentItem = queries[i];
+                                    if (currentItem.MeasurementDataAllAccess.MaxAmp > ListMeasureValue)
+                                    {
+                                        queries.Remove(currentItem);
+                                        i--;
+                                    }
+                                }
+
+                            }
+                        }
+                        catch
+                        {
+
+                        }
+                        finally
+                        {
+                            displayingMeasurements = queries.Count;
+                            findingMeasurementsNow = false;
+                        }
+                    }
+                    else
+                    {
+                        ListMeasureValue = listmeasurepeak;
+                    }
+                }
+            }
+            else if ((string)(ListMeasureType.SelectedItem) == "Average Value")
+            {
+                double listmeasurepeak = Convert.ToDouble(listMeasurePeakInput.Text);
+                if (isListMeasureGT)
+                {
+                    await FilterFilesEx(filter);
+
+                    if (listmeasurepeak > ListMeasureValue)
+                    {
+                        ListMeasureValue = listmeasurepeak;
+                        try
+                        {
+                            if (queries.Count == 0)
+                            {
+                                // The input value is used as the window width here. The window is
+                                // clamped to end by index 340. Example: start 300 with width 60
+                                // becomes start 280, which sums indices 280 to 339.
+                                if (aveStartIndex + listmeasurepeak > 340)
+                                {
+                                    aveStartIndex = 340 - listmeasurepeak;
+                                }
+
+                                for (int i = 0; i < queries.Count; i++)
+                                {
+                                    LazyListItem currentItem = queries[i];
+                                    int j = 0;
+                                    double totAvgBelowBase = 0;
+                                    for (int k = (int)aveStartIndex; k < (aveStartIndex + listmeasurepeak); ++k)
+                                    {
+                                        totAvgBelowBase += currentItem.MeasurementDataAllAccess.SpectraData[k];
+                                        ++j;
+                                    }
+
+                                    if ((totAvgBelowBase / j) < ListMeasureValue)
+                                    {
+                                        queries.Remove(currentItem);
+                                        i--;
+                                    }
+                                }
+
+                            }
+                            else
+                            {
+                                if (aveStartIndex + listmeasurepeak > 340)
+                                {
+                                    aveStartIndex = 340 - listmeasurepeak;
+                                }
+                                for (int i = 0; i < queries.Count; i++)
+
+                                {
+                                    LazyListItem currentItem = queries[i];
+                                    int j = 0;
+                                    double totAvgBelowBase = 0;
+                                    // For a fractional width the bound is not an integer, so the
+                                    // count j, not the width, is the divisor. Example: start 10
+                                    // with width 2.5 sums indices 10, 11 and 12, and divides by 3.
+                                    for (int k = (int)aveStartIndex; k < (aveStartIndex + listmeasurepeak); ++k)
+                                    {
+                                        totAvgBelowBase += currentItem.MeasurementDataAllAccess.SpectraData[k];
+                                        ++j;
+                                    }
+
+                                    // Items whose window average is below the threshold are
+                                    // removed.
+                                    if ((totAvgBelowBase / j) < ListMeasureValue)
+                                    {
+                                        queries.Remove(currentItem);
+                                        i--;
+                                    }
+                                }
+                            }
+                        }
+                        catch
+                        {
+
+                        }
+                        finally
+                        {
+                            displayingMeasurements = queries.Count;
+                            findingMeasurementsNow = false;
+                        }
+                    }
+                    else
+                    {
+                        ListMeasureValue = listmeasurepeak;
+                    }
+                }
+                else
+                {
+                    await FilterFilesEx(filter);
+
+                    if (listmeasurepeak < ListMeasureValue)
+                    {
+                        ListMeasureValue = listmeasurepeak;
+                        try
+                        {
+                            if (queries.Count == 0)
+                            {
+                                if (aveStartIndex + listmeasurepeak > 340)
+                                {
+                                    aveStartIndex = 340 - listmeasurepeak;
+                                }
+                                for (int i = 0; i < queries.Count; i++)
+
+                                {
+                                    LazyListItem currentItem = queries[i];
+                                    int j = 0;
+                                    double totAvgBelowBase = 0;
+                                    for (int k = (int)aveStartIndex; k < (aveStartIndex + listmeasurepeak); ++k)
+                                    {
+                                        totAvgBelowBase += currentItem.MeasurementDataAllAccess.SpectraData[k];
+                                        ++j;
+                                    }
+
+                                    // Less-than mode removes items whose window average is above
+                                    // the threshold.
+                                    if ((totAvgBelowBase / j) > ListMeasureValue)
+                                    {
+                                        queries.Remove(currentItem);
+                                        i--;
+                                    }
+                                }
+
+                            }
+                            else
+                            {
+                                if (aveStartIndex + listmeasurepeak > 340)
+                                {
+                                    aveStartIndex = 340 - listmeasurepeak;
+                                }
+                                for (int i = 0; i < queries.Count; i++)
+
+                                {
+                                    LazyListItem currentItem = queries[i];
+                                    int j = 0;
+                                    double totAvgBelowBase = 0;
+                                    for (int k = (int)aveStartIndex; k < (aveStartIndex + listmeasurepeak); ++k)
+                                    {
+                                        totAvgBelowBase += currentItem.MeasurementDataAllAccess.SpectraData[k];
+                                        ++j;
+                                    }
+
+                                    if ((totAvgBelowBase / j) > ListMeasureValue)
+                                    {
+                                        queries.Remove(currentItem);
+                                        i--;
+                                    }
+                                }
+                            }
+                        }
+                        catch
+                        {
+
+                        }
+                        finally
+                        {
+                            displayingMeasurements = queries.Count;
+                            findingMeasurementsNow = false;
+                        }
+                    }
+                    else
+                    {
+                        ListMeasureValue = listmeasurepeak;
+                    }
+                }
+            }
+            else if ((string)(ListMeasureType.SelectedItem) == "Absorbance At Wavelength")
+            {
+                double listmeasurepeak = Convert.ToDouble(listMeasurePeakInput.Text);
+                if (isListMeasureGT)
+                {
+                    await FilterFilesEx(filter);
+
+                    if (listmeasurepeak > ListMeasureValue)
+                    {
+                        ListMeasureValue = listmeasurepeak;
+                        try
+                        {
+                            if (queries.Count == 0)
+                            {
+
+
+                                for (int i = 0; i < queries.Count; i++)
+                                {
+                                    LazyListItem currentItem = queries[i];
+
+                                    // Copies 256 values from SpectraData, starting at index 22.
+                                    // The settings X value minus 350 then indexes that copy.
+                                    // Example: X = 400 reads _SignalData[50], which is
+                                    // SpectraData[72].
+                                    double[] _SignalData = new double[256];
+                                    for (int j = 0; j < _SignalData.Length; j++)
+                                    {
+                                        _SignalData[j] = (currentItem.MeasurementDataAllAccess.SpectraData[j + 22]);
+                                    }
+                                    if (_SignalData[(int)App.AppData.ApplicationSettings.Find_x_data.X - 350] < ListMeasureValue)
+                                    {
+                                        queries.Remove(currentItem);
+                                        i--;
+                                    }
+                                }
+
+                            }
+                            else
+                            {
+
+
+                                for (int i = 0; i < queries.Count; i++)
+
+                                {
+                                    LazyListItem currentItem = queries[i];
+                                    double[] _SignalData = new double[256];
+                                    for (int j = 0; j < _SignalData.Length; j++)
+                                    {
+                                        _SignalData[j] = (currentItem.MeasurementDataAllAccess.SpectraData[j + 22]);
+                                    }
+                                    // This branch indexes with the average start index rather than
+                                    // Find_x_data. That value must lie between 350 and 605 to stay
+                                    // within the 256 entries.
+                                    if (_SignalData[(int)aveStartIndex - 350] < ListMeasureValue)
+                                    {
+                                        queries.Remove(currentItem);
+                                        i--;
+                                    }
+                                }
+                            }
+                        }
+                        catch
+                        {
+
+                        }
+                        finally
+                        {
+                            displayingMeasurements = queries.Count;
+                            findingMeasurementsNow = false;
+                        }
+                    }
+                    else
+                    {
+                        ListMeasureValue = listmeasurepeak;
+                    }
+                }
+                else
+                {
+                    await FilterFilesEx(filter);
+
+                    if (listmeasurepeak < ListMeasureValue)
+                    {
+                        ListMeasureValue = listmeasurepeak;
+                        try
+                        {
+                            if (queries.Count == 0)
+                            {
+
+
+                                for (int i = 0; i < queries.Count; i++)
+                                {
+                                    LazyListItem currentItem = queries[i];
+                                    double[] _SignalData = new double[256];
+                                    for (int j = 0; j < _SignalData.Length; j++)
+                                    {
+                                        _SignalData[j] = (currentItem.MeasurementDataAllAccess.SpectraData[j + 22]);
+                                    }
+                                    if (_SignalData[(int)aveStartIndex - 350] > ListMeasureValue)
+                                    {
+                                        queries.Remove(currentItem);
+                                        i--;
+                                    }
+                                }
+
+                            }
+                            else
+                            {
+
+
+                                for (int i = 0; i < queries.Count; i++)
+
+                                {
+                                    LazyListItem currentItem = queries[i];
+                                    double[] _SignalData = new double[256];
+                                    for (int j = 0; j < _SignalData.Length; j++)
+                                    {
+                                        _SignalData[j] = (currentItem.MeasurementDataAllAccess.SpectraData[j + 22]);
+                                    }
+                                    if (_SignalData[(int)aveStartIndex - 350] > ListMeasureValue)
+                                    {
+                                        queries.Remove(currentItem);
+                                        i--;
+                                    }
+                                }
+                            }
+                        }
+                        catch
+                        {
+
+                        }
+                        finally
+                        {
+                            displayingMeasurements = queries.Count;
+                            findingMeasurementsNow = false;
+                        }
+                    }
+                    else
+                    {
+                        ListMeasureValue = listmeasurepeak;
+                    }
+                }
+            }
+            else
+            {
+                // Name filter: it does nothing when queries is empty or matches the full list item
+                // for item. Otherwise it removes entries with a null name or a name that does not
+                // contain the filter text, ignoring case.
+                findingMeasurementsNow = true;
+                try
+                {
+                    if (Enumerable.SequenceEqual(listOfMeasurements, queries, new Comparer1()) || queries.Count == 0)
+                    {
+
+                    }
+                    else
+                    {
+                        for (int i = 0; i < queries.Count; i++)
+                        {
+                            LazyListItem currentItem = queries[i];
+                            if (currentItem.MeasurementDataAllAccess.Name == null || currentItem.MeasurementDataAllAccess.Name.ToString().ToLower().Contains(filter.ToLower()) == false)
+                            {
+                                queries.Remove(currentItem);
+                                i--;
+                            }
+                        }
+
+                    }
+                }
+                catch
+                {
+
+                }
+                finally
+                {
+                    displayingMeasurements = queries.Count;
+                    findingMeasurementsNow = false;
+                }
+
+
+            }
+        }
+
+        /// <summary>
+        /// Adds every item of listOfMeasurements to queries; the narrowing is done by the callers.
+        /// </summary>
+        private async Task FilterFilesEx(string filter)
+        {
+            foreach (var item in listOfMeasurements)
+            {
+                queries.Add(item);
+            }
+        }
+
+        /// <summary>
+        /// EditingTags stops the flyout from being reopened while it is showing. Flyout_Closed
+        /// resets it.
+        /// </summary>
+        private void TagButton_Tapped(object sender, TappedRoutedEventArgs e)
+        {
+            if (!EditingTags)
+            {
+                EditingTags = true;
+                Flyout flou = Resources["EditTagsFlyout"] as Flyout;
+                flou.Placement = FlyoutPlacementMode.Left;
+                flou.ShowAt(TagButton);
+
+            }
+        }
+
+        private void EditTagsTextBox_KeyDown(object sender, Windows.UI.Xaml.Input.KeyRoutedEventArgs e)
+        {
+            if (e.Key == Windows.System.VirtualKey.Enter)
+            {
+                // Enter confirms the edit. The arguments are passed as null, and the confirm
+                // handler does not read them.
+                EditTagsConfirm_Tapped(this, null);
+            }
+
+        }
+
+        /// <summary>
+        /// Writes the tag text into every selected measurement and re-saves each one under its
+        /// existing name, the timestamp plus mode, which replaces the earlier file. The writes are
+        /// started without awaiting them.
+        /// </summary>
+        private void EditTagsConfirm_Tapped(object sender, TappedRoutedEventArgs e)
+        {
+            StorageFolder folder = ApplicationData.Current.LocalFolder.CreateFolderAsync("XmlMeasurements", CreationCollisionOption.OpenIfExists).AsTask().Result;
+
+            foreach (var item in listOfMeasurements)
+            {
+                if (item.MeasurementDataAllAccess.IsSelectedVisiblity == Visibility.Visible)
+                {
+                    // Both copies of the measurement get the tag so that the list item and the
+                    // saved data agree.
+                    item.MeasurementData.Tag = EditTagsTextBox.Text;
+                    item.MeasurementDataAllAccess.Tag = EditTagsTextBox.Text;
+
+                    Measurement newMeasurementToSave = new Measurement();
+
+                    newMeasurementToSave = item.MeasurementDataAllAccess;
+
+                    string newFileName = newMeasurementToSave.sDate + " " + newMeasurementToSave.Mode.ToString();
+
+                    newMeasurementToSave.IsSelectedVisiblity = Visibility.Visible;
+
+                    _ = XmlIO.SaveObjectToXmlAsync(newMeasurementToSave, newFileName, folder);
+
+                    // Notifies bindings so the list shows the new tag.
+                    item.OnPropertyChanged("MeasurementDataAllAccess");
+
+                }
+
+            }
+            EditingTags = false;
+            (Resources["EditTagsFlyout"] as Flyout).Hide();
+
+        }
+
+        private void Flyout_Opened(object sender, object e)
+        {
+            ResourceContext context = new ResourceContext();
+            context.Languages = new[] { App.AppData.ApplicationSettings.Language };
+            var resourceMap = ResourceManager.Current.MainResourceMap.GetSubtree("Resources");
+
+            //Chanage Language
+            try
+            {
+                EditTagsFlyoutTextBlock.Text = resourceMap.GetValue("EditTagsFlyout/Text", context).ValueAsString;
+                EditTagsConfirm.Content = resourceMap.GetValue("Confirm/Text", context).ValueAsString;
+                EditTagsOpen = true;
+            }
+            catch (Exception)
+            {
+
+            }
+
+            //Chanage Language
+            try
+            {
+                FilterTextBox.Header = resourceMap.GetValue("FilterBy/Text", context).ValueAsString;
+            }
+            catch (Exception)
+            {
+
+            }
+        }
+
+        /// <summary>
+        /// Resets both flags so that the tag flyout can be opened again.
+        /// </summary>
+        private void Flyout_Closed(object sender, object e)
+        {
+            EditingTags = false;
+            EditTagsOpen = false;
+        }
+
+        private void AddCalculationButton_Tapped(object sender, TappedRoutedEventArgs e)
+        {
+            // System calculations are grouped by Category for the grouped list source.
+            IEnumerable<IGrouping<string, Calculation>> grouped = from c in CalcUtils.getSystemCalculations()
+                                                                  group c by c.Category;
+
+            GroupedSystemCalculations.Source = grouped;
+
+            myColor = Colors.CadetBlue;
+            if (!NewCalcPopup.IsOpen)
+            {
+                NewCalcPopup.IsOpen = true;
+            }
+        }
+
+
+
+        private void EditCalcPopup_Opened(object sender, object e)
+        {
+        }
+
+        /// <summary>
+        /// colorSelector records which button opened the picker: 1 for the bar color, 2 for the
+        /// title color, 0 for none. It is reset to 0 after each confirm.
+        /// </summary>
+        private void confirmColor_Click(object sender, TappedRoutedEventArgs e)
+        {
+            if (colorSelector == 1)
+            {
+                myColor = myColorPicker.Color;
+                colorSelector = 0;
+            }
+            else if (colorSelector == 2)
+            {
+                TitleColor = myColorPicker.Color;
+                colorSelector = 0;
+            }
+            else
+            {
+                colorSelector = 0;
+            }
+
+            (Resources["myColorPickerFlyout"] as Flyout).Hide();
+        }
+
+        /// <summary>
+        /// Preloads the picker with the current bar color so that cancelling leaves it unchanged.
+        /// </summary>
+        private void BarColorPickerButton_Tapped(object sender, TappedRoutedEventArgs e)
+        {
+            colorSelector = 1;
+            myColorPicker.Color = myColor;
+        }
+
+        private void TitleColorPickerButton_Tapped(object sender, TappedRoutedEventArgs e)
+        {
+            colorSelector = 2;
+            myColorPicker.Color = TitleColor;
+        }
+
+        private void cancelColor_Click(object sender, TappedRoutedEventArgs e)
+        {
+            if (colorSelector == 1)
+            {
+                colorSelector = 0;
+            }
+            else if (colorSelector == 2)
+            {
+                colorSelector = 0;
+            }
+            (Resources["myColorPickerFlyout"] as Flyout).Hide();
+        }
+
+        private void CalculationSelection_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            // Copies every field of the chosen calculation into the editor. A null selection
+            // leaves the fields as they are.
+            Calculation selectedCalc = (Calculation)CalculationSelection.SelectedItem;
+            if (selectedCalc != null)
+            {
+                myColor = selectedCalc.Color;
+                TitleColor = selectedCalc.TitleColor;
+
+                CalculationTitleTextBox.Text = selectedCalc.Title;
+                CalculationDescriptionTextBox.Text = selectedCalc.Description;
+                EquationTextBox.Text = selectedCalc.Equation;
+                CalculationNotesTextBox.Text = selectedCalc.Notes;
+                MaskTextBox.Text = selectedCalc.Mask;
+            }
+        }
+
+        /// <summary>
+        /// Same 300 ms length-based debounce as the filter box.
+        /// </summary>
+        private async void EquationTextBox_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            TextBox tb = (TextBox)sender;
+            int startLength = tb.Text.Length;
+            await Task.Delay(300);
+            if (startLength == tb.Text.Length)
+            {
+                EquationTextBox_TextChangedOld(sender, e);
+            }
+        }
+
+        private async void EquationTextBox_TextChangedOld(object sender, TextChangedEventArgs e)
+        {
+
+            Calculation selectedCalc = (Calculation)CalculationSelection.SelectedItem;
+
+        }
+
+        /// <summary>
+        /// Builds a calculation from the editor fields and keeps it only if CalculationTest passes.
+        /// Otherwise the incorrect-equation notice is shown and the popup stays open.
+        /// </summary>
+        private async void SaveCalculationButton_Tapped(object sender, TappedRoutedEventArgs e)
+        {
+            Calculation newCalculation = new Calculation();
+
+            var equationText = EquationTextBox.Text;
+            var title = CalculationTitleTextBox.Text;
+            var description = CalculationDescriptionTextBox.Text;
+            var note = CalculationNotesTextBox.Text;
+            var mask = MaskTextBox.Text;
+
+            Color newColor = myColor;
+            Color newlabelColor = TitleColor;
+
+            newCalculation.Mask = mask;
+            newCalculation.Equation = equationText;
+            newCalculation.Title = title;
+            newCalculation.Description = description;
+            newCalculation.Notes = note;
+            newCalculation.Color = newColor;
+            newCalculation.TitleColor = newlabelColor;
+
+            if (await CalculationTest(newCalculation))
+            {
+                CalcEquationIncorrectBlock.Visibility = Visibility.Collapsed;
+
+                if (NewCalcPopup.IsOpen)
+                {
+                    NewCalcPopup.IsOpen = false;
+                }
+
+                //Add New calculation icon
+                AddCalculation();
+            }
+            else
+            {
+                CalcEquationIncorrectBlock.Visibility = Visibility.Visible;
+
+            }
+        }
+
+        /// <summary>
+        /// An empty or null equation passes. Otherwise the equation is parsed and computed against
+        /// the calculation's reference data mapping. It passes only if at least one result value is
+        /// above 0, so an all-zero or all-negative result fails. Any exception counts as a failure.
+        /// </summary>
+        public async Task<bool> CalculationTest(Calculation calc)
+        {
+            if (calc.Equation == null || calc.Equation == "")
+            {
+                return true;
+            }
+
+            try
+            {
+                SpectraSnap.Utils.SNAPEquationParser testeq = new SpectraSnap.Utils.SNAPEquationParser();
+                testeq.Mask = calc.Mask;
+                SNAPEquationParserResult testResult = testeq.ParseEquation(calc.Equation, "test");
+                // For breakpoint equations, the mask is applied first when one is set. Reference
+                // keys are then loaded into the parser from the result and back into the result
+                // from the parser before computing.
+                if (testeq.IsBreakpoint)
+                {
+                    if (!string.IsNullOrEmpty(calc.Mask))
+                    {
+                        testResult.ComputeMask(testeq.Mask);
+                    }
+
+                    testeq.LoadReferenceKeyData(testResult.EquationReferenceKeys);
+                    testResult.LoadReferenceKeyDataMapping(calc.EquationReferenceKeysDataMapping);
+                    testResult.LoadReferenceKeyData(testeq.EquationReferenceKeys);
+                    testResult.Compute();
+                }
+                else
+                {
+                    // Without breakpoints the mask is only assigned to the result before
+                    // computing.
+                    testResult.Mask = calc.Mask;
+                    testResult.LoadReferenceKeyDataMapping(calc.EquationReferenceKeysDataMapping);
+                    testResult.Compute();
+                }
+
+                if ((testResult.Data.Any(item => item > 0.0)))
+                {
+                    return true;
+                }
+                else
+                {
+
+                    return false;
+                }
+
+            }
+            catch (Exception)
+            {
+
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Opens the popup if it is closed and regroups CalculationList by Category as the list
+        /// source.
+        /// </summary>
+        private async Task AddCalculation()
+        {
+            if (!NewCalcPopup.IsOpen)
+            {
+                NewCalcPopup.IsOpen = true;
+            }
+
+            GroupedSystemCalculations.Source = from i in CalculationList
+                                               group i by i.Category;
+        }
+
+        private void Button_Tapped(object sender, TappedRoutedEventArgs e)
+        {
+
+            if (NewCalcPopup.IsOpen)
+            {
+                NewCalcPopup.IsOpen = false;
+            }
+        }
+
+        private void DeleteCalculationButton_Tapped(object sender, TappedRoutedEventArgs e)
+        {
+            DeleteCalculation();
+        }
+
+    }
+}

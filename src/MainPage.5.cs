@@ -1,0 +1,108 @@
+using System;
+using System.Threading.Tasks;
+using Windows.Storage;
+using Windows.Storage.Pickers;
+using Windows.UI.Popups;
+using Windows.UI.Xaml;
+
+namespace SpectraSnap
+{
+    public sealed partial class MainPage
+    {
+        /// <summary>
+        /// Runs as async void, so callers cannot await it and an exception after the first await is
+        /// not returned to them.
+        /// </summary>
+        private async void ExportMeasurements()
+        {
+            var exportObject = new Utils.ExportData();
+
+            await Dispatcher.RunAsync(Windows.UI.Core.CoreDispatcherPriority.Normal, () =>
+            {
+                ExportWindow.Visibility = Visibility.Visible;
+                ExportHeader.Text = "Exporting";
+                // Five steps: four data set exports plus one step between raw and calculations;
+                // the final finish step makes the bar reach six.
+                ExportProgressBar.Maximum = 5;
+                ExportProgressBar.Visibility = Visibility.Visible;
+                ExportProgressBar.Value = 0;
+            });
+
+            try
+            {
+                foreach (var item in SelectedMeasurements)
+                {
+                    // Blocks until every selected measurement has a value for each selected
+                    // calculation, asking Updater to recalculate and rechecking every 3.5 seconds;
+                    // if the counts never match this never ends.
+                    while (item.CalculationValues.Count != SelectedCalculations.Count)
+                    {
+                        UpdateCalcs = true;
+                        Updater(false);
+                        await Task.Delay(3500);
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+
+            // Calibration, raw and calculations exports are not awaited, so they run alongside
+            // each other and may still be running when the window closes.
+            _ = exportObject.ExportCalibrationData(SelectedMeasurements, ExportToNetwork).ContinueWith(async (t) =>
+            {
+                await Dispatcher.RunAsync(Windows.UI.Core.CoreDispatcherPriority.Normal, () =>
+                {
+                    ExportProgressBar.Value = ExportProgressBar.Value + 1;
+                });
+            });
+            _ = exportObject.ExportRawData(SelectedMeasurements, ExportToNetwork).ContinueWith(async (t) =>
+            {
+                await Dispatcher.RunAsync(Windows.UI.Core.CoreDispatcherPriority.Normal, () =>
+                {
+                    ExportProgressBar.Value = ExportProgressBar.Value + 1;
+                });
+            });
+
+
+            // This step advances the bar without waiting for any export.
+            await Dispatcher.RunAsync(Windows.UI.Core.CoreDispatcherPriority.Normal, () =>
+            {
+                ExportProgressBar.Value = ExportProgressBar.Value + 1;
+            });
+
+            _ = exportObject.ExportCalculationsData(SelectedMeasurements, ExportToNetwork).ContinueWith(async (t) =>
+            {
+                await Dispatcher.RunAsync(Windows.UI.Core.CoreDispatcherPriority.Normal, () =>
+                {
+                    ExportProgressBar.Value = ExportProgressBar.Value + 1;
+                });
+            });
+            // Only the adjusted data export is awaited; the awaited task covers its continuation
+            // starting, not the dispatcher update inside it.
+            await exportObject.ExportAdjustedData(SelectedMeasurements, ExportToNetwork).ContinueWith(async (t) =>
+            {
+                await Dispatcher.RunAsync(Windows.UI.Core.CoreDispatcherPriority.Normal, () =>
+                {
+                    ExportProgressBar.Value = ExportProgressBar.Value + 1;
+                });
+
+            });
+
+            // Closes the window half a second after showing the finished text, whatever the
+            // unawaited exports are doing.
+            await Dispatcher.RunAsync(Windows.UI.Core.CoreDispatcherPriority.Normal, async () =>
+            {
+                ExportHeader.Text = "Export Finished";
+                ExportProgressBar.Value = ExportProgressBar.Value + 1;
+                await Task.Delay(500);
+                ExportWindow.Visibility = Visibility.Collapsed;
+            });
+
+            
+        }
+
+
+
+    }
+}

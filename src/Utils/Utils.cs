@@ -1,0 +1,140 @@
+using System;
+using Windows.Storage;
+using Windows.Storage.Streams;
+using Windows.Web.Http;
+using Windows.Web.Http.Headers;
+using System.Linq;
+using System.Collections.Generic;
+using SpectraSnap.Native;
+
+using SpectraSnap;
+
+namespace SpectraSnap.Utils
+{
+    /// <summary>
+    /// Uploads measurements to the crop-data web service, one HTTP GET per measurement, with the
+    /// data encoded in the query string.
+    /// </summary>
+    internal sealed class Taldevio
+    {
+        public static string SerialNumber = "0000-00-0000";
+        /// <summary>
+        /// True while an upload runs. Every return path resets it, including the failure paths.
+        /// </summary>
+        public static bool Uploading = false;
+
+        public static async System.Threading.Tasks.Task<bool> Upload(List<Measurement> measurements, List<Calculation> calculations)
+        {
+            Uploading = true;
+
+            DateTime theTime = DateTime.Now;
+
+            // The month, day and time parts are not zero-padded, so 5 March 9:07:03 becomes
+            // "3/5/2024 9:7:3".
+            string DataTime = theTime.Month.ToString() + "/" + theTime.Day.ToString() + "/" + theTime.Year.ToString() + " " + theTime.Hour.ToString() + ":" + theTime.Minute.ToString() + ":" + theTime.Second.ToString();
+
+
+            foreach (Measurement m in measurements)
+            {
+                // With no calculations there is nothing to send, and the whole upload reports
+                // failure.
+                if (calculations.Count == 0)
+                {
+                    Uploading = false;
+                    return false;
+                }
+                // The array is sized one less than the first calculation's value count, but it is
+                // indexed by calculation position i. Each calculation supplies its value at index
+                // i+1.
+                double[] Value = new double[calculations[0].Values.Count() - 1];
+                string[] Title = new string[calculations.Count()];
+                for (int i = 0; i < calculations.Count(); i++)
+                {
+                    Value[i] = calculations[i].Values[i + 1];
+                    Title[i] = calculations[i].Title;
+                }
+                // The JSON is percent-encoded by hand (%7B is {, %22 is ", %20 is a space); only
+                // spaces and quotes are replaced in the inserted text.
+                string Cal = "/devices/f710/?json=%7B%20%22DeviceId%22:%22" + SerialNumber.Trim() + "%22,%20%22Date%22:%22" + DataTime.Replace(" ", "%20") +
+                                "%22,%20%22Location%22:%22" + m.Coordinates.Replace(" ", "%20").Replace("\"", "") + "%22,%20%22Key%22:%22%7BYOUR-DEVICE-KEY%7D%22,%20%22Lot%22:%22"+"1".Replace("\\", "%5C%5C").Replace(" ", "%20")+"%22,%20%22Data%22:%7B";
+
+                for (int i = 0; i < Title.Length; i++)
+                {
+                    Cal += "%22Value" + i + "%22:%7B%20%22ReferenceValue%22:%22" + Title[i].Replace(" ", "%20") + "%22,%20%22Prediction%22:" + Value[i].ToString().Trim() + ",%20%22ModelPredictionFit%22:"
+                        + "0".Trim() + ",%20%22PCBasedEstimatedError%22:" + "0".Trim() + ",%20%22PCScore%22:0,%20%22PredictionValueScore%22:" + ("0").Trim() + "%7D";
+
+                    // A comma goes between entries, not after the last one.
+                    if (i < (Title.Length - 1))
+                        Cal += ",";
+                }
+                Cal += "%7D%7D";
+
+                Uri uri = new Uri("https://orchard-upload.example" + Cal);
+                
+                // Any exception from the request stops the loop, and measurements not yet sent are
+                // not sent.
+                using (HttpClient client = new HttpClient())
+                {
+                    try
+                    {
+                        await client.GetStringAsync(uri);
+                    }
+                    catch (Exception)
+                    {
+                        Uploading = false;
+                        return false;
+                    }
+                }
+            }
+
+            Uploading = false;
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// Average over the most recent windowSize samples. The running sum is kept so each new sample
+    /// costs O(1).
+    /// </summary>
+    public sealed class MovingAverage
+    {
+        #region Construction
+
+        public int windowSize = 16;
+        Queue<decimal> samples = new Queue<decimal>();
+        decimal sampleAccumulator;
+
+        #endregion Construction
+
+        #region Accessors
+
+        public decimal Average { get; private set; }
+
+        #endregion Accessors
+
+        #region Methods
+
+        /// <summary>
+        /// Computes a new windowed average each time a new sample arrives
+        /// </summary>
+        /// <param name="newSample"></param>
+        public void ComputeAverage(decimal newSample)
+        {
+            // The new sample is added to the sum before old ones are trimmed, so the sum always
+            // matches the queue contents.
+            sampleAccumulator += newSample;
+            samples.Enqueue(newSample);
+
+            // A loop rather than an if, so lowering windowSize drops all surplus samples at once.
+            while (samples.Count > windowSize)
+            {
+                sampleAccumulator -= samples.Dequeue();
+            }
+
+            // The queue always holds at least the new sample, so the count is never zero. With
+            // window 3 and samples 1, 2, 3, 4, the result is (2+3+4)/3 = 3.
+            Average = sampleAccumulator / samples.Count;
+        }
+        #endregion Methods
+    }
+}
