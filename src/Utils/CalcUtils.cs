@@ -1,4 +1,3 @@
-using SpectraSnap.Models;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -14,7 +13,7 @@ namespace SpectraSnap.Utils
 	{
 
 		//calculations that are loaded on the first launch of the app
-		public static ObservableCollection<Models.Calculation> result = new ObservableCollection<Models.Calculation>();
+		public static ObservableCollection<Calculation> result = new ObservableCollection<Calculation>();
 		/// <summary>
 		/// Set after the first call to getSystemCalculations, even when nothing was added, so the
 		/// list is filled at most once per process.

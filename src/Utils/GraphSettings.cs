@@ -1,4 +1,3 @@
-using SpectraSnap.Native;
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
