@@ -71,7 +71,7 @@ namespace SpectraSnap
             }
             catch (Exception ex) { DeviceType = 0; return false; }
         }
-        private async void App_UnhandledException(object sender, UnhandledExceptionEventArgs e)
+        private async void App_UnhandledException(object sender, Windows.UI.Xaml.UnhandledExceptionEventArgs e)
         {
             // Blocks on .Result inside the handler, so the folder exists before the file is
             // written even though the method is async void and the process may be ending.
@@ -167,15 +167,15 @@ namespace SpectraSnap
         /// </summary>
         /// <param name="sender">The source of the suspend request.</param>
         /// <param name="e">Details about the suspend request.</param>
-        private void OnSuspending(object sender, SuspendingEventArgs e)
+        private async void OnSuspending(object sender, SuspendingEventArgs e)
         {
             // The deferral holds off suspension until both files are written; Complete must run
             // last, or the process may be suspended mid-write.
             SuspendingDeferral deferral = e.SuspendingOperation.GetDeferral();
             // Calibration is saved before application settings; both go to the app's local folder
             // under fixed names.
-            XmlIO.SaveObjectToXml(AppData.CalibrationSettings, "CalibrationSettings.xml", localFolder);
-            XmlIO.SaveObjectToXml(AppData.ApplicationSettings, "ApplicationSettings.xml", localFolder);
+            await XmlIO.SaveObjectToXml(AppData.CalibrationSettings, "CalibrationSettings.xml", localFolder);
+            await XmlIO.SaveObjectToXml(AppData.ApplicationSettings, "ApplicationSettings.xml", localFolder);
             deferral.Complete();
         }
     }

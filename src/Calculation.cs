@@ -11,7 +11,8 @@ namespace SpectraSnap
     /// Only IsSelectedVisiblity and Title raise PropertyChanged; changes to the other properties do
     /// not refresh bound UI.
     /// </summary>
-    public sealed class Calculation : INotifyPropertyChanged
+    [WinRT.GeneratedBindableCustomProperty]
+    public sealed partial class Calculation : INotifyPropertyChanged
     {
         private Visibility isSelectedVisiblity = Visibility.Collapsed;
         public Visibility IsSelectedVisiblity

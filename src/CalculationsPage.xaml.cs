@@ -20,6 +20,7 @@ namespace SpectraSnap
         public CalculationsPage()
         {
             InitializeComponent();
+            CalculationsList.ItemsSource = MainPage.listOfCalculations;
         }
 
         private async void CalculationsPage_Loaded(object sender, RoutedEventArgs e)

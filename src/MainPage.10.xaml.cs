@@ -34,7 +34,6 @@ using SpectraSnap;
 using System.Runtime.Serialization.Json;
 using System.Xml.Serialization;
 using System.ComponentModel;
-using MathNet.Numerics.LinearAlgebra;
 using Windows.UI.Popups;
 
 namespace SpectraSnap
@@ -55,7 +54,8 @@ namespace SpectraSnap
     }
 
 
-    public sealed class Measurement : INotifyPropertyChanged
+    [WinRT.GeneratedBindableCustomProperty]
+    public sealed partial class Measurement : INotifyPropertyChanged
     {
         #region Measurement renderpath
         [XmlIgnore]
@@ -351,7 +351,7 @@ namespace SpectraSnap
                     {
                         // On UV devices absorbance is checked against both the reflectance and the
                         // transmittance raw counts. Other devices check transmittance only.
-                        if (App.DeviceType == MainPage.Devices.UV)
+                        if (App.DeviceType == DeviceTypes.UV)
                         {
                             for (int i = 0; i < ReflectanceData.Values.Count(); i++)
                             {

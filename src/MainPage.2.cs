@@ -1,5 +1,3 @@
-using Microsoft.Toolkit.Uwp.UI.Controls;
-using Microsoft.Toolkit.Uwp.UI.Extensions;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Controls.Primitives;
@@ -28,8 +26,6 @@ using Windows.Storage.Streams;
 using Windows.UI.Core;
 using Windows.UI.Notifications;
 using Windows.UI.ViewManagement;
-using WinRTXamlToolkit.Controls.DataVisualization.Charting;
-using Charting = WinRTXamlToolkit.Controls.DataVisualization.Charting;
 using UI = Windows.UI;
 
 namespace SpectraSnap
@@ -99,8 +95,17 @@ namespace SpectraSnap
                 });
         }
 
+        /// <summary>
+        /// Debounce: the filter runs only if the text length is the same after 300 ms. Length is
+        /// the only test, so replacing "ab" with "cd" within that time still counts as unchanged.
+        /// </summary>
         private async void TextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
+            TextBox tb = (TextBox)sender;
+            int startLength = tb.Text.Length;
+            await Task.Delay(300);
+            if (startLength != tb.Text.Length)
+                return;
             FilteringRing.IsActive = true;
             if (searchFolder == null)
             {
@@ -108,7 +113,7 @@ namespace SpectraSnap
             }
             string Filter = FilterTextBox.Text;
             // An empty filter or "*" means show everything. If a filter search is still running,
-            // the old handler is used instead.
+            // the handler runs again after the debounce.
             if (Filter == "*" || Filter == "")
             {
                 if (!Filtering)
@@ -158,7 +163,7 @@ namespace SpectraSnap
                 {
                     await Dispatcher.RunAsync(CoreDispatcherPriority.Normal, new DispatchedHandler(() =>
                       {
-                          TextBox_TextChangedOld(sender, e);
+                          TextBox_TextChanged(sender, e);
                       }));
                 }
             }
@@ -241,7 +246,7 @@ namespace SpectraSnap
                             // Reuses the item already held in originalList for the same file so
                             // loaded state is kept; a new LazyListItem is made only for files not
                             // seen before.
-                            LazyListItem? tempitem2 = originalList.Where(x => x.fileName == tempitem.fileName).FirstOrDefault();
+                            LazyListItem tempitem2 = originalList.Where(x => x.fileName == tempitem.fileName).FirstOrDefault();
                             if (tempitem2 != null)
                             {
                                 // Inserting at index 0 reverses findstr's output order in the

@@ -1,7 +1,6 @@
 using avaspec;
 using Microsoft.Maker.RemoteWiring;
 using Microsoft.Maker.Serial;
-using SpectraSnap.Calculations;
 using SpectraSnap.SettingsPages;
 using SpectraSnap.Utils;
 using System;
@@ -70,7 +69,7 @@ namespace SpectraSnap
             _ = query.GetFilesAsync();
             GeneralPage.LanguageChange += GeneralPage_LanguageChange;
             CoreWindow CWindow = CoreWindow.GetForCurrentThread();
-            CWindow.KeyUp += MainPage_KeyUp;
+            CWindow.KeyDown += CoreWindow_KeyDown;
 
             listOfMeasurements.CollectionChanged += ListOfMeasurements_CollectionChanged;
             LazyListItem.MeasurementAddedToLazyList += LazyListItem_MeasurementAddedToLazyList;
@@ -105,6 +104,27 @@ namespace SpectraSnap
                         break;
                     }
             }
+        }
+
+        private void GeneralPage_LanguageChange()
+        {
+            ResetUILanguage(App.AppData.ApplicationSettings.Language);
+        }
+
+        /// <summary>
+        /// A saved measurement that was shown when it was saved is selected again once it is read.
+        /// </summary>
+        private void LazyListItem_MeasurementAddedToLazyList(Measurement aMeasurement)
+        {
+            if (aMeasurement.IsSelectedVisiblity == Visibility.Visible && !SelectedMeasurements.Contains(aMeasurement))
+            {
+                SelectedMeasurements.Add(aMeasurement);
+            }
+        }
+
+        private void LazyListItem_MeasurementRemovedFromLazyList(Measurement aMeasurement)
+        {
+            SelectedMeasurements.Remove(aMeasurement);
         }
 
         private void LazyCalculation_CalculationAddedToLazyList(Calculation aArgs)
@@ -185,15 +205,6 @@ namespace SpectraSnap
             {
                 RestartUSB();
             }
-        }
-
-        /// <summary>
-        /// Restarts the spectrometer board, waits for it to restart
-        /// </summary>
-        public async static void RestartUSB()
-        {
-            string aPath = AppDomain.CurrentDomain.BaseDirectory;
-            int _result = await Task.Run(() => ProcessLauncher(aPath.ToString()));
         }
 
         /// <summary>
@@ -298,6 +309,8 @@ namespace SpectraSnap
                 App.ArduinoConnection.ConnectionEstablished += Arduino_DeviceReady;
 
                 App.LattePandaArduino = new RemoteDevice(App.ArduinoConnection);
+                App.LattePandaArduino.DeviceConnectionLost += LattePandaArduino_DeviceConnectionLost;
+                App.LattePandaArduino.I2c.I2cReplyEvent += I2c_I2cReplyEvent;
 
                 await Task.Delay(1000);
             }
@@ -332,6 +345,7 @@ namespace SpectraSnap
         /// </summary>
         private void Arduino_DeviceReady()
         {
+            ArduinoCommunication = true;
             // Every analog and digital pin is first set to IGNORED, so only the pins configured
             // below end up in a mode chosen here.
             foreach (byte pin in App.LattePandaArduino.DeviceHardwareProfile.AnalogPins)
@@ -540,7 +554,7 @@ namespace SpectraSnap
             // Uses the same divider as the cooler sensor, but with a log fit instead of the beta
             // equation, rounded to whole degrees. A reading of 512 gives 30100 ohm and -22.26 ×
             // 10.312 + 256.74 ≈ 27.19, stored as 27.
-            this.TemperatureValue = (int)Math.Round((-22.26) *
+            TemperatureValue = (int)Math.Round((-22.26) *
                    Math.Log(Rbeta) + 256.74);
 
             // Any value that rounds to 66 or more begins a system shutdown one second later.
@@ -581,8 +595,8 @@ namespace SpectraSnap
             }
 
 
-            MovingAverage.ComputeAverage(currentBatt);
-            BatteryAverage = (int)MovingAverage.Average;
+            BatteryMovingAverage.ComputeAverage(currentBatt);
+            BatteryAverage = (int)BatteryMovingAverage.Average;
             CurrentBatteryValue = BatteryAverage;
             _ = this.Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () =>
             {
@@ -724,8 +738,8 @@ namespace SpectraSnap
 
                     // The shown level is the moving average of per-reading levels, truncated to an
                     // int.
-                    MovingAverage.ComputeAverage(currentBatt);
-                    BatteryAverage = (int)MovingAverage.Average;
+                    BatteryMovingAverage.ComputeAverage(currentBatt);
+                    BatteryAverage = (int)BatteryMovingAverage.Average;
                     CurrentBatteryValue = BatteryAverage;
                     _ = this.Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () =>
                     {
@@ -951,5 +965,15 @@ namespace SpectraSnap
                     break;
             }
         }
+    }
+
+    /// <summary>
+    /// Device selectors for the serial port of the board's Arduino. The board is opened by its USB
+    /// VID_2A03 and PID_804D (StartArduino), so both boards are found by that id.
+    /// </summary>
+    public static class UsbBaudRateAndPin
+    {
+        public static string PIC32maxArduino = SerialDevice.GetDeviceSelectorFromUsbVidPid(0x2A03, 0x804D);
+        public static string UruginSolAGT = SerialDevice.GetDeviceSelectorFromUsbVidPid(0x2A03, 0x804D);
     }
 }

@@ -1,5 +1,4 @@
 using SpectraSnap.Utils;
-using Microsoft.Toolkit.Uwp.UI.Controls;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,7 +7,6 @@ using Windows.ApplicationModel;
 using Windows.ApplicationModel.Resources.Core;
 using Windows.Foundation;
 using Windows.Graphics.Display;
-using Windows.Phone.UI.Input;
 using Windows.Storage;
 using Windows.UI;
 using Windows.UI.Core;
@@ -166,7 +164,7 @@ namespace SpectraSnap
                 // Cooler temperature is recorded only for device type 1.
                 if (App.DeviceType == 1)
                 {
-                    newMeasurementToSave.Temperature = CoolerTemperature;
+                    newMeasurementToSave.Temperature = (double)CoolerTemperature;
                 }
 
                 // The save pauses here until the tag window completes continueClicked. The tag is
@@ -265,9 +263,8 @@ namespace SpectraSnap
             
             Color newMeasurementColor = CreateRandomColor();
 
-            // Uses the USA latitude and longitude fields, unquoted and with no 20-second age
-            // check.
-            newMeasurementToSave.Coordinates = GPS.USALatitude + "," + GPS.USALongitude;
+            // Uses the latitude and longitude fields, unquoted and with no 20-second age check.
+            newMeasurementToSave.Coordinates = GPS.Latitude + "," + GPS.Longitude;
 
             newMeasurementToSave.Version = GetAppVersion();
             newMeasurementToSave.Color = newMeasurementColor;
@@ -276,7 +273,7 @@ namespace SpectraSnap
 
             if (App.DeviceType == 1)
             {
-                newMeasurementToSave.Temperature = CoolerTemperature;
+                newMeasurementToSave.Temperature = (double)CoolerTemperature;
             }
 
             if (App.AppData.ApplicationSettings.PromptForTag)
@@ -359,6 +356,7 @@ namespace SpectraSnap
             Updater.Invoke(true);
         }
 
+        public delegate void GraphViewChanged(int mode);
         public static event GraphViewChanged GraphViewChange;
 
         private void ModeButton_Tapped(object sender, TappedRoutedEventArgs e)
@@ -499,7 +497,7 @@ namespace SpectraSnap
                 return Dispatcher.RunAsync(CoreDispatcherPriority.Low, () =>
                 {
                     StorageFolder folder = ApplicationData.Current.LocalFolder;
-                    _ = XmlIO.SaveObjectToXml(App.AppData.ApplicationSettings, "ApplicationSettings.xml", folder);
+                    XmlIO.SaveObjectToXml(App.AppData.ApplicationSettings, "ApplicationSettings.xml", folder);
 
                 });
             });
@@ -631,489 +629,8 @@ namespace SpectraSnap
         }
 
 
+        public delegate void MeasurementsListHandler(System.Collections.ObjectModel.ObservableCollection<LazyListItem> e);
         public static event MeasurementsListHandler RefreshList;
-
-        /// <summary>
-        /// Debounce: the filter runs only if the text length is the same after 300 ms. Length is
-        /// the only test, so replacing "ab" with "cd" within that time still counts as unchanged.
-        /// </summary>
-        private async void TextBox_TextChanged(object sender, TextChangedEventArgs e)
-        {
-            TextBox tb = (TextBox)sender;
-            int startLength = tb.Text.Length;
-            await Task.Delay(300);
-            if (startLength == tb.Text.Length)
-            {
-                TextBox_TextChangedOld(sender, e);
-            }
-        }
-
-        //updates listmeasure depending on settings
-        private async void TextBox_TextChangedOld(object sender, TextChangedEventArgs e)
-        {
-
-            // The start index for averaging comes from the X value of the start point in the
-            // settings.
-            double aveStartIndex = App.AppData.ApplicationSettings.Get_x_start.X;
-            string filter = "";
-            if (ListMeasureText != null && ListMeasureText.Text.Length > 0)
-            {
-                filter = ListMeasureText.Text;
-
-            }
-            if ((string)(ListMeasureType.SelectedItem) == "Peak")
-            {
-                double listmeasurepeak = Convert.ToDouble(listMeasurePeakInput.Text);
-                if (isListMeasureGT)
-                {
-                    await FilterFilesEx(filter);
-                    if (listmeasurepeak > ListMeasureValue)
-                    {
-                        ListMeasureValue = listmeasurepeak;
-                        try
-                        {
-                            if (queries.Count == 0)
-                            {
-
-                            }
-                            else
-                            {
-                                for (int i = 0; i < queries.Count; i++)
-                                {
-                                    LazyListItem currentItem = queries[i];
-                                    // Greater-than mode keeps only items whose MaxAmp is at least
-                                    // the threshold.
-                                    if (currentItem.MeasurementDataAllAccess.MaxAmp < ListMeasureValue)
-                                    {
-                                        queries.Remove(currentItem);
-                                        // Removing shifts the next item into index i, so i is
-                                        // stepped back to check that item too.
-                                        i--;
-                                    }
-                                }
-
-                            }
-                        }
-                        catch
-                        {
-
-                        }
-                        finally
-                        {
-                            // Runs whether or not the loop threw, so the displayed count and the
-                            // busy flag are always updated.
-                            displayingMeasurements = queries.Count;
-                            findingMeasurementsNow = false;
-                        }
-                    }
-                    else
-                    {
-                        ListMeasureValue = listmeasurepeak;
-                    }
-                }
-                else
-                {
-                    await FilterFilesEx(filter);
-
-                    // Less-than mode: filters only when the new threshold is lower than the stored
-                    // one, and then keeps items with MaxAmp at most that value.
-                    if (listmeasurepeak < ListMeasureValue)
-                    {
-                        ListMeasureValue = listmeasurepeak;
-                        try
-                        {
-                            if (queries.Count == 0)
-                            {
-
-                            }
-                            else
-                            {
-                                for (int i = 0; i < queries.Count; i++)
-                                {
-                                    LazyListItem currentItem = queries[i];
-                                    if (currentItem.MeasurementDataAllAccess.MaxAmp > ListMeasureValue)
-                                    {
-                                        queries.Remove(currentItem);
-                                        i--;
-                                    }
-                                }
-
-                            }
-                        }
-                        catch
-                        {
-
-                        }
-                        finally
-                        {
-                            displayingMeasurements = queries.Count;
-                            findingMeasurementsNow = false;
-                        }
-                    }
-                    else
-                    {
-                        ListMeasureValue = listmeasurepeak;
-                    }
-                }
-            }
-            else if ((string)(ListMeasureType.SelectedItem) == "Average Value")
-            {
-                double listmeasurepeak = Convert.ToDouble(listMeasurePeakInput.Text);
-                if (isListMeasureGT)
-                {
-                    await FilterFilesEx(filter);
-
-                    if (listmeasurepeak > ListMeasureValue)
-                    {
-                        ListMeasureValue = listmeasurepeak;
-                        try
-                        {
-                            if (queries.Count == 0)
-                            {
-                                // The input value is used as the window width here. The window is
-                                // clamped to end by index 340. Example: start 300 with width 60
-                                // becomes start 280, which sums indices 280 to 339.
-                                if (aveStartIndex + listmeasurepeak > 340)
-                                {
-                                    aveStartIndex = 340 - listmeasurepeak;
-                                }
-
-                                for (int i = 0; i < queries.Count; i++)
-                                {
-                                    LazyListItem currentItem = queries[i];
-                                    int j = 0;
-                                    double totAvgBelowBase = 0;
-                                    for (int k = (int)aveStartIndex; k < (aveStartIndex + listmeasurepeak); ++k)
-                                    {
-                                        totAvgBelowBase += currentItem.MeasurementDataAllAccess.SpectraData[k];
-                                        ++j;
-                                    }
-
-                                    if ((totAvgBelowBase / j) < ListMeasureValue)
-                                    {
-                                        queries.Remove(currentItem);
-                                        i--;
-                                    }
-                                }
-
-                            }
-                            else
-                            {
-                                if (aveStartIndex + listmeasurepeak > 340)
-                                {
-                                    aveStartIndex = 340 - listmeasurepeak;
-                                }
-                                for (int i = 0; i < queries.Count; i++)
-
-                                {
-                                    LazyListItem currentItem = queries[i];
-                                    int j = 0;
-                                    double totAvgBelowBase = 0;
-                                    // For a fractional width the bound is not an integer, so the
-                                    // count j, not the width, is the divisor. Example: start 10
-                                    // with width 2.5 sums indices 10, 11 and 12, and divides by 3.
-                                    for (int k = (int)aveStartIndex; k < (aveStartIndex + listmeasurepeak); ++k)
-                                    {
-                                        totAvgBelowBase += currentItem.MeasurementDataAllAccess.SpectraData[k];
-                                        ++j;
-                                    }
-
-                                    // Items whose window average is below the threshold are
-                                    // removed.
-                                    if ((totAvgBelowBase / j) < ListMeasureValue)
-                                    {
-                                        queries.Remove(currentItem);
-                                        i--;
-                                    }
-                                }
-                            }
-                        }
-                        catch
-                        {
-
-                        }
-                        finally
-                        {
-                            displayingMeasurements = queries.Count;
-                            findingMeasurementsNow = false;
-                        }
-                    }
-                    else
-                    {
-                        ListMeasureValue = listmeasurepeak;
-                    }
-                }
-                else
-                {
-                    await FilterFilesEx(filter);
-
-                    if (listmeasurepeak < ListMeasureValue)
-                    {
-                        ListMeasureValue = listmeasurepeak;
-                        try
-                        {
-                            if (queries.Count == 0)
-                            {
-                                if (aveStartIndex + listmeasurepeak > 340)
-                                {
-                                    aveStartIndex = 340 - listmeasurepeak;
-                                }
-                                for (int i = 0; i < queries.Count; i++)
-
-                                {
-                                    LazyListItem currentItem = queries[i];
-                                    int j = 0;
-                                    double totAvgBelowBase = 0;
-                                    for (int k = (int)aveStartIndex; k < (aveStartIndex + listmeasurepeak); ++k)
-                                    {
-                                        totAvgBelowBase += currentItem.MeasurementDataAllAccess.SpectraData[k];
-                                        ++j;
-                                    }
-
-                                    // Less-than mode removes items whose window average is above
-                                    // the threshold.
-                                    if ((totAvgBelowBase / j) > ListMeasureValue)
-                                    {
-                                        queries.Remove(currentItem);
-                                        i--;
-                                    }
-                                }
-
-                            }
-                            else
-                            {
-                                if (aveStartIndex + listmeasurepeak > 340)
-                                {
-                                    aveStartIndex = 340 - listmeasurepeak;
-                                }
-                                for (int i = 0; i < queries.Count; i++)
-
-                                {
-                                    LazyListItem currentItem = queries[i];
-                                    int j = 0;
-                                    double totAvgBelowBase = 0;
-                                    for (int k = (int)aveStartIndex; k < (aveStartIndex + listmeasurepeak); ++k)
-                                    {
-                                        totAvgBelowBase += currentItem.MeasurementDataAllAccess.SpectraData[k];
-                                        ++j;
-                                    }
-
-                                    if ((totAvgBelowBase / j) > ListMeasureValue)
-                                    {
-                                        queries.Remove(currentItem);
-                                        i--;
-                                    }
-                                }
-                            }
-                        }
-                        catch
-                        {
-
-                        }
-                        finally
-                        {
-                            displayingMeasurements = queries.Count;
-                            findingMeasurementsNow = false;
-                        }
-                    }
-                    else
-                    {
-                        ListMeasureValue = listmeasurepeak;
-                    }
-                }
-            }
-            else if ((string)(ListMeasureType.SelectedItem) == "Absorbance At Wavelength")
-            {
-                double listmeasurepeak = Convert.ToDouble(listMeasurePeakInput.Text);
-                if (isListMeasureGT)
-                {
-                    await FilterFilesEx(filter);
-
-                    if (listmeasurepeak > ListMeasureValue)
-                    {
-                        ListMeasureValue = listmeasurepeak;
-                        try
-                        {
-                            if (queries.Count == 0)
-                            {
-
-
-                                for (int i = 0; i < queries.Count; i++)
-                                {
-                                    LazyListItem currentItem = queries[i];
-
-                                    // Copies 256 values from SpectraData, starting at index 22.
-                                    // The settings X value minus 350 then indexes that copy.
-                                    // Example: X = 400 reads _SignalData[50], which is
-                                    // SpectraData[72].
-                                    double[] _SignalData = new double[256];
-                                    for (int j = 0; j < _SignalData.Length; j++)
-                                    {
-                                        _SignalData[j] = (currentItem.MeasurementDataAllAccess.SpectraData[j + 22]);
-                                    }
-                                    if (_SignalData[(int)App.AppData.ApplicationSettings.Find_x_data.X - 350] < ListMeasureValue)
-                                    {
-                                        queries.Remove(currentItem);
-                                        i--;
-                                    }
-                                }
-
-                            }
-                            else
-                            {
-
-
-                                for (int i = 0; i < queries.Count; i++)
-
-                                {
-                                    LazyListItem currentItem = queries[i];
-                                    double[] _SignalData = new double[256];
-                                    for (int j = 0; j < _SignalData.Length; j++)
-                                    {
-                                        _SignalData[j] = (currentItem.MeasurementDataAllAccess.SpectraData[j + 22]);
-                                    }
-                                    // This branch indexes with the average start index rather than
-                                    // Find_x_data. That value must lie between 350 and 605 to stay
-                                    // within the 256 entries.
-                                    if (_SignalData[(int)aveStartIndex - 350] < ListMeasureValue)
-                                    {
-                                        queries.Remove(currentItem);
-                                        i--;
-                                    }
-                                }
-                            }
-                        }
-                        catch
-                        {
-
-                        }
-                        finally
-                        {
-                            displayingMeasurements = queries.Count;
-                            findingMeasurementsNow = false;
-                        }
-                    }
-                    else
-                    {
-                        ListMeasureValue = listmeasurepeak;
-                    }
-                }
-                else
-                {
-                    await FilterFilesEx(filter);
-
-                    if (listmeasurepeak < ListMeasureValue)
-                    {
-                        ListMeasureValue = listmeasurepeak;
-                        try
-                        {
-                            if (queries.Count == 0)
-                            {
-
-
-                                for (int i = 0; i < queries.Count; i++)
-                                {
-                                    LazyListItem currentItem = queries[i];
-                                    double[] _SignalData = new double[256];
-                                    for (int j = 0; j < _SignalData.Length; j++)
-                                    {
-                                        _SignalData[j] = (currentItem.MeasurementDataAllAccess.SpectraData[j + 22]);
-                                    }
-                                    if (_SignalData[(int)aveStartIndex - 350] > ListMeasureValue)
-                                    {
-                                        queries.Remove(currentItem);
-                                        i--;
-                                    }
-                                }
-
-                            }
-                            else
-                            {
-
-
-                                for (int i = 0; i < queries.Count; i++)
-
-                                {
-                                    LazyListItem currentItem = queries[i];
-                                    double[] _SignalData = new double[256];
-                                    for (int j = 0; j < _SignalData.Length; j++)
-                                    {
-                                        _SignalData[j] = (currentItem.MeasurementDataAllAccess.SpectraData[j + 22]);
-                                    }
-                                    if (_SignalData[(int)aveStartIndex - 350] > ListMeasureValue)
-                                    {
-                                        queries.Remove(currentItem);
-                                        i--;
-                                    }
-                                }
-                            }
-                        }
-                        catch
-                        {
-
-                        }
-                        finally
-                        {
-                            displayingMeasurements = queries.Count;
-                            findingMeasurementsNow = false;
-                        }
-                    }
-                    else
-                    {
-                        ListMeasureValue = listmeasurepeak;
-                    }
-                }
-            }
-            else
-            {
-                // Name filter: it does nothing when queries is empty or matches the full list item
-                // for item. Otherwise it removes entries with a null name or a name that does not
-                // contain the filter text, ignoring case.
-                findingMeasurementsNow = true;
-                try
-                {
-                    if (Enumerable.SequenceEqual(listOfMeasurements, queries, new Comparer1()) || queries.Count == 0)
-                    {
-
-                    }
-                    else
-                    {
-                        for (int i = 0; i < queries.Count; i++)
-                        {
-                            LazyListItem currentItem = queries[i];
-                            if (currentItem.MeasurementDataAllAccess.Name == null || currentItem.MeasurementDataAllAccess.Name.ToString().ToLower().Contains(filter.ToLower()) == false)
-                            {
-                                queries.Remove(currentItem);
-                                i--;
-                            }
-                        }
-
-                    }
-                }
-                catch
-                {
-
-                }
-                finally
-                {
-                    displayingMeasurements = queries.Count;
-                    findingMeasurementsNow = false;
-                }
-
-
-            }
-        }
-
-        /// <summary>
-        /// Adds every item of listOfMeasurements to queries; the narrowing is done by the callers.
-        /// </summary>
-        private async Task FilterFilesEx(string filter)
-        {
-            foreach (var item in listOfMeasurements)
-            {
-                queries.Add(item);
-            }
-        }
 
         /// <summary>
         /// EditingTags stops the flyout from being reopened while it is showing. Flyout_Closed
@@ -1376,9 +893,8 @@ namespace SpectraSnap
         }
 
         /// <summary>
-        /// An empty or null equation passes. Otherwise the equation is parsed and computed against
-        /// the calculation's reference data mapping. It passes only if at least one result value is
-        /// above 0, so an all-zero or all-negative result fails. Any exception counts as a failure.
+        /// An empty or null equation passes. Otherwise the equation is checked by the bar graph's
+        /// formula code, which runs it against a test spectrum.
         /// </summary>
         public async Task<bool> CalculationTest(Calculation calc)
         {
@@ -1386,52 +902,7 @@ namespace SpectraSnap
             {
                 return true;
             }
-
-            try
-            {
-                SpectraSnap.Utils.SNAPEquationParser testeq = new SpectraSnap.Utils.SNAPEquationParser();
-                testeq.Mask = calc.Mask;
-                SNAPEquationParserResult testResult = testeq.ParseEquation(calc.Equation, "test");
-                // For breakpoint equations, the mask is applied first when one is set. Reference
-                // keys are then loaded into the parser from the result and back into the result
-                // from the parser before computing.
-                if (testeq.IsBreakpoint)
-                {
-                    if (!string.IsNullOrEmpty(calc.Mask))
-                    {
-                        testResult.ComputeMask(testeq.Mask);
-                    }
-
-                    testeq.LoadReferenceKeyData(testResult.EquationReferenceKeys);
-                    testResult.LoadReferenceKeyDataMapping(calc.EquationReferenceKeysDataMapping);
-                    testResult.LoadReferenceKeyData(testeq.EquationReferenceKeys);
-                    testResult.Compute();
-                }
-                else
-                {
-                    // Without breakpoints the mask is only assigned to the result before
-                    // computing.
-                    testResult.Mask = calc.Mask;
-                    testResult.LoadReferenceKeyDataMapping(calc.EquationReferenceKeysDataMapping);
-                    testResult.Compute();
-                }
-
-                if ((testResult.Data.Any(item => item > 0.0)))
-                {
-                    return true;
-                }
-                else
-                {
-
-                    return false;
-                }
-
-            }
-            catch (Exception)
-            {
-
-                return false;
-            }
+            return await MyBarGraph.ValidateFormula(calc.Equation);
         }
 
         /// <summary>

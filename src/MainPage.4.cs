@@ -1,6 +1,5 @@
 using System;
 using Windows.Graphics.Display;
-using SpectraSnap.Controllers;
 
 namespace SpectraSnap
 {
@@ -18,7 +17,7 @@ namespace SpectraSnap
             brightness.StartOverride();
 
             // Write to system profile
-            await brightness.SaveForSystemAsync();
+            await BrightnessOverride.SaveForSystemAsync(brightness);
         }
 
 

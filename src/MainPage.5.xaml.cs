@@ -4,9 +4,9 @@ using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Navigation;
 using Windows.Storage;
+using Windows.Storage.Search;
 using System.Collections.Generic;
 using Windows.UI.Popups;
-using Microsoft.Toolkit.Uwp.UI.Controls;
 using Windows.UI.Core;
 using Windows.UI.Xaml.Media;
 using System.Runtime.CompilerServices;
@@ -41,6 +41,81 @@ namespace SpectraSnap
         public static decimal DesiredTemperature = 20.0M;
         public static decimal CoolerTemperature = 0;
 
+        // The page that start-up made, for the static members that reach its controls.
+        public static MainPage CurrentPage;
+
+        // Devices
+        public static SpectrometerCommunication Avantes;
+        public static bool ArduinoCommunication = false;
+        public static bool LightControlSem = false;
+        private string ArduinoPort = string.Empty;
+        // Index of the laser power input pin (set as INPUT in Arduino_DeviceReady).
+        private int LedPowerPin = 6;
+        private bool hibernate = false;
+
+        // Integration times
+        public static double CurrentIntegrationTime;
+        public static double SelectedIntegrationTime;
+        public static double CalibratedIntegrationTimeR;
+        public static double CalibratedIntegrationTimeT;
+
+        // Measuring state
+        public static bool StartedReading = false;
+        public static bool NewMeasurementUpdated = false;
+        public static bool SingleTaken = false;
+        public static bool DeletingMeasurements = false;
+        public static bool UpdateCalcs = false;
+        private bool SavingMeasurement = false;
+        private string newMeasurementTag = "";
+        private TaskCompletionSource<object> continueClicked;
+        private long lastKeyPressTime;
+
+        // Graph layout and colour picker
+        public static double DesiredBarGraphHeight;
+        public static int viewMode = 0;
+        public static bool lineloaded = false;
+        // Which colour the picker edits: 0 none, 1 bar, 2 title.
+        public static int colorSelector = 0;
+
+        // Board temperature, battery and cooler
+        public static int TemperatureValue;
+        public static int CurrentBatteryValue;
+        private int BatteryAverage;
+        private double BatteryVoltage;
+        private Utils.MovingAverage BatteryMovingAverage = new Utils.MovingAverage();
+        private Utils.MovingAverage CoolerAverage = new Utils.MovingAverage();
+        private Utils.MovingAverage SmallAverage = new Utils.MovingAverage();
+        public static bool CoolerOn = false;
+        private static bool slowCooler = false;
+        private long lastAnalogUpdate;
+        private int IgnoreFirstArduinoReadings;
+        private bool LowBatteryNote2 = false;
+        // Battery curves for getBatteryLevel, one row per charge level from 100 % (row 0) down to
+        // 0 %, each a quadratic in the board temperature. The board's measured curves are not in
+        // this source: the rows span BatteryGuess's range, 8.0 V full to 6.2 V empty, with no
+        // temperature term.
+        private static readonly double[] aTerms = new double[101];
+        private static readonly double[] bTerms = new double[101];
+        private static readonly double[] cTerms = Enumerable.Range(0, 101).Select(i => 8.0 - 1.8 * i / 100).ToArray();
+
+        // Saved files and the filter
+        private StorageFileQueryResult CalcQuery;
+        private StorageFileQueryResult query;
+        private bool QueryModifying = false;
+        private int queryingTest = 0;
+        private bool Filtering = false;
+        private StorageFolder searchFolder;
+        private ObservableCollection<LazyListItem> originalList = new ObservableCollection<LazyListItem>();
+        private ObservableCollection<LazyListItem> listOfFilteredMeasurements = new ObservableCollection<LazyListItem>();
+
+        // Calculation editor, tags and export
+        private bool TestCalcWorks = false;
+        private string testequation = "";
+        private IEnumerable<Calculation> CalculationList => CalcUtils.result;
+        private bool EditingTags = false;
+        private bool EditTagsOpen = false;
+        private bool ExportToNetwork = false;
+
 
         // Equation Settings
         public static List<Calculation> DefaultIndices = new List<Calculation>();
@@ -49,6 +124,17 @@ namespace SpectraSnap
 
         public static System.Security.Cryptography.RNGCryptoServiceProvider provider =
             new System.Security.Cryptography.RNGCryptoServiceProvider();
+
+        private void GPS_GPSLocked(bool GPSLocked)
+        {
+            _ = Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () =>
+            {
+                if (GPSLocked)
+                    DisplayGPS();
+                else
+                    HideGPS();
+            });
+        }
 
         /// <summary>
         /// Async task for displaying the GPS signal (the satellite logo at the top of the screen)

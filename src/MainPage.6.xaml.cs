@@ -19,10 +19,9 @@ using Windows.UI.Xaml.Input;
 using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml.Media.Animation;
 using Windows.UI.Xaml.Media.Imaging;
-using SpectraSnap.Dialogs;
 using SpectraSnap.SettingsPages;
 using SpectraSnap.Utils;
-using SpectraSnap.Utils.WifiUtils;
+using static SpectraSnap.Utils.WifiUtils;
 using Windows.Storage.Streams;
 using Windows.System.Threading;
 
@@ -35,7 +34,8 @@ namespace SpectraSnap
             try //Load all data
             {
                 AddEvents();
-                ReadAppData();
+                await ReadAppData();
+                ApplySettings();
             }
             catch (Exception ex)
             {
@@ -51,7 +51,7 @@ namespace SpectraSnap
             GPS.GPSLocked += GPS_GPSLocked;
         }
 
-        private async void ReadAppData()
+        private async Task ReadAppData()
         {
             StorageFolder local = ApplicationData.Current.LocalFolder;
 
@@ -150,7 +150,7 @@ namespace SpectraSnap
                 {
                     await Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () =>
                     {
-                        WiFiNetworkDisplay.ScanWifi();
+                        WifiUtils.ScanWifi();
                         return;
                     });
                 }
@@ -316,7 +316,7 @@ namespace SpectraSnap
                     else
                     {
                         MeasurementButton.IsEnabled = false;
-                        SingleMeasurementWork(true);
+                        SingleMeasurement(true);
                     }
                 }
                 else

@@ -18,14 +18,16 @@ using Windows.Media.SpeechRecognition;
 using Windows.UI;
 using Windows.ApplicationModel.Resources.Core;
 using Windows.Globalization.NumberFormatting;
-using WinRTXamlToolkit.Controls.DataVisualization.Charting;
 using Windows.UI.Notifications;
 
 namespace SpectraSnap
 {
     public sealed partial class MainPage : Page
     {
-        private async void SetupSystem()
+        /// <summary>
+        /// The second half of start-up: applies the settings that ReadAppData has read.
+        /// </summary>
+        private async void ApplySettings()
         {
             try
             {
@@ -102,6 +104,11 @@ namespace SpectraSnap
 
                 Measurement SingleMeasurement = new Measurement();
 
+                foreach (string measurementFile in System.IO.Directory.EnumerateFiles(testFolder.Path))
+                {
+                    listOfMeasurements.Insert(0, new LazyListItem(measurementFile));
+                }
+
                 ResourceContext resourceContext = new ResourceContext();
                 resourceContext.Languages = new string[] { App.AppData.ApplicationSettings.Language };
                 string NoSerialNumber = ResourceManager.Current.MainResourceMap.GetSubtree("Resources").
@@ -111,10 +118,8 @@ namespace SpectraSnap
                 // placeholder text.
                 if (App.AppData.ApplicationSettings.SerialNumber == null | App.AppData.ApplicationSettings.SerialNumber == NoSerialNumber)
                 {
-                    LoadSerialNumber();
+                    GetSerialNumber();
                 }
-
-                UpdateDebugInformation();
 
                 CalcUtils.getSystemCalculations();
                 DefaultIndices = new List<Calculation>(CalcUtils.result);

@@ -1,7 +1,3 @@
-using Microsoft.DeepDev;
-using Microsoft.Toolkit.Uwp.Helpers;
-using Microsoft.Toolkit.Uwp.UI.Controls;
-using SpectraSnap.CsLite;
 using SpectraSnap.Utils;
 using System;
 using System.Collections.Generic;
@@ -53,9 +49,9 @@ namespace SpectraSnap
             }
             try
             {
-                // Null measurements and those with an empty or null name are left out of the test
+                // Null measurements and those with an empty or null date are left out of the test
                 // input.
-                List<Measurement> colInput = SelectedMeasurements.Where(x => x != null && x.Name != null && x.Name != "").ToList();
+                List<Measurement> colInput = SelectedMeasurements.Where(x => x != null && x.Date != null && x.Date != "").ToList();
                 if (FakeMeasurement.ReflectanceData != null)
                 {
                     Measurement fake = new Measurement();

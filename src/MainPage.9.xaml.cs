@@ -4,31 +4,21 @@ using System.Linq;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Navigation;
-using Microsoft.Toolkit.Uwp.UI.Controls;
 using Windows.UI.Popups;
 using System.Threading.Tasks;
 using System.Text.RegularExpressions;
 using System.IO;
 using Windows.Storage;
 using Windows.Storage.Pickers;
-using SpectraSnap.Views;
 using Windows.UI.ViewManagement;
 using Windows.UI.Core;
 using System.Threading;
 using System.Net.NetworkInformation;
-using System.IO.Ports;
 using System.Net.Sockets;
-using SpectraSnap.ViewModels;
-using Microsoft.Toolkit.Uwp.UI;
 using Windows.System;
-using WinRTXamlToolkit.IO.Extensions;
-using XmlParser;
-using Microsoft.Toolkit.Uwp.UI.Animations.Expressions;
 using SpectraSnap.Utils;
 using Windows.ApplicationModel.Resources.Core;
 using Windows.ApplicationModel.Resources;
-using WinRTXamlToolkit.Controls.DataVisualization.Charting;
-using SpectraSnap.Views.Spectrometer.Components;
 
 namespace SpectraSnap
 {
@@ -105,6 +95,14 @@ namespace SpectraSnap
             }
         }
 
+        /// <summary>
+        /// The list rows for a measurement file found in XmlMeasurements; it is read on demand.
+        /// </summary>
+        private void LoadXmlMeasurements(out List<LazyListItem> items, string file, string filename)
+        {
+            items = new List<LazyListItem> { new LazyListItem(file) };
+        }
+
         public async Task ReadAllData(string USBPath)
         {
             // When measurements are being deleted the scan is skipped, but Bootup_Load still runs.
@@ -151,10 +149,7 @@ namespace SpectraSnap
                         {
                             await this.Dispatcher.RunAsync(Windows.UI.Core.CoreDispatcherPriority.Low, () =>
                             {
-                                LoadedListItems.InsertList(0, elem);
-                                // LazyListItems is the out list from the last LoadXmlMeasurements
-                                // call, so every new file in this loop adds that same first item.
-                                listOfMeasurements.Add(LazyListItems[0]);
+                                listOfMeasurements.Add(new LazyListItem(elem));
                             });
 
                         }
@@ -162,8 +157,7 @@ namespace SpectraSnap
                         {
                             await this.Dispatcher.RunAsync(Windows.UI.Core.CoreDispatcherPriority.Low, () =>
                             {
-                                LoadedListItems.AddList(elem);
-                                listOfMeasurements.Add(LazyListItems[0]);
+                                listOfMeasurements.Add(new LazyListItem(elem));
                             });
                         }
                     }
@@ -171,8 +165,7 @@ namespace SpectraSnap
                     {
                         await this.Dispatcher.RunAsync(Windows.UI.Core.CoreDispatcherPriority.Low, () =>
                         {
-                            LoadedListItems.AddList(elem);
-                            listOfMeasurements.Add(LazyListItems[0]);
+                            listOfMeasurements.Add(new LazyListItem(elem));
                         });
                     }
                 }
@@ -183,7 +176,10 @@ namespace SpectraSnap
         }
 
 
-        public async void RestartUSB()
+        /// <summary>
+        /// Restarts the spectrometer board, waits for it to restart
+        /// </summary>
+        public async static void RestartUSB()
         {
             string USB = "c:\\in\\restartusbdevs.bat";
             var op = await Windows.System.ProcessLauncher.RunToCompletionAsync(USB, "");
@@ -199,15 +195,15 @@ namespace SpectraSnap
             // later callers of MainPage.Avantes use the new connection.
             MainPage.Avantes = new SpectrometerCommunication();
             MainPage.Avantes.RestartAvantes();
-            StartArduino();
+            CurrentPage.StartArduino();
             await Task.Delay(1500);
-            MeasurementButton.IsEnabled = true;
+            await CurrentPage.Dispatcher.RunAsync(Windows.UI.Core.CoreDispatcherPriority.Normal, () => CurrentPage.MeasurementButton.IsEnabled = true);
             if (StartedReading)
             {
                 // Blocks for a further two seconds before reading resumes, and only if reading was
                 // running before the restart.
                 Task.Delay(2000).Wait();
-                StartReadingData();
+                CurrentPage.StartReadingData();
             }
             // Measuring is allowed again only after the whole restart sequence has finished.
             Spectrometer.SkipMeasure = false;

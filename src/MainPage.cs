@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using SpectraSnap.Utils;
@@ -19,6 +20,20 @@ using Windows.UI.Xaml.Media;
 
 namespace SpectraSnap {
     public sealed partial class MainPage : Page, IComponentConnector, IComponentConnector2 {
+        public MainPage()
+        {
+            InitializeComponent();
+            CurrentPage = this;
+            RefreshList += MainPage_RefreshList;
+            Measurements.ItemsSource = listOfMeasurements;
+            InitializeBrightness();
+            SetupSystem();
+            CalcQuery_ContentsChanged(null, null);
+            Avantes = new SpectrometerCommunication();
+            StartArduino();
+            DeviceWatchdog();
+        }
+
         /// <summary>
         /// Handles replies from the I2C bus and picks the meaning from the reply length alone. A
         /// 1-byte reply is read as a register value, and a 7-byte reply is read as the real-time
@@ -124,6 +139,42 @@ namespace SpectraSnap {
             }
 
             QueryModifying = false;
+        }
+
+        /// <summary>
+        /// Brings listOfMeasurements in step with the XmlMeasurements folder after it changed: rows
+        /// whose file is gone leave the list, and ReadAllData adds the new files.
+        /// </summary>
+        private async void Clean()
+        {
+            foreach (LazyListItem item in listOfMeasurements.ToList())
+            {
+                if (!File.Exists(item.fileName))
+                {
+                    await Dispatcher.RunAsync(CoreDispatcherPriority.Low, () => listOfMeasurements.Remove(item));
+                }
+            }
+            await ReadAllData(null);
+        }
+
+        /// <summary>
+        /// Lists every calculation file of XmlCalculations that the list does not hold yet and
+        /// loads it, so the ones saved as shown reach SelectedCalculations. Runs at start-up and
+        /// whenever the folder changes.
+        /// </summary>
+        private async void CalcQuery_ContentsChanged(IStorageQueryResultBase sender, object args)
+        {
+            StorageFolder folder = await ApplicationData.Current.LocalFolder.CreateFolderAsync("XmlCalculations", CreationCollisionOption.OpenIfExists);
+            foreach (StorageFile file in await folder.GetFilesAsync())
+            {
+                if (listOfCalculations.Any(x => Path.GetFileName(x.fileName) == file.Name))
+                {
+                    continue;
+                }
+                LazyCalculation lc = new LazyCalculation(file.Path);
+                await Dispatcher.RunAsync(CoreDispatcherPriority.Low, () => listOfCalculations.Add(lc));
+                await lc.NotLazyLoadValue();
+            }
         }
 
         public async void CheckData()
@@ -234,7 +285,7 @@ namespace SpectraSnap {
             else
             {
                 //Prompt measurement if not in measurements or measure page
-                if (CurrentPageName != "Measurements" && CurrentPageName != "Measure" && SpectraSnap.Utils.Atlas.Dependencies.AtlasNewDependencies())
+                if (CurrentPageName != "Measurements" && CurrentPageName != "Measure")
                 {
                     ContentDialog pleaseMeasure = new ContentDialog
                     {
@@ -637,7 +688,7 @@ namespace SpectraSnap {
                         // Scope modes are replaced by the plain mode that suits the device: type 0
                         // uses Reflectance and type 1 uses Transmittance. Any other device type
                         // keeps Reflectance.
-                        if (App.AppData.ApplicationSettings.Mode == "Scope(Transmittance)" || App.AppData.ApplicationSettings.Mode == "Scope(Reflectance))")
+                        if (App.AppData.ApplicationSettings.Mode == "Scope(Transmittance)" || App.AppData.ApplicationSettings.Mode == "Scope(Reflectance)")
                         {
                             App.AppData.ApplicationSettings.Mode = "Reflectance";
                             if (App.DeviceType == 0)
@@ -661,7 +712,7 @@ namespace SpectraSnap {
                         }
                         else
                         {
-                            SingleMeasurementWork(false);
+                            SingleMeasurement(false);
                         }
                     }
                     // We want to stop taking the measurement
@@ -691,15 +742,6 @@ namespace SpectraSnap {
             }
             return "No Date Information";
         }
-        /// <summary>
-        /// The tag flag is not read here. The only effect is setting the current page name to
-        /// Measurements.
-        /// </summary>
-        private async void SingleMeasurementWork(Boolean TagScanned)
-        {
-            CurrentPageName = "Measurements";
-        }
-
         /// <summary>
         /// Produces a darkish colour with a fixed alpha of 196. Red and green come from
         /// System.Random and are each in 0-253. Blue comes from mixing two values from the byte

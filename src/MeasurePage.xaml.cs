@@ -9,6 +9,7 @@ using Windows.UI.Core;
 using Windows.UI.ViewManagement;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
+using Windows.UI.Xaml.Input;
 using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml.Navigation;
 using Windows.Storage;
@@ -41,6 +42,27 @@ namespace SpectraSnap
 
         private bool MoreToDelete = false;
         bool DeletingMeasurements = false;
+
+        public MeasurePage()
+        {
+            this.InitializeComponent();
+            this.Loaded += MeasurePage_Loaded;
+            Spectrometer.DataArrived += Spectrometer_DataArrived;
+            MainPage.Updater += MainPage_Updater;
+            MainPage.DataArrived += MeasurementsPage_DataArrived;
+            MainPage.DataToBeDeleted += MeasurementsPage_DataToBeDeleted;
+            MainPage.SelectAllMeasurementsEvent += MainPage_SelectAllMeasurements;
+            MainPage.DeselectAllMeasurements += MainPage_DeselectAllMeasurements;
+            MainPage.GraphViewChange += MainPage_GraphViewChange;
+            LazyListItem.MeasurementAddedToLazyList += MainPage_LazyListAdded;
+            MyGraph.SaturationTest += MyGraph_SaturationTest;
+            InitManipulationTransforms();
+            GraphSplitter.ManipulationStarted += ManipulateMe_ManipulationStarted;
+            GraphSplitter.ManipulationDelta += ManipulateMe_ManipulationDelta;
+            GraphSplitter.ManipulationInertiaStarting += ManipulateMe_ManipulationInertiaStarting;
+            GraphSplitter.ManipulationCompleted += ManipulateMe_ManipulationCompleted;
+        }
+
         void MainPage_SelectAllMeasurements(bool e)
         {
             ShowAllMeasurements();

@@ -57,6 +57,13 @@ namespace SpectraSnap
         private static bool sending = false;
         #endregion
 
+        public MyBarGraph()
+        {
+            this.InitializeComponent();
+            this.Loaded += MyBarGraph_Loaded;
+            SettingsPages.GeneralPage.LanguageChange += GeneralPage_LanguageChange;
+        }
+
         // changes in UI layout when language is changed.
         private void GeneralPage_LanguageChange()
         {
@@ -867,6 +874,7 @@ namespace SpectraSnap
             }
         }
 
+        public delegate void DataArrivedHandler(string e);
         public static event DataArrivedHandler StringArrived;
 
         async void DrawValues(string result, List<Calculation> aCalculationList, List<Measurement> aMeasurementList, CancellationToken ct)
@@ -1518,12 +1526,6 @@ namespace SpectraSnap
         {
             NoCalculationTextBlock.Visibility = Visibility.Collapsed;
             NoCalculationTextBlock.Text = "";
-        }
-
-        public sealed class MainChartData
-        {
-            public double Wavelength { get; set; }
-            public int Value { get; set; }
         }
     }
 }

@@ -1839,6 +1839,7 @@ namespace SpectraSnap
             }));
         }
 
+        public delegate void TestSaturationHandler();
         public static event TestSaturationHandler SaturationTest;
 
         /// <summary>
@@ -1945,18 +1946,18 @@ namespace SpectraSnap
                         if (measurement.Mode == "Transmittance")
                         {
                             LOP.Peaks = MathUtils.FindPeaks(measurement.TransmittanceData.AdjustedValues, humanMinimumThreshold,
-                           minPeakWidth: humanMinPeakWidth, minPeakHeight: humanMinPeakHeight, minThresholdWindow: humanMinPeakWidth);
+                           minPeakWidth: humanMinPeakWidth, minPeakHeight: humanMinPeakHeight, rangeOfPeaks: humanRangeOfPeaks);
                         }
                         else if (measurement.Mode == "Reflectance")
                         {
                             LOP.Peaks = MathUtils.FindPeaks(measurement.ReflectanceData.AdjustedValues, humanMinimumThreshold,
-                            minPeakWidth: humanMinPeakWidth, minPeakHeight: humanMinPeakHeight, minThresholdWindow: humanMinPeakWidth);
+                            minPeakWidth: humanMinPeakWidth, minPeakHeight: humanMinPeakHeight, rangeOfPeaks: humanRangeOfPeaks);
                         }
 
                         else if (measurement.Mode == "Absorbance")
                         {
                             LOP.Peaks = MathUtils.FindPeaks(measurement.AbsorbanceData.AdjustedValues, humanMinimumThreshold,
-                            minPeakWidth: humanMinPeakWidth, minPeakHeight: humanMinPeakHeight, minThresholdWindow: humanMinPeakWidth);
+                            minPeakWidth: humanMinPeakWidth, minPeakHeight: humanMinPeakHeight, rangeOfPeaks: humanRangeOfPeaks);
                         }
                         LOP.Baseline = humanMinimumThreshold; LOP.UniqueID = measurement.UniqueID.ToString();
                         LOP.RangeOfPeaks = humanRangeOfPeaks;

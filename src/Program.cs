@@ -128,10 +128,10 @@ namespace SpectraSnap
         }
 
         /// <summary>
-        /// async void: callers cannot await it or see failures, and every exception is swallowed.
+        /// Every exception is swallowed, so callers never see failures.
         /// "data.xml" is first written as "Tempdata.xml".
         /// </summary>
-        public async static void SaveObjectToXml<T>(T objectToSave, string filename, StorageFolder aFolder)
+        public async static Task SaveObjectToXml<T>(T objectToSave, string filename, StorageFolder aFolder)
         {
             string tempFileName = "Temp" + filename;
             try

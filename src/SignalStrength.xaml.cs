@@ -3,7 +3,7 @@ namespace SpectraSnap
     using System;
     using Windows.UI.Xaml;
 
-    public sealed partial class SignalStrength
+    public sealed partial class SignalStrength : Windows.UI.Xaml.Controls.UserControl
     {
         public static readonly DependencyProperty StrengthProperty =
 DependencyProperty.Register("Strength", typeof(int),

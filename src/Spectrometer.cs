@@ -69,7 +69,7 @@ namespace SpectraSnap
 
         public static bool abortAutoMeasurement = false;
 
-        public static double[] m_waveLengths;
+        public static double[] m_waveLengths = new double[2048];
 
         public static int MinVisibleWavelength;
 
@@ -1045,6 +1045,15 @@ namespace SpectraSnap
         }
 
         /// <summary>
+        /// Re-applies lamp power: writes the lamp pins again with the states last set (TopState,
+        /// BottomState).
+        /// </summary>
+        public static void LampPower()
+        {
+            LightControl(TopState, BottomState);
+        }
+
+        /// <summary>
         /// This function deals with all the process of measuring the whole calibration data without the lamps running.
         /// </summary>
         /// <param name="IntegrationTime">the integration time in which the measurement will run</param>
@@ -1205,6 +1214,7 @@ namespace SpectraSnap
             return MeasurementResult;
         }
 
+        public delegate void DataArrivedHandler(Measurement e);
         public static event DataArrivedHandler DataArrived;
     }
 }

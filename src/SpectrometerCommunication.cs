@@ -144,8 +144,8 @@ namespace SpectraSnap
             // The packet is the 6-byte header followed directly by the packed measurement
             // settings.
             byte[] array = new byte[source.Length + bytes.Length - 1 + 1];
-            Buffer.BlockCopy(source, 0, array, 0, source.Length);
-            Buffer.BlockCopy(bytes, 0, array, source.Length, bytes.Length);
+            System.Buffer.BlockCopy(source, 0, array, 0, source.Length);
+            System.Buffer.BlockCopy(bytes, 0, array, source.Length, bytes.Length);
 
             Execute(array, 6);
         }

@@ -43,6 +43,12 @@ namespace SpectraSnap.SettingsPages
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.Windows.UI.Xaml.Build.Tasks"," 10.0.18362.1")]
         private bool _contentLoaded;
 
+        public CalPage()
+        {
+            this.InitializeComponent();
+            this.Loaded += CalPage_Loaded;
+        }
+
         private void CalPage_Loaded(object sender, global::Windows.UI.Xaml.RoutedEventArgs e)
         {
             ResourceContext context = new ResourceContext();

@@ -1,5 +1,4 @@
 using System;
-using System.IO.Ports;
 using System.Threading.Tasks;
 
 using Windows.ApplicationModel;
@@ -25,8 +24,6 @@ using Windows.UI.Xaml.Controls.Primitives;
 using Windows.UI.Xaml.Input;
 
 using Microsoft.Maker.RemoteWiring;
-using Microsoft.Toolkit.Uwp.UI.Controls;
-using Newtonsoft.Json;
 using System.Xml.Serialization;
 
 using SpectraSnap.Utils;
@@ -43,6 +40,13 @@ namespace SpectraSnap.SettingsPages
 
         private bool BottomLamp = false;
 
+        public Diagnostics()
+        {
+            this.InitializeComponent();
+            this.Loaded += Diagnostics_Loaded;
+            this.Unloaded += Diagnostics_Unloaded;
+        }
+
         /// <summary>
         /// Ends the refresh loop in updateGPS. It notices this at its next check, up to a second
         /// later.
@@ -56,7 +60,7 @@ namespace SpectraSnap.SettingsPages
             loaded = true;
             // The GPS rows are shown only on the Spectrometer device type. On other types they
             // stay collapsed, and updateGPS never writes to them.
-            if (App.DeviceType == Spectrometer.Type)
+            if (App.DeviceType == DeviceTypes.Spectrometer)
             {
                 GPSHeader.Visibility = Visibility.Visible;
                 GPSFix.Visibility = Visibility.Visible;
@@ -145,7 +149,7 @@ namespace SpectraSnap.SettingsPages
             var resourceMap = Windows.ApplicationModel.Resources.Core.ResourceManager.Current.MainResourceMap.GetSubtree("Resources");
             while (loaded)
             {
-                if (App.DeviceType == Spectrometer.Type)
+                if (App.DeviceType == DeviceTypes.Spectrometer)
                 {
                     GPSFix.Text = resourceMap.GetValue("GPSFix/Text", applicationLanguages).ValueAsString + Utils.GPS.Fix.ToString();
                     GPSSatellites.Text = resourceMap.GetValue("GPSNumberOfSatellites/Text", applicationLanguages).ValueAsString + Utils.GPS.Satellites.ToString();
@@ -358,7 +362,7 @@ namespace SpectraSnap.SettingsPages
         /// </summary>
         private void BottomLampToggle_Loaded(object sender, RoutedEventArgs e)
         {
-            if (App.DeviceType == Spectrometer.Type)
+            if (App.DeviceType == DeviceTypes.Spectrometer)
             {
                 BottomLampToggle.Visibility = Visibility.Visible;
             }

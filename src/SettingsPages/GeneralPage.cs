@@ -60,7 +60,18 @@ namespace SpectraSnap.SettingsPages
         private bool loaded;
         private bool firstbeep;
 
+        public delegate void LanguageChanged();
         public static event LanguageChanged LanguageChange;
+
+        public GeneralPage()
+        {
+            this.InitializeComponent();
+            this.Loaded += GeneralPage_Loaded;
+            this.Unloaded += GeneralPage_Unloaded;
+            SetupTemperature();
+            SetupTimeZone();
+            SetUpLanguages();
+        }
 
         private void GeneralPage_Unloaded(object sender, Windows.UI.Xaml.RoutedEventArgs e)
         {

@@ -1,4 +1,3 @@
-using SpectraSnap.Common;
 using System;
 using Windows.ApplicationModel.Resources.Core;
 using Windows.Storage;
@@ -14,6 +13,12 @@ namespace SpectraSnap.SettingsPages
 		/// combo is applied and saved.
 		/// </summary>
 		public bool firstBarPass;
+
+		public GraphPage()
+		{
+			this.InitializeComponent();
+			this.Loaded += GraphPage_Loaded;
+		}
 
 		private void GraphPage_Loaded(object sender, RoutedEventArgs e)
 		{

@@ -8,7 +8,8 @@ namespace SpectraSnap.SettingsPages
 	/// Holds a name and value pair that is shown as a setting, and notifies bindings of each
 	/// change.
 	/// </summary>
-	internal sealed class SettingsOptions : INotifyPropertyChanged
+	[WinRT.GeneratedBindableCustomProperty]
+	public sealed partial class SettingsOptions : INotifyPropertyChanged
 	{
 		private string name = "";
 

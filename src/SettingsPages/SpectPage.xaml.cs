@@ -1,4 +1,3 @@
-using DataLib;
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -25,6 +24,11 @@ namespace SpectraSnap.SettingsPages {
         /// setting instead of being applied.
         /// </summary>
         public bool FirstPass;
+
+        public SpectPage() {
+            this.InitializeComponent();
+            this.Loaded += SpectPage_Loaded;
+        }
 
         private void SpectPage_Loaded(object sender, RoutedEventArgs e) {
             IntegrationToggle.IsOn = App.AppData.ApplicationSettings.AutoIntegrationToggled;

@@ -38,6 +38,15 @@ namespace SpectraSnap.SettingsPages
         private static bool NoPassAttempt = false;
 
 
+        public WiPage()
+        {
+            this.InitializeComponent();
+            this.Loaded += WiPage_Loaded;
+            this.Unloaded += WiPage_Unloaded;
+            WifiUtils.DisableScanning += WifiUtils_DisableScanning;
+        }
+
+
         /// <summary>
         ///     Used when the page is left.
         /// </summary>

@@ -1,6 +1,5 @@
 namespace SpectraSnap.Utils
 {
-    using Microsoft.Toolkit.Uwp.UI.Controls;
     using System;
     using System.Collections.Generic;
     using System.IO;
@@ -18,6 +17,7 @@ namespace SpectraSnap.Utils
     using Windows.UI.Xaml;
     using Windows.UI.Xaml.Controls;
     using Windows.UI.Xaml.Media;
+    using DeviceType = SpectraSnap.DeviceTypes;
 
     /// <summary>
     /// Writes the selected measurements to CSV files, one file per export kind. Each file goes

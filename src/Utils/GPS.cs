@@ -310,17 +310,17 @@ namespace SpectraSnap.Utils
 
                                     if (GPS.parsedDataParams[0].Contains("GGA"))
                                     {
-                                        // GGA fields: 2/3 hold the first coordinate and its
-                                        // hemisphere, 4/5 the second and its hemisphere, 6 the fix
+                                        // GGA fields: 2/3 hold the latitude and its
+                                        // hemisphere, 4/5 the longitude and its hemisphere, 6 the fix
                                         // flag, 7 the satellites, 8 HDOP, and 9 altitude. The "0"
                                         // prefix turns an empty field into 0.
                                         GPS.Satellites = int.Parse("0" + GPS.parsedDataParams[7]);
 
-                                        // longiutude decimal convert 
+                                        // latitude and longitude decimal convert
                                         if (GPS.parsedDataParams[2] != "")
-                                            GPS.Longitude = NEMADegreesMinutesToFloat(GPS.parsedDataParams[2], GPS.parsedDataParams[3]);
+                                            GPS.Latitude = NEMADegreesMinutesToFloat(GPS.parsedDataParams[2], GPS.parsedDataParams[3]);
                                         if (GPS.parsedDataParams[4] != "")
-                                            GPS.Latitude = NEMADegreesMinutesToFloat(GPS.parsedDataParams[4], GPS.parsedDataParams[5]);
+                                            GPS.Longitude = NEMADegreesMinutesToFloat(GPS.parsedDataParams[4], GPS.parsedDataParams[5]);
 
                                         // Any fix value other than "0" counts as a fix.
                                         GPS.Fix = GPS.parsedDataParams[6] == "0" ? false : true;

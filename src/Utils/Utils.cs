@@ -5,7 +5,6 @@ using Windows.Web.Http;
 using Windows.Web.Http.Headers;
 using System.Linq;
 using System.Collections.Generic;
-using SpectraSnap.Native;
 
 using SpectraSnap;
 

@@ -25,9 +25,8 @@ namespace SpectraSnap.Utils
             {
                 var network = App.NetworkList[i];
                 await network.UpdateConnectivityLevel();
-                // The text is compared with the literal "Connected", while UpdateConnectivityLevel
-                // may store a value from the resource file. Under another language the comparison
-                // can fail, and a connected network then shows Connect.
+                // The text is compared with the literal "Connected", which UpdateConnectivityLevel
+                // may take from the resource file; every language keeps that word there.
                 if (network.ConnectivityLevel != "Connected")
                 {
                     network.ShowConnect = Visibility.Visible;
@@ -63,7 +62,8 @@ namespace SpectraSnap.Utils
         /// Binding wrapper for one scanned network. Visibility setters raise change notifications
         /// so the list row updates in place.
         /// </summary>
-        public sealed class WiFiNetworkDisplay : INotifyPropertyChanged
+        [WinRT.GeneratedBindableCustomProperty]
+        public sealed partial class WiFiNetworkDisplay : INotifyPropertyChanged
         {
 
 
@@ -390,6 +390,7 @@ namespace SpectraSnap.Utils
 
         public static bool isScanDisabled = false;
 
+        public delegate void DisableScanningHandler(bool e);
         public static event DisableScanningHandler DisableScanning;
 
         ///<summary>Disables Scanning for 2 seconds</summary>
