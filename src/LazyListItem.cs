@@ -2,14 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Threading.Tasks;
+using Windows.ApplicationModel.Core;
 using Windows.Storage;
+using Windows.UI.Core;
 
 namespace SpectraSnap
 {
     /// <summary>
-    /// A row of the measurements list: one measurement XML under XmlMeasurements, read only when
-    /// NotLazyLoadValue is called. Until then MeasurementDataAllAccess is an empty Measurement whose
-    /// Mode is null.
+    /// A row of the measurements list: one measurement XML under XmlMeasurements, read the first
+    /// time MeasurementDataAllAccess is used or NotLazyLoadValue is called. Until it is read,
+    /// MeasurementDataAllAccess is an empty Measurement whose Mode is null.
     /// </summary>
     [WinRT.GeneratedBindableCustomProperty]
     public sealed partial class LazyListItem : INotifyPropertyChanged
@@ -22,6 +24,7 @@ namespace SpectraSnap
         static readonly List<LazyListItem> LazyList = new List<LazyListItem>();
 
         Measurement measurement = new Measurement();
+        Task loading;
 
         public LazyListItem(string aFileName)
         {
@@ -29,7 +32,14 @@ namespace SpectraSnap
         }
 
         public string fileName { get; set; }
-        public Measurement MeasurementDataAllAccess => measurement;
+        public Measurement MeasurementDataAllAccess
+        {
+            get
+            {
+                _ = NotLazyLoadValue();
+                return measurement;
+            }
+        }
         public Measurement MeasurementData => measurement;
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -38,16 +48,26 @@ namespace SpectraSnap
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
         }
 
-        public async Task NotLazyLoadValue()
+        public Task NotLazyLoadValue()
         {
-            if (measurement.Mode != null)
-                return;
+            // A read that failed, say of a file still being written, is tried again.
+            lock (this)
+                return loading = loading == null || loading.IsFaulted ? Load() : loading;
+        }
+
+        async Task Load()
+        {
             StorageFolder folder = await ApplicationData.Current.LocalFolder.CreateFolderAsync("XmlMeasurements", CreationCollisionOption.OpenIfExists);
             measurement = await XmlIO.ReadObjectFromXmlFileAsync<Measurement>(fileName, folder);
             lock (LazyList)
                 LazyList.Add(this);
-            OnPropertyChanged("MeasurementDataAllAccess");
-            MeasurementAddedToLazyList?.Invoke(measurement);
+            // Like Measurement's own notifications, the row and the listeners hear of it on the
+            // UI thread, whichever thread read the file.
+            await CoreApplication.Views[0].Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () =>
+            {
+                OnPropertyChanged("MeasurementDataAllAccess");
+                MeasurementAddedToLazyList?.Invoke(measurement);
+            });
         }
 
         public void DeleteFromList(LazyListItem it)
@@ -67,9 +87,9 @@ namespace SpectraSnap
     }
 
     /// <summary>
-    /// A row of the calculations list: one calculation XML under XmlCalculations, read only when
-    /// NotLazyLoadValue is called. Until then CalculationAccess is an empty Calculation whose Title
-    /// is null.
+    /// A row of the calculations list: one calculation XML under XmlCalculations, read the first
+    /// time CalculationAccess is used or NotLazyLoadValue is called. Until it is read,
+    /// CalculationAccess is an empty Calculation whose Title is null.
     /// </summary>
     [WinRT.GeneratedBindableCustomProperty]
     public sealed partial class LazyCalculation : INotifyPropertyChanged
@@ -78,6 +98,7 @@ namespace SpectraSnap
         public static event LazyCalculationHandler CalculationAddedToLazyList;
 
         Calculation calculation = new Calculation { Title = null };
+        Task loading;
 
         public LazyCalculation(string aFileName)
         {
@@ -85,18 +106,35 @@ namespace SpectraSnap
         }
 
         public string fileName { get; set; }
-        public Calculation CalculationAccess => calculation;
+        public Calculation CalculationAccess
+        {
+            get
+            {
+                _ = NotLazyLoadValue();
+                return calculation;
+            }
+        }
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public async Task NotLazyLoadValue()
+        public Task NotLazyLoadValue()
         {
-            if (calculation.Title != null || fileName == null)
-                return;
+            if (fileName == null)
+                return Task.CompletedTask;
+            // A read that failed, say of a file still being written, is tried again.
+            lock (this)
+                return loading = loading == null || loading.IsFaulted ? Load() : loading;
+        }
+
+        async Task Load()
+        {
             StorageFolder folder = await ApplicationData.Current.LocalFolder.CreateFolderAsync("XmlCalculations", CreationCollisionOption.OpenIfExists);
             calculation = await XmlIO.ReadObjectFromXmlFileAsync<Calculation>(fileName, folder);
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("CalculationAccess"));
-            CalculationAddedToLazyList?.Invoke(calculation);
+            await CoreApplication.Views[0].Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () =>
+            {
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("CalculationAccess"));
+                CalculationAddedToLazyList?.Invoke(calculation);
+            });
         }
     }
 }

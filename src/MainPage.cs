@@ -164,16 +164,31 @@ namespace SpectraSnap {
         /// </summary>
         private async void CalcQuery_ContentsChanged(IStorageQueryResultBase sender, object args)
         {
-            StorageFolder folder = await ApplicationData.Current.LocalFolder.CreateFolderAsync("XmlCalculations", CreationCollisionOption.OpenIfExists);
-            foreach (StorageFile file in await folder.GetFilesAsync())
+            // Waits as Query_ContentsChanged does, so that a save in progress has listed its file.
+            await Task.Delay(400);
+            try
             {
-                if (listOfCalculations.Any(x => Path.GetFileName(x.fileName) == file.Name))
+                StorageFolder folder = await ApplicationData.Current.LocalFolder.CreateFolderAsync("XmlCalculations", CreationCollisionOption.OpenIfExists);
+                foreach (StorageFile file in await folder.GetFilesAsync())
                 {
-                    continue;
+                    LazyCalculation lc = null;
+                    await Dispatcher.RunAsync(CoreDispatcherPriority.Low, () =>
+                    {
+                        if (!listOfCalculations.Any(x => Path.GetFileName(x.fileName) == file.Name))
+                        {
+                            lc = new LazyCalculation(file.Path);
+                            listOfCalculations.Add(lc);
+                        }
+                    });
+                    if (lc != null)
+                    {
+                        await lc.NotLazyLoadValue();
+                    }
                 }
-                LazyCalculation lc = new LazyCalculation(file.Path);
-                await Dispatcher.RunAsync(CoreDispatcherPriority.Low, () => listOfCalculations.Add(lc));
-                await lc.NotLazyLoadValue();
+            }
+            catch (Exception e)
+            {
+                ExceptionLogging(e, "CalcQuery_ContentsChanged");
             }
         }
 
@@ -708,7 +723,8 @@ namespace SpectraSnap {
                         {
                             // Auto-save runs its series to the end before this handler returns. A
                             // single measurement is started without waiting.
-                            await AutoMeasurementWork();
+                            await AutoMeasureLoop();
+                            StartedReading = false;
                         }
                         else
                         {

@@ -401,7 +401,10 @@ namespace SpectraSnap
                 Task.Run(() => this.Dispatcher.RunAsync(CoreDispatcherPriority.Low, () =>
                    {
                        LineGraph.UpdateGraphs();
-                       BarGraph.UpdateGraph(MainPage.SelectedMeasurements, MainPage.SelectedCalculations, LineGraph.Measurements[0]);
+                       if (LineGraph.Measurements.Count != 0)
+                       {
+                           BarGraph.UpdateGraph(MainPage.SelectedMeasurements, MainPage.SelectedCalculations, LineGraph.Measurements[0]);
+                       }
                    }
                ));
             }

@@ -41,7 +41,7 @@ namespace SpectraSnap
         public static List<SingleListOfPeaks> ListofPeaks = new List<SingleListOfPeaks>();
         public static List<(double, double)> ListofTextBoxes = new List<(double, double)>();
 
-        public List<Measurement> Measurements;
+        public List<Measurement> Measurements = new List<Measurement>();
         private List<Path> Paths = new List<Path>(30);
 
         private bool lazyDrawingTriggered = false;

@@ -546,7 +546,9 @@ namespace SpectraSnap
             return num;
         }
 
-        private static double FoundIntegrationTime;
+        // The first search starts from 1 ms, the app's default integration time: every growth
+        // step scales the current time, so a search from 0 would never leave 0.
+        private static double FoundIntegrationTime = 1;
 
         public static double MaxCountValue;
 
