@@ -362,7 +362,7 @@ namespace SpectraSnap
 
         private async void EditCalcSave(object sender, TappedRoutedEventArgs e)
         {
-            if (await CalculationTest(EdittedCalc.CalculationAccess))
+            if (await CalculationTest(new Calculation() { Equation = EditCalcEquation.Text }))
             {
                 // stash the old name incase the user changed it
                 string oldTitle = EdittedCalc.CalculationAccess.Title;

@@ -883,7 +883,7 @@ namespace SpectraSnap
                 }
 
                 //Add New calculation icon
-                AddCalculation();
+                await BTsaveCalculation();
             }
             else
             {

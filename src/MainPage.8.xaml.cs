@@ -186,6 +186,8 @@ namespace SpectraSnap
                     LazyCalculation lc = new LazyCalculation(fileTitle);
                     // New entries go to the front of the list.
                     listOfCalculations.Insert(0, lc);
+                    // Reading it back puts it in SelectedCalculations (it is saved as shown).
+                    await lc.NotLazyLoadValue();
                     await Task.Delay(500);
                     Updater(true);
                 }

@@ -51,7 +51,7 @@ namespace SpectraSnap
 
         public static long lastBarGraphUpdate = 0;
 
-        private double[] newValues;
+        private double[] newValues = new double[0];
         private CancellationTokenSource UpdatetokenSource;
         private bool updatingGraphs = false;
         private static bool sending = false;
@@ -1356,11 +1356,11 @@ namespace SpectraSnap
                 {
                     if (aMeasurementList[0].SpectraData != null)
                     {
-                        aMeasurementList.Reverse(1, MeasurementList.Count - 1);
+                        aMeasurementList.Reverse(1, aMeasurementList.Count - 1);
                     }
                     else
                     {
-                        aMeasurementList.Reverse(0, MeasurementList.Count);
+                        aMeasurementList.Reverse(0, aMeasurementList.Count);
                     }
                 }
                 catch (Exception)
@@ -1368,7 +1368,7 @@ namespace SpectraSnap
                     if (aMeasurementList[0] == null)
                     {
                         aMeasurementList.RemoveAt(0);
-                        aMeasurementList.Reverse(0, MeasurementList.Count);
+                        aMeasurementList.Reverse(0, aMeasurementList.Count);
                     }
                 }
             }
