@@ -175,10 +175,14 @@ namespace SpectraSnap
                 {
                 }
             
-                // The cancel icon is set only when no network reported "Connected"; the connected
-                // icon is not set in this loop.
+                // The cancel icon is set when no network reported "Connected", and the World icon
+                // of MainPage.xaml comes back once one does.
                 if (ConnectedNetwork)
                 {
+                    await Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () =>
+                    {
+                        WifiIcon.Symbol = Symbol.World;
+                    });
                     continue;
                 }
 

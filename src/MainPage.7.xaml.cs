@@ -157,7 +157,8 @@ namespace SpectraSnap
 
                 ResetUILanguage(App.AppData.ApplicationSettings.Language);
 
-                InitialBrightness();
+                // The saved brightness, in percent, is applied on the 0 to 1 scale.
+                ApplyBrightness();
 
                 // A failed clock sync is logged and does not stop the rest of setup.
                 try

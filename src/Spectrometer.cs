@@ -1193,7 +1193,7 @@ namespace SpectraSnap
             {
                 LightControl(PinState.LOW, PinState.HIGH);
             }
-            await Task.Delay(App.AppData.ApplicationSettings.LampOffTime);
+            await Task.Delay(App.AppData.ApplicationSettings.LampOnTime);
             // A new integration time is chosen automatically, and the light reference is taken at
             // that time. The stored calibrated time then changes, which affects every later
             // calculation.

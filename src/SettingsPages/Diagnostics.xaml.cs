@@ -80,6 +80,7 @@ namespace SpectraSnap.SettingsPages
             // this call.
             updateGPS();
             SetLights();
+            ResetUILanguage(App.AppData.ApplicationSettings.Language);
         }
 
         /// <summary>
@@ -265,7 +266,8 @@ namespace SpectraSnap.SettingsPages
         }
 
         /// <summary>
-        /// Only a top-level file named exactly "FullAppData.xml" is removed. Every other file and
+        /// Removes the settings files: ApplicationSettings.xml and CalibrationSettings.xml with
+        /// their Temp and Bak copies, and the older combined FullAppData.xml. Every other file and
         /// folder is left in place.
         /// </summary>
         async private void ConfirmResetSettings_Tapped(object sender, TappedRoutedEventArgs e)
@@ -279,7 +281,7 @@ namespace SpectraSnap.SettingsPages
                     var sampleFiles = await localFolder.GetFilesAsync();
                     foreach (StorageFile Currentfile in sampleFiles)
                     {
-                        if (Currentfile.Name.Equals("FullAppData.xml"))
+                        if (Currentfile.Name.Equals("FullAppData.xml") || Currentfile.Name.EndsWith("ApplicationSettings.xml") || Currentfile.Name.EndsWith("CalibrationSettings.xml"))
                         {
                             Currentfile.DeleteAsync();
                         }
@@ -303,8 +305,8 @@ namespace SpectraSnap.SettingsPages
         }
 
         /// <summary>
-        /// Removes the settings file and every top-level folder except "Exceptions", so error logs
-        /// survive the reset. Top-level files other than FullAppData.xml are kept.
+        /// Removes the settings files, as Reset Settings does, and every top-level folder except
+        /// "Exceptions", so error logs survive the reset. Other top-level files are kept.
         /// </summary>
         async private void ConfirmResetEverything_Tapped(object sender, TappedRoutedEventArgs e)
         {
@@ -317,7 +319,7 @@ namespace SpectraSnap.SettingsPages
                     var sampleFiles = await localFolder.GetFilesAsync();
                     foreach (StorageFile Currentfile in sampleFiles)
                     {
-                        if (Currentfile.Name.Equals("FullAppData.xml"))
+                        if (Currentfile.Name.Equals("FullAppData.xml") || Currentfile.Name.EndsWith("ApplicationSettings.xml") || Currentfile.Name.EndsWith("CalibrationSettings.xml"))
                         {
                             Currentfile.DeleteAsync();
                         }

@@ -92,6 +92,7 @@ namespace SpectraSnap.SettingsPages
             
             updateTime();
             Utils.RTC.ReadRTCTime();
+            ResetUILanguage(App.AppData.ApplicationSettings.Language);
         }
 
         private void SetupTemperature()

@@ -22,6 +22,8 @@ namespace SpectraSnap.SettingsPages
 
 		private void GraphPage_Loaded(object sender, RoutedEventArgs e)
 		{
+			// The range selector and the range and peak text boxes are bound to these settings.
+			DataContext = MainPage.LineGraphSettings;
 			// Setting IsChecked raises the Checked or Unchecked handler, so loading with live
 			// preview on saves the settings file again.
 			if (App.AppData.ApplicationSettings.LivePreview)

@@ -14,7 +14,8 @@ namespace SpectraSnap.Utils
     /// Settings shown on the spectrum graph; every setter raises PropertyChanged with the
     /// property's own name so bound controls refresh.
     /// </summary>
-    public sealed class GraphSettings : INotifyPropertyChanged
+    [WinRT.GeneratedBindableCustomProperty]
+    public sealed partial class GraphSettings : INotifyPropertyChanged
     {
         private string iPAddress = "";
         private int minVisibleWavelength = 380;
