@@ -319,6 +319,7 @@ namespace SpectraSnap
         private async void Flyout_Opening(object sender, object e)
         {
             CheckforUSB();
+            CheckForUsbDrive();
         }
 
         private async void CheckforUSB()

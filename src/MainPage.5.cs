@@ -33,9 +33,9 @@ namespace SpectraSnap
                 foreach (var item in SelectedMeasurements)
                 {
                     // Blocks until every selected measurement has a value for each selected
-                    // calculation, asking Updater to recalculate and rechecking every 3.5 seconds;
-                    // if the counts never match this never ends.
-                    while (item.CalculationValues.Count != SelectedCalculations.Count)
+                    // calculation, asking Updater to recalculate and rechecking every 3.5 seconds.
+                    // Values kept for calculations no longer selected do not count.
+                    while (SelectedCalculations.Exists(c => !item.CalculationValues.ContainsKey(c.Title)))
                     {
                         UpdateCalcs = true;
                         Updater(false);

@@ -42,14 +42,13 @@ namespace SpectraSnap.Utils
                     Uploading = false;
                     return false;
                 }
-                // The array is sized one less than the first calculation's value count, but it is
-                // indexed by calculation position i. Each calculation supplies its value at index
-                // i+1.
-                double[] Value = new double[calculations[0].Values.Count() - 1];
+                // One value per calculation: this measurement's result for it, stored under the
+                // calculation's title when the bar graph computed it.
+                double[] Value = new double[calculations.Count()];
                 string[] Title = new string[calculations.Count()];
                 for (int i = 0; i < calculations.Count(); i++)
                 {
-                    Value[i] = calculations[i].Values[i + 1];
+                    Value[i] = m.CalculationValues[calculations[i].Title];
                     Title[i] = calculations[i].Title;
                 }
                 // The JSON is percent-encoded by hand (%7B is {, %22 is ", %20 is a space); only
