@@ -34,8 +34,7 @@ namespace SpectraSnap
             try //Load all data
             {
                 AddEvents();
-                await ReadAppData();
-                ApplySettings();
+                ReadAppData();
             }
             catch (Exception ex)
             {
@@ -51,7 +50,7 @@ namespace SpectraSnap
             GPS.GPSLocked += GPS_GPSLocked;
         }
 
-        private async Task ReadAppData()
+        private async void ReadAppData()
         {
             StorageFolder local = ApplicationData.Current.LocalFolder;
 
@@ -129,6 +128,7 @@ namespace SpectraSnap
             }
 
             CheckData();
+            ApplySettings();
         }
         
         /// <summary>
