@@ -57,7 +57,7 @@ namespace SpectraSnap
                 try
                 {
                     // In Scope mode the measurement is triggered but never saved.
-                    if (App.AppData.ApplicationSettings.Mode != "Scope")
+                    if (!App.AppData.ApplicationSettings.Mode.StartsWith("Scope"))
                     {
                         while (!Spectrometer.AutoMeasurementReady) await Task.Delay(100); ;
                         bool done = false;

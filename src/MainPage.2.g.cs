@@ -21,7 +21,7 @@ namespace SpectraSnap {
                 var measurement = Task.Run(() => Spectrometer.StartMeasurement());
                 await Task.Delay(100);
 
-                if (App.AppData.ApplicationSettings.Mode != "Scope")
+                if (!App.AppData.ApplicationSettings.Mode.StartsWith("Scope"))
                 {
                     while (StartedReading)
                     {

@@ -40,7 +40,7 @@ namespace SpectraSnap
                 return false;
             }
 
-            if (tempLiveMeasurement.Mode == "Scope(Transmittance)" || tempLiveMeasurement.Mode == "Scope(Reflectance)")
+            if (tempLiveMeasurement.Mode == "Scope")
             {
                 return false;
             }
