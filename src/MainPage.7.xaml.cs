@@ -120,6 +120,11 @@ namespace SpectraSnap
                 {
                     GetSerialNumber();
                 }
+                else
+                {
+                    // A saved serial number reaches the upload as GetSerialNumber would hand it on.
+                    SpectraSnap.Utils.Taldevio.SerialNumber = App.AppData.ApplicationSettings.SerialNumber;
+                }
 
                 CalcUtils.getSystemCalculations();
                 DefaultIndices = new List<Calculation>(CalcUtils.result);
