@@ -71,8 +71,8 @@ namespace SpectraSnap
         private long lastKeyPressTime;
 
         // Graph layout and colour picker
-        public static double DesiredBarGraphHeight;
-        public static int viewMode = 0;
+        public static double DesiredBarGraphHeight = 250;
+        public static int viewMode = 1;
         public static bool lineloaded = false;
         // Which colour the picker edits: 0 none, 1 bar, 2 title.
         public static int colorSelector = 0;

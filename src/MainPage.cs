@@ -26,6 +26,7 @@ namespace SpectraSnap {
             CurrentPage = this;
             RefreshList += MainPage_RefreshList;
             Measurements.ItemsSource = listOfMeasurements;
+            ContentFrame.Navigate(typeof(MeasurePage));
             InitializeBrightness();
             SetupSystem();
             CalcQuery_ContentsChanged(null, null);

@@ -46,6 +46,7 @@ namespace SpectraSnap
         public MeasurePage()
         {
             this.InitializeComponent();
+            LineGraph.AddMeasurement(MainPage.between);
             this.Loaded += MeasurePage_Loaded;
             Spectrometer.DataArrived += Spectrometer_DataArrived;
             MainPage.Updater += MainPage_Updater;
@@ -401,10 +402,7 @@ namespace SpectraSnap
                 Task.Run(() => this.Dispatcher.RunAsync(CoreDispatcherPriority.Low, () =>
                    {
                        LineGraph.UpdateGraphs();
-                       if (LineGraph.Measurements.Count != 0)
-                       {
-                           BarGraph.UpdateGraph(MainPage.SelectedMeasurements, MainPage.SelectedCalculations, LineGraph.Measurements[0]);
-                       }
+                       BarGraph.UpdateGraph(MainPage.SelectedMeasurements, MainPage.SelectedCalculations, LineGraph.Measurements[0]);
                    }
                ));
             }
