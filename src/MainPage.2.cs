@@ -59,7 +59,13 @@ namespace SpectraSnap
                     // In Scope mode the measurement is triggered but never saved.
                     if (!App.AppData.ApplicationSettings.Mode.StartsWith("Scope"))
                     {
-                        while (!Spectrometer.AutoMeasurementReady) await Task.Delay(100); ;
+                        // A stop during the measurement ends the series without a save.
+                        while (!Spectrometer.AutoMeasurementReady && !Spectrometer.AbortAutoMeasurement) await Task.Delay(100); ;
+                        if (Spectrometer.AbortAutoMeasurement)
+                        {
+                            Spectrometer.abortAutoMeasurement = false;
+                            break;
+                        }
                         bool done = false;
                         // Retries the save every 50 ms until SaveFullMeasurement reports success.
                         while (!done)
@@ -71,8 +77,8 @@ namespace SpectraSnap
                 }
                 catch(Exception ex) { }
 
-                // Pause between consecutive measurements, taken from settings, in milliseconds.
-                await Task.Delay(App.AppData.ApplicationSettings.AutoSaveTimeBetween);
+                // Pause between consecutive measurements, taken from settings, in seconds.
+                await Task.Delay(App.AppData.ApplicationSettings.AutoSaveTimeBetween * 1000);
             }
             // Runs after the loop whether it finished all measurements or was aborted.
             Spectrometer.DeleteTrace();

@@ -72,6 +72,7 @@ namespace SpectraSnap {
                     if (TagScanned)
                     {
                         newMeasurementTag = "";
+                        MeasurementButton.IsEnabled = true;
                     }
                 }
                 catch

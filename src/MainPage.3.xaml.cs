@@ -99,6 +99,7 @@ namespace SpectraSnap
                 // This still reports success.
                 if (!NewMeasurementUpdated)
                 {
+                    SavingMeasurement = false;
                     return true;
                 }
 
@@ -263,8 +264,9 @@ namespace SpectraSnap
             
             Color newMeasurementColor = CreateRandomColor();
 
-            // Uses the latitude and longitude fields, unquoted and with no 20-second age check.
-            newMeasurementToSave.Coordinates = GPS.Latitude + "," + GPS.Longitude;
+            // Uses the latitude and longitude fields, quoted as SaveFullMeasurement does, with no
+            // 20-second age check.
+            newMeasurementToSave.Coordinates = "\"" + GPS.Latitude + "," + GPS.Longitude + "\"";
 
             newMeasurementToSave.Version = GetAppVersion();
             newMeasurementToSave.Color = newMeasurementColor;
@@ -327,27 +329,29 @@ namespace SpectraSnap
         }
 
         /// <summary>
-        /// Runs the auto-save first when that mode is on, then starts the next measurement unless
-        /// reading was aborted. As async void, callers cannot await it or catch its exceptions.
+        /// Starts the live reading unless reading was aborted, then, when auto-save is on, saves
+        /// its first new frame. As async void, callers cannot await it or catch its exceptions.
         /// </summary>
         public async void StartReadingData()
         {
-            if (App.AppData.ApplicationSettings.AutoSaveMode)
-            {
-                await AutoMeasurementWork();
-            }
-
             if (Spectrometer.AbortReading)
             {
                 return;
             }
 
+            // Only a frame of this reading counts as new.
+            NewMeasurementUpdated = false;
             // Started on the thread pool and not awaited, so a blocking measurement does not hold
             // the UI thread.
             Task.Run(() =>
             {
                 Spectrometer.StartMeasurement();
             });
+
+            if (App.AppData.ApplicationSettings.AutoSaveMode)
+            {
+                await AutoMeasurementWork();
+            }
         }
 
         private void ResizeButton_Tapped(object sender, TappedRoutedEventArgs e)

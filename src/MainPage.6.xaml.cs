@@ -320,6 +320,8 @@ namespace SpectraSnap
                     else
                     {
                         MeasurementButton.IsEnabled = false;
+                        SingleTaken = true;
+                        StartedReading = true;
                         SingleMeasurement(true);
                     }
                 }

@@ -1135,12 +1135,13 @@ namespace SpectraSnap
                 // same pin state as a reflectance sample. Subtracting it from a sample therefore
                 // removes stray light from the lit lamp.
                 LightControl(PinState.HIGH, PinState.LOW);
+                await Task.Delay(App.AppData.ApplicationSettings.LampOnTime);
             }
             else
             {
                 LightControl(PinState.HIGH, PinState.HIGH);
+                await Task.Delay(App.AppData.ApplicationSettings.LampOffTime);
             }
-            await Task.Delay(App.AppData.ApplicationSettings.LampOffTime);
             if (Mode == "Reflectance")
             {
                 MeasurementResult.Values = MainPage.Avantes.CalibrationMeasurement(MainPage.CalibratedIntegrationTimeR, 0, 20);

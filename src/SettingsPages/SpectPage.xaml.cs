@@ -46,10 +46,10 @@ namespace SpectraSnap.SettingsPages {
                     var x = (int)App.AppData.ApplicationSettings.IntegrationTime;
                     IntegrationTimeComboBox.Text = x.ToString();
                     // Splits the time into the whole box and the decimal box. For 5.25: x = 5, y =
-                    // 0.25, z = "0.25" → "25". Floating-point error in the subtraction can give
-                    // extra digits, which the decimal box's four-place limit then restricts.
+                    // 0.25, z = "0.25" → "25". Fifteen significant digits drop the floating-point
+                    // error of the subtraction, so 2.3 gives "0.3", not "0.2999999999999998".
                     var y = App.AppData.ApplicationSettings.IntegrationTime - x;
-                    var z = y.ToString();
+                    var z = y.ToString("G15");
                     if (z.Contains("0."))
                         z = z.Replace("0.", "");
 
