@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Windows.ApplicationModel.Core;
 using Windows.Storage;
 using Windows.UI.Core;
+using Windows.UI.Xaml;
 
 namespace SpectraSnap
 {
@@ -45,28 +46,50 @@ namespace SpectraSnap
         public event PropertyChangedEventHandler PropertyChanged;
         public void OnPropertyChanged(string name)
         {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+            if (PropertyChanged != null)
+            {
+                PropertyChanged(this, new PropertyChangedEventArgs(name));
+            }
         }
 
         public Task NotLazyLoadValue()
         {
             // A read that failed, say of a file still being written, is tried again.
-            lock (this)
-                return loading = loading == null || loading.IsFaulted ? Load() : loading;
+            if (loading == null || loading.IsFaulted)
+            {
+                loading = Load();
+            }
+            return loading;
         }
 
         async Task Load()
         {
             StorageFolder folder = await ApplicationData.Current.LocalFolder.CreateFolderAsync("XmlMeasurements", CreationCollisionOption.OpenIfExists);
-            measurement = await XmlIO.ReadObjectFromXmlFileAsync<Measurement>(fileName, folder);
+            Measurement read = await XmlIO.ReadObjectFromXmlFileAsync<Measurement>(fileName, folder);
+            // Every file is saved as shown; it is shown again only if the record of what is shown
+            // names it.
+            if (App.AppData.SelectedMeasurements.Contains(fileName))
+            {
+                read.IsSelectedVisiblity = Visibility.Visible;
+            }
+            else
+            {
+                read.IsSelectedVisiblity = Visibility.Collapsed;
+            }
+            measurement = read;
             lock (LazyList)
+            {
                 LazyList.Add(this);
+            }
             // Like Measurement's own notifications, the row and the listeners hear of it on the
             // UI thread, whichever thread read the file.
             await CoreApplication.Views[0].Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () =>
             {
                 OnPropertyChanged("MeasurementDataAllAccess");
-                MeasurementAddedToLazyList?.Invoke(measurement);
+                if (MeasurementAddedToLazyList != null)
+                {
+                    MeasurementAddedToLazyList(measurement);
+                }
             });
         }
 
@@ -74,15 +97,21 @@ namespace SpectraSnap
         {
             bool removed;
             lock (LazyList)
+            {
                 removed = LazyList.Remove(it);
-            if (removed)
-                MeasurementRemovedFromLazyList?.Invoke(it.measurement);
+            }
+            if (removed && MeasurementRemovedFromLazyList != null)
+            {
+                MeasurementRemovedFromLazyList(it.measurement);
+            }
         }
 
         public static void DeleteAllFromList()
         {
             lock (LazyList)
+            {
                 LazyList.Clear();
+            }
         }
     }
 
@@ -120,10 +149,15 @@ namespace SpectraSnap
         public Task NotLazyLoadValue()
         {
             if (fileName == null)
+            {
                 return Task.CompletedTask;
+            }
             // A read that failed, say of a file still being written, is tried again.
-            lock (this)
-                return loading = loading == null || loading.IsFaulted ? Load() : loading;
+            if (loading == null || loading.IsFaulted)
+            {
+                loading = Load();
+            }
+            return loading;
         }
 
         async Task Load()
@@ -132,8 +166,14 @@ namespace SpectraSnap
             calculation = await XmlIO.ReadObjectFromXmlFileAsync<Calculation>(fileName, folder);
             await CoreApplication.Views[0].Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () =>
             {
-                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("CalculationAccess"));
-                CalculationAddedToLazyList?.Invoke(calculation);
+                if (PropertyChanged != null)
+                {
+                    PropertyChanged(this, new PropertyChangedEventArgs("CalculationAccess"));
+                }
+                if (CalculationAddedToLazyList != null)
+                {
+                    CalculationAddedToLazyList(calculation);
+                }
             });
         }
     }

@@ -133,6 +133,7 @@ namespace SpectraSnap
                         {
                             // Merges the items now shown back into originalList so it holds the
                             // full unfiltered set before the list is rebuilt from it.
+                            int newest = 0;
                             foreach (LazyListItem item in listOfMeasurements)
                             {
                                 if (originalList.Contains(item))
@@ -143,8 +144,8 @@ namespace SpectraSnap
                                 }
                                 else
                                 {
-                                    int index = originalList.IndexOf(item);
-                                    originalList.Insert(index, item);
+                                    // A row saved since the list was kept goes in as the newest.
+                                    originalList.Insert(newest++, item);
                                 }
                             }
                             // If originalList was never filled, the current list is taken as the
@@ -153,6 +154,8 @@ namespace SpectraSnap
                             {
                                 originalList = new ObservableCollection<LazyListItem>(listOfMeasurements);
                             }
+                            // Rows deleted meanwhile, filtered or not, stay out.
+                            originalList = new ObservableCollection<LazyListItem>(originalList.Where(x => File.Exists(x.fileName)));
                             listOfMeasurements.Clear();
                             listOfMeasurements = new ObservableCollection<LazyListItem>(originalList);
                             // Refreshing with null first and then with the new collection makes
@@ -185,6 +188,7 @@ namespace SpectraSnap
                         if (originalList.Count == 0) originalList = new ObservableCollection<LazyListItem>(listOfMeasurements);
                         else
                         {
+                            int newest = 0;
                             foreach (LazyListItem item in listOfMeasurements)
                             {
                                 if (originalList.Contains(item))
@@ -195,8 +199,8 @@ namespace SpectraSnap
                                 }
                                 else
                                 {
-                                    int index = originalList.IndexOf(item);
-                                    originalList.Insert(index, item);
+                                    // A row saved since the list was kept goes in as the newest.
+                                    originalList.Insert(newest++, item);
                                 }
                             }
                         }

@@ -112,7 +112,8 @@ namespace SpectraSnap
         }
 
         /// <summary>
-        /// A saved measurement that was shown when it was saved is selected again once it is read.
+        /// A measurement that App.AppData.SelectedMeasurements names is selected again once it is
+        /// read.
         /// </summary>
         private void LazyListItem_MeasurementAddedToLazyList(Measurement aMeasurement)
         {

@@ -144,7 +144,8 @@ namespace SpectraSnap {
 
         /// <summary>
         /// Brings listOfMeasurements in step with the XmlMeasurements folder after it changed: rows
-        /// whose file is gone leave the list, and ReadAllData adds the new files.
+        /// whose file is gone leave the list, and, unless a filter is on, ReadAllData adds the new
+        /// files.
         /// </summary>
         private async void Clean()
         {
@@ -155,7 +156,12 @@ namespace SpectraSnap {
                     await Dispatcher.RunAsync(CoreDispatcherPriority.Low, () => listOfMeasurements.Remove(item));
                 }
             }
-            await ReadAllData(null);
+            string filter = "";
+            await Dispatcher.RunAsync(CoreDispatcherPriority.Low, () => filter = FilterTextBox.Text);
+            if (filter == "" || filter == "*")
+            {
+                await ReadAllData(null);
+            }
         }
 
         /// <summary>

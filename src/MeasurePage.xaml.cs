@@ -566,7 +566,7 @@ namespace SpectraSnap
                     all.Add(elem);
                 // When every stored measurement is being deleted, the lists are cleared and all
                 // files in the folder are removed in bulk instead of one at a time.
-                if (all.Count == MainPage.listOfMeasurements.Count)
+                if (all.Count == (await localFolder.GetFilesAsync()).Count)
                 {
                     if (MainPage.listOfMeasurements.Count != 0)
                     {
