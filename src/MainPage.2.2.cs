@@ -26,6 +26,9 @@ namespace SpectraSnap
                 ExportWindow.Visibility = Visibility.Visible;
             });
 
+            // Each measurement is sent with its own values, so they are computed first.
+            await WaitForCalculationValues();
+
             // Upload is awaited outside the dispatcher, so the UI stays responsive while it runs.
             if (await SpectraSnap.Utils.Taldevio.Upload(SelectedMeasurements, SelectedCalculations))
             {

@@ -672,8 +672,8 @@ namespace SpectraSnap
         private void Arduino_OnAnalogPinUpdated(string pin, ushort value)
         {
             // A1 returns before the two-second gate, so on device type 1 every cooler reading is
-            // handled; other device types ignore A1. A3 is processed and then falls through to the
-            // gate.
+            // handled; other device types ignore A1. A3 is handled on every reading too: the gate
+            // is the battery pin's alone.
             if (pin == "A1")
             {
                 if (App.DeviceType == 1)
@@ -686,10 +686,9 @@ namespace SpectraSnap
             }
 
             // Ticks are 100 ns, so dividing by 10,000,000 gives whole seconds as a truncated long,
-            // and passing 1.93 needs at least 2 full seconds. The timestamp is renewed for
-            // whichever pin gets here, so an A3 reading can take the slot and an A7 reading in
-            // that window is skipped.
-            if ((DateTime.Now.Ticks - lastAnalogUpdate) / 10000000L > 1.93)
+            // and passing 1.93 needs at least 2 full seconds. Only A7 readings renew the
+            // timestamp, so the A3 reading just before each one cannot take its slot.
+            if (pin.Equals("A7") && (DateTime.Now.Ticks - lastAnalogUpdate) / 10000000L > 1.93)
             {
                 lastAnalogUpdate = DateTime.Now.Ticks;
 

@@ -28,24 +28,7 @@ namespace SpectraSnap
                 ExportProgressBar.Value = 0;
             });
 
-            try
-            {
-                foreach (var item in SelectedMeasurements)
-                {
-                    // Blocks until every selected measurement has a value for each selected
-                    // calculation, asking Updater to recalculate and rechecking every 3.5 seconds.
-                    // Values kept for calculations no longer selected do not count.
-                    while (SelectedCalculations.Exists(c => !item.CalculationValues.ContainsKey(c.Title)))
-                    {
-                        UpdateCalcs = true;
-                        Updater(false);
-                        await Task.Delay(3500);
-                    }
-                }
-            }
-            catch (Exception)
-            {
-            }
+            await WaitForCalculationValues();
 
             // Calibration, raw and calculations exports are not awaited, so they run alongside
             // each other and may still be running when the window closes.
@@ -102,7 +85,29 @@ namespace SpectraSnap
             
         }
 
-
+        /// <summary>
+        /// Blocks until every selected measurement has a value for each selected calculation,
+        /// asking Updater to recalculate and rechecking every 3.5 seconds. Values kept for
+        /// calculations no longer selected do not count.
+        /// </summary>
+        private async Task WaitForCalculationValues()
+        {
+            try
+            {
+                foreach (var item in SelectedMeasurements)
+                {
+                    while (SelectedCalculations.Exists(c => !item.CalculationValues.ContainsKey(c.Title)))
+                    {
+                        UpdateCalcs = true;
+                        Updater(false);
+                        await Task.Delay(3500);
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
 
     }
 }

@@ -217,11 +217,9 @@ namespace SpectraSnap.Utils
 
             stringBuilder.Append(Environment.NewLine);
             double dVal = 0.0;
-            // Sorts by year, then day, hour, minute and second, then reverses, giving newest
-            // first. Milliseconds are ignored, so rows within the same second come out in reverse
-            // of their input order. DateTime.Parse throws on a date it cannot read, which stops
-            // the whole export.
-            var SortedData = MainPage.SelectedMeasurements.OrderBy(x => DateTime.Parse(x.Date).Year).ThenBy(x => DateTime.Parse(x.Date).Date).ThenBy(x => DateTime.Parse(x.Date).Hour).ThenBy(x => DateTime.Parse(x.Date).Minute).ThenBy(x => DateTime.Parse(x.Date).Second).Reverse();
+            // Sorts by the sDate stamp, yyyyMMddHHmmssfff, then reverses, giving newest first.
+            // Unlike Date, the stamp reads the same whatever culture the measurement was saved in.
+            var SortedData = MainPage.SelectedMeasurements.OrderBy(x => x.sDate).Reverse();
 
             // ElementAt on the reversed sequence is re-evaluated on each access. Cost grows with
             // the square of the row count.
@@ -336,8 +334,8 @@ namespace SpectraSnap.Utils
 
             stringBuilder.Append(Environment.NewLine);
 
-            // Same ordering as the calculations export: newest first, down to the second.
-            var SortedData = SelectedList.OrderBy(x => DateTime.Parse(x.Date).Year).ThenBy(x => DateTime.Parse(x.Date).Date).ThenBy(x => DateTime.Parse(x.Date).Hour).ThenBy(x => DateTime.Parse(x.Date).Minute).ThenBy(x => DateTime.Parse(x.Date).Second).Reverse();
+            // Same ordering as the calculations export: newest first by the sDate stamp.
+            var SortedData = SelectedList.OrderBy(x => x.sDate).Reverse();
             Measurement mes = null;
 
             for (int i = 0; i < SortedData.Count(); i++)
@@ -579,8 +577,8 @@ namespace SpectraSnap.Utils
 
             stringBuilder.Append(Environment.NewLine);
 
-            // Same ordering as the other exports: newest first, down to the second.
-            var SortedData = SelectedList.OrderBy(x => DateTime.Parse(x.Date).Year).ThenBy(x => DateTime.Parse(x.Date).Date).ThenBy(x => DateTime.Parse(x.Date).Hour).ThenBy(x => DateTime.Parse(x.Date).Minute).ThenBy(x => DateTime.Parse(x.Date).Second).Reverse();
+            // Same ordering as the other exports: newest first by the sDate stamp.
+            var SortedData = SelectedList.OrderBy(x => x.sDate).Reverse();
 
             for (int i = 0; i < SortedData.Count(); i++)
             {

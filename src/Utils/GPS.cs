@@ -126,8 +126,8 @@ namespace SpectraSnap.Utils
             serialDevice.Dispose();
             serialDevice = null;
 
-            // dataWriter stays set, so ReadAsync will not create new reader and writer objects on
-            // the next connection.
+            // Both are cleared, so ReadAsync makes new ones on the next connection's streams.
+            dataWriter = null;
             dataReader = null;
         }
         void SerialDevice_ErrorReceived(SerialDevice sender, ErrorReceivedEventArgs args)
@@ -169,6 +169,8 @@ namespace SpectraSnap.Utils
                 // MainPage GPS instance.
                 serialDevice.Dispose();
                 serialDevice = null;
+                // The reader and writer of the old port are dropped with it.
+                dataWriter = null;
                 Task.Delay(500).Wait();
                 MainPage.GPSsystem.ConnectGPS();
             }
@@ -231,9 +233,12 @@ namespace SpectraSnap.Utils
                                 GPS.ReceivingData = true;
 
                                 int pos = 0;
-                                // Only the last GGA sentence in the buffer is used. If there is
-                                // none, l1 is -1 and Substring throws.
+                                // Only the last GGA sentence in the buffer is used. With none, or
+                                // with only the one at the start that the last pass kept, the
+                                // buffer waits for more data.
                                 int l1 = GPS.stringBuffer.LastIndexOf("GGA");
+                                if (l1 < 1)
+                                    return;
 
                                 // string contin first data block to be deleted after we process it
                                 string deleteMeAfterProc = GPS.stringBuffer.Substring(0, l1);
