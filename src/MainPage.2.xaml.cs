@@ -170,7 +170,7 @@ namespace SpectraSnap
             {
                 if (Avantes == null)
                 {
-                    _ = Task.Delay(1000);
+                    Task.Delay(1000).Wait();
 
                 }
                 // GetConfig is tried twice, and the first failure is logged. If the second try
@@ -247,7 +247,6 @@ namespace SpectraSnap
                             selector = UsbBaudRateAndPin.PIC32maxArduino;
                         else
                             selector = UsbBaudRateAndPin.UruginSolAGT;
-                        selector = UsbBaudRateAndPin.UruginSolAGT;
                         DeviceInformationCollection deviceList = null;
                         int wart = 10;
                         while (deviceList == null && wart > 0)
