@@ -19,6 +19,9 @@ namespace SpectraSnap
                 (Resources["SelectFlyout"] as Windows.UI.Xaml.Controls.Flyout).Hide();
             });
 
+            // Set before selection starts so the polling loop starts even if selection has not yet
+            // begun, and a selection that finishes at once still clears it.
+            MeasurePage.SelectingAll = true;
             // Selection runs on a worker thread so the polling loop below can refresh the bar in
             // the meantime.
             _ = Task.Run(async () =>
@@ -46,8 +49,6 @@ namespace SpectraSnap
         /// </summary>
         public async Task ShowMeasurementsUpdating()
         {
-            // Set before polling so the loop starts even if selection has not yet begun.
-            MeasurePage.SelectingAll = true;
             while (MeasurePage.SelectingAll)
             {
                 await Task.Delay(500);

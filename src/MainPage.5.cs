@@ -30,22 +30,24 @@ namespace SpectraSnap
 
             await WaitForCalculationValues();
 
-            // Calibration, raw and calculations exports are not awaited, so they run alongside
-            // each other and may still be running when the window closes.
-            _ = exportObject.ExportCalibrationData(SelectedMeasurements, ExportToNetwork).ContinueWith(async (t) =>
+            // The four exports run alongside each other. Each one advances the bar only when it
+            // has written its file, and its task below fails when the export failed.
+            Task calibrationExport = exportObject.ExportCalibrationData(SelectedMeasurements, ExportToNetwork).ContinueWith(async (t) =>
             {
+                await t;
                 await Dispatcher.RunAsync(Windows.UI.Core.CoreDispatcherPriority.Normal, () =>
                 {
                     ExportProgressBar.Value = ExportProgressBar.Value + 1;
                 });
-            });
-            _ = exportObject.ExportRawData(SelectedMeasurements, ExportToNetwork).ContinueWith(async (t) =>
+            }).Unwrap();
+            Task rawExport = exportObject.ExportRawData(SelectedMeasurements, ExportToNetwork).ContinueWith(async (t) =>
             {
+                await t;
                 await Dispatcher.RunAsync(Windows.UI.Core.CoreDispatcherPriority.Normal, () =>
                 {
                     ExportProgressBar.Value = ExportProgressBar.Value + 1;
                 });
-            });
+            }).Unwrap();
 
 
             // This step advances the bar without waiting for any export.
@@ -54,29 +56,41 @@ namespace SpectraSnap
                 ExportProgressBar.Value = ExportProgressBar.Value + 1;
             });
 
-            _ = exportObject.ExportCalculationsData(SelectedMeasurements, ExportToNetwork).ContinueWith(async (t) =>
+            Task calculationsExport = exportObject.ExportCalculationsData(SelectedMeasurements, ExportToNetwork).ContinueWith(async (t) =>
             {
+                await t;
                 await Dispatcher.RunAsync(Windows.UI.Core.CoreDispatcherPriority.Normal, () =>
                 {
                     ExportProgressBar.Value = ExportProgressBar.Value + 1;
                 });
-            });
-            // Only the adjusted data export is awaited; the awaited task covers its continuation
-            // starting, not the dispatcher update inside it.
-            await exportObject.ExportAdjustedData(SelectedMeasurements, ExportToNetwork).ContinueWith(async (t) =>
+            }).Unwrap();
+            Task adjustedExport = exportObject.ExportAdjustedData(SelectedMeasurements, ExportToNetwork).ContinueWith(async (t) =>
             {
+                await t;
                 await Dispatcher.RunAsync(Windows.UI.Core.CoreDispatcherPriority.Normal, () =>
                 {
                     ExportProgressBar.Value = ExportProgressBar.Value + 1;
                 });
 
-            });
+            }).Unwrap();
 
-            // Closes the window half a second after showing the finished text, whatever the
-            // unawaited exports are doing.
+            // Waits for all four exports, so the window reports the end only once every file is
+            // written, and reports a failed export as failed.
+            string exportResult = "Export Finished";
+            try
+            {
+                await Task.WhenAll(calibrationExport, rawExport, calculationsExport, adjustedExport);
+            }
+            catch (Exception e)
+            {
+                ExceptionLogging(e, "ExportMeasurements");
+                exportResult = "Export Failed";
+            }
+
+            // Closes the window half a second after showing the result.
             await Dispatcher.RunAsync(Windows.UI.Core.CoreDispatcherPriority.Normal, async () =>
             {
-                ExportHeader.Text = "Export Finished";
+                ExportHeader.Text = exportResult;
                 ExportProgressBar.Value = ExportProgressBar.Value + 1;
                 await Task.Delay(500);
                 ExportWindow.Visibility = Visibility.Collapsed;

@@ -77,6 +77,7 @@ namespace SpectraSnap
             }
             catch (Exception ex)
             {
+                ExceptionLogging(ex, "ReadAppData, FullAppData.xml");
             }
 
             // Read Calibration Data

@@ -213,6 +213,7 @@ namespace SpectraSnap
             }
             catch (Exception e)
             {
+                ExceptionLogging(e, "ApplySettings");
             }
         }
     }
