@@ -230,8 +230,10 @@ namespace SpectraSnap
             }
             // The filter text is placed inside a findstr regular expression: quotes are stripped
             // so it cannot close the quoted argument early, and each "*" becomes ".*" so it acts
-            // as a wildcard. /M prints only the names of files whose Tag element matches.
-            ProcessStartInfo startInfo = new ProcessStartInfo(@"c:\windows\system32\findstr.exe", "/M \".*<Tag>.*" + filter.Replace("\"", "").Replace("*", ".*")+".*</Tag>\" " + Path.Combine(searchFolder.Path, "*") );
+            // as a wildcard. /R /C: keeps it one expression even when it holds spaces, and the
+            // folder path is quoted for the same reason. /M prints only the names of files whose
+            // Tag element matches.
+            ProcessStartInfo startInfo = new ProcessStartInfo(@"c:\windows\system32\findstr.exe", "/M /R /C:\".*<Tag>.*" + filter.Replace("\"", "").Replace("*", ".*")+".*</Tag>\" \"" + Path.Combine(searchFolder.Path, "*") + "\"" );
             Process process = new Process();
             process.StartInfo = startInfo;
             process.StartInfo.RedirectStandardOutput = true;

@@ -30,9 +30,10 @@ namespace SpectraSnap
             {
                 return false;
             }
-            // Only an equation made up entirely of digits reaches the test run. Anything else
-            // shows the error block, disables saving and returns false.
-            if (calc.Equation.All(char.IsDigit) & (char.IsDigit(calc.Equation.Last()) || calc.Equation.Last() == ')'))
+            // Only an equation made up of letters, digits, spaces, '.', ',', '+', '-', '*', '/' and
+            // parentheses, ending in a digit or ')', reaches the test run. Anything else shows the
+            // error block, disables saving and returns false.
+            if (calc.Equation.All(x => Char.IsLetterOrDigit(x) || Char.IsWhiteSpace(x) || Char.IsSeparator(x) || x == '.' || x == '+' || x == '-' || x == '/' || x == ',' || x == '*' || x == '(' || x == ')') & (char.IsDigit(calc.Equation.Last()) || calc.Equation.Last() == ')'))
             {
                 calculations = new List<Calculation>();
 
@@ -52,7 +53,8 @@ namespace SpectraSnap
                 // Null measurements and those with an empty or null date are left out of the test
                 // input.
                 List<Measurement> colInput = SelectedMeasurements.Where(x => x != null && x.Date != null && x.Date != "").ToList();
-                if (FakeMeasurement.ReflectanceData != null)
+                // A fake reflectance measurement is built once, on the first test, and kept.
+                if (FakeMeasurement.ReflectanceData == null)
                 {
                     Measurement fake = new Measurement();
                     DateTime date = DateTime.Now;
@@ -72,6 +74,7 @@ namespace SpectraSnap
                     {
                         fake.ReflectanceData.AdjustedValues[i] = rand.NextDouble();
                     }
+                    FakeMeasurement = fake;
                 }
                 // FakeMeasurement always goes first, so the test run has at least one measurement
                 // even when none are selected.

@@ -114,10 +114,13 @@ namespace SpectraSnap {
 
         /// <summary>
         /// Debounces query change notifications so Clean runs once after a burst of changes. A call
-        /// first spins in 20 ms steps while another call holds the QueryModifying flag.
+        /// takes its ticket first, then spins in 20 ms steps while another call holds the
+        /// QueryModifying flag.
         /// </summary>
         private async void Query_ContentsChanged(IStorageQueryResultBase sender, object args)
         {
+            queryingTest++;
+            int valetocompare = queryingTest;
             while (QueryModifying)
             {
                 Thread.Sleep(20);
@@ -125,8 +128,6 @@ namespace SpectraSnap {
 
             QueryModifying = true;
 
-            queryingTest++;
-            int valetocompare = queryingTest;
             await Task.Delay(400);
             // Each call takes a ticket from the counter, and only the call whose ticket is still
             // current after 400 ms starts Clean. Example: three notifications within 400 ms raise
