@@ -231,8 +231,8 @@ namespace SpectraSnap.Utils
 					Type = "Reflectance",
 					TitleColor = Windows.UI.Colors.Black
 				});
-				// The denominator is a ratio, not a sum, and it uses R455 while the numerator uses
-				// R445, so this entry needs three distinct bands.
+				// Both terms subtract R445, so this entry needs three distinct bands: R750, R705 and
+				// R445.
 				result.Add(new Calculation()
 				{
 				  Title = "MRESRI",
@@ -240,7 +240,7 @@ namespace SpectraSnap.Utils
 				  Category = "Narrowband Greenness",
 				  Notes = "The value of this index ranges from 0 to 30. The common range for green vegetation is 2 to 8. ",
 				  Mask = "0.#",
-				  Equation = "(R705 - R445) / (R705 / R455)",
+				  Equation = "(R750 - R445) / (R705 - R445)",
 					Color = Windows.UI.Color.FromArgb(255, 200, 10, 10),
 					Type = "Reflectance",
 					TitleColor = Windows.UI.Colors.Black
@@ -326,7 +326,7 @@ namespace SpectraSnap.Utils
 				  Category = "Leaf Pigments",
 				  Notes = "The value of this index ranges from 0 to 2. The common range for green vegetation is 0.8 to 1.8.  Penuelas et al. (1995)",
 				  Mask = "0.##",
-				  Equation = "(R800 - R445) / (R800 + R680)",
+				  Equation = "(R800 - R445) / (R800 - R680)",
 					Color = Windows.UI.Colors.IndianRed,
 					Type = "Reflectance",
 					TitleColor = Windows.UI.Colors.Black
