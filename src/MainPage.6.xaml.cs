@@ -58,8 +58,8 @@ namespace SpectraSnap
             try
             {
                 // FullAppData.xml holds settings in the combined format; they are written out as
-                // the two separate files and the combined file is deleted, so this migration runs
-                // only once.
+                // the two separate files and the combined file is deleted once both are saved, so
+                // this migration runs until it has succeeded once.
                 IStorageItem mostrecentsave = await local.TryGetItemAsync("FullAppData.xml");
                 if (mostrecentsave != null)
                 {
@@ -68,9 +68,11 @@ namespace SpectraSnap
                     app = null;
                     ReloadData();
                     SwitchFiles();
-                    XmlIO.SaveObjectToXml(App.AppData.CalibrationSettings, "CalibrationSettings.xml", local);
-                    XmlIO.SaveObjectToXml(App.AppData.ApplicationSettings, "ApplicationSettings.xml", local);
-                    await mostrecentsave.DeleteAsync();
+                    bool saved = await XmlIO.SaveObjectToXml(App.AppData.CalibrationSettings, "CalibrationSettings.xml", local);
+                    if (await XmlIO.SaveObjectToXml(App.AppData.ApplicationSettings, "ApplicationSettings.xml", local) && saved)
+                    {
+                        await mostrecentsave.DeleteAsync();
+                    }
                 }
 
                 mostrecentsave = null;

@@ -93,8 +93,7 @@ namespace SpectraSnap
     {
         public static T ReadObjectFromXmlFile<T>(string filename, StorageFolder aFolder)
         {
-            // Always reads from LocalFolder, whatever aFolder is passed.
-            StorageFolder folder = ApplicationData.Current.LocalFolder;
+            StorageFolder folder = aFolder;
             // isThere is not consulted; a missing file makes GetFileAsync throw.
             bool isThere = File.Exists(folder.Path + "\\" + filename);
             T returnValue = default(T);
@@ -107,11 +106,11 @@ namespace SpectraSnap
             XmlReaderSettings settings = new XmlReaderSettings();
             settings.Async=false;
 
+            using (accessStream)
             using (var reader = XmlReader.Create(accessStream.AsStreamForRead(), settings))
             {
                 returnValue = (T)serializer.Deserialize(reader);
             }
-            accessStream.Dispose();
             return returnValue;
         }
 
@@ -121,17 +120,17 @@ namespace SpectraSnap
             // Any directory part is dropped, so only files directly inside aFolder can be read.
             filename = Path.GetFileName(filename);
             StorageFile strFile = await aFolder.GetFileAsync(filename);
-            IRandomAccessStream iStream = await strFile.OpenAsync(FileAccessMode.Read);
-            T returnValue = (T)serializer.Deserialize(iStream.AsStreamForRead());
-            iStream.Dispose();
-            return returnValue;
+            using (IRandomAccessStream iStream = await strFile.OpenAsync(FileAccessMode.Read))
+            {
+                return (T)serializer.Deserialize(iStream.AsStreamForRead());
+            }
         }
 
         /// <summary>
-        /// Every exception is swallowed, so callers never see failures.
-        /// "data.xml" is first written as "Tempdata.xml".
+        /// Returns false, without throwing, when the temp file cannot be written, read back or
+        /// renamed into place. "data.xml" is first written as "Tempdata.xml".
         /// </summary>
-        public async static Task SaveObjectToXml<T>(T objectToSave, string filename, StorageFolder aFolder)
+        public async static Task<bool> SaveObjectToXml<T>(T objectToSave, string filename, StorageFolder aFolder)
         {
             string tempFileName = "Temp" + filename;
             try
@@ -144,22 +143,25 @@ namespace SpectraSnap
             }
             catch (Exception)
             {
+                return false;
             }
             // Verification runs only after the temp file is closed by the using block.
             try
             {
-                await TestFileSave(objectToSave, tempFileName, filename, aFolder);
+                return await TestFileSave(objectToSave, tempFileName, filename, aFolder);
             }
             catch (Exception)
             {
+                return false;
             }
         }
 
         /// <summary>
         /// Order matters. The temp file must deserialize before anything else is touched, so a bad
-        /// write leaves the current file in place.
+        /// write leaves the current file in place. Returns false when the temp file does not read
+        /// back or cannot replace the current file.
         /// </summary>
-        public async static Task TestFileSave<T>(T objectToSave, string tempFileName, string filename, StorageFolder aFolder)
+        public async static Task<bool> TestFileSave<T>(T objectToSave, string tempFileName, string filename, StorageFolder aFolder)
         {
             try
             {
@@ -176,9 +178,11 @@ namespace SpectraSnap
                 {
                 }
                 await (await aFolder.GetFileAsync(tempFileName)).RenameAsync(filename, NameCollisionOption.ReplaceExisting);
+                return true;
             }
             catch (Exception)
             {
+                return false;
             }
         }
 
