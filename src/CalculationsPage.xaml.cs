@@ -362,7 +362,9 @@ namespace SpectraSnap
 
         private async void EditCalcSave(object sender, TappedRoutedEventArgs e)
         {
-            if (await CalculationTest(new Calculation() { Equation = EditCalcEquation.Text }))
+            // The title names the file, so a title already held by another calculation is not saved.
+            if (await CalculationTest(new Calculation() { Equation = EditCalcEquation.Text }) &&
+                !MainPage.listOfCalculations.Any(x => x != EdittedCalc && string.Equals(System.IO.Path.GetFileName(x.fileName), EditCalcTitle.Text, StringComparison.OrdinalIgnoreCase)))
             {
                 // stash the old name incase the user changed it
                 string oldTitle = EdittedCalc.CalculationAccess.Title;
@@ -404,7 +406,7 @@ namespace SpectraSnap
                 }
 
                 string fileName = EdittedCalc.CalculationAccess.Title;
-                // Saved under the new title, replacing any file already holding that name.
+                // Saved under the new title; no other calculation holds that name.
                 await XmlIO.SaveObjectToXmlAsync(EdittedCalc.CalculationAccess, fileName, folder);
 
                 

@@ -58,7 +58,7 @@ namespace SpectraSnap.Utils
 
                 for (int i = 0; i < Title.Length; i++)
                 {
-                    Cal += "%22Value" + i + "%22:%7B%20%22ReferenceValue%22:%22" + Title[i].Replace(" ", "%20") + "%22,%20%22Prediction%22:" + Value[i].ToString().Trim() + ",%20%22ModelPredictionFit%22:"
+                    Cal += "%22Value" + i + "%22:%7B%20%22ReferenceValue%22:%22" + Title[i].Replace(" ", "%20") + "%22,%20%22Prediction%22:" + Value[i].ToString(System.Globalization.CultureInfo.InvariantCulture).Trim() + ",%20%22ModelPredictionFit%22:"
                         + "0".Trim() + ",%20%22PCBasedEstimatedError%22:" + "0".Trim() + ",%20%22PCScore%22:0,%20%22PredictionValueScore%22:" + ("0").Trim() + "%7D";
 
                     // A comma goes between entries, not after the last one.
