@@ -279,7 +279,7 @@ namespace SpectraSnap
                     // MainPage.SelectedMeasurements. Measurements in "Scope" mode are left out.
                     List<Measurement> ms = new List<Measurement>(MainPage.SelectedMeasurements.Where(x => x.Mode != "Scope"));
                     // make a "string measurement, so that we have something to graph"
-                    if(FakeMeasurement.ReflectanceData != null)
+                    if(FakeMeasurement.ReflectanceData == null)
                     {
                         Measurement newMeasurement = new Measurement();
                         var now = DateTime.Now;
@@ -302,7 +302,7 @@ namespace SpectraSnap
                         {
                             newMeasurement.ReflectanceData.AdjustedValues[ch]= rand.NextDouble();
                          }
-                        
+                        FakeMeasurement = newMeasurement;
 
                     }
                    
