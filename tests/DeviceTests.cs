@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using SpectraSnap;
 using SpectraSnap.Utils;
 using Xunit;
@@ -50,6 +51,21 @@ namespace SpectraSnap.Tests
             Assert.Equal(-11.5167, GPS.NEMADegreesMinutesToFloat("01131.000", "W"), 4);
             // A field without a decimal point is not a position.
             Assert.Equal(float.Epsilon, GPS.NEMADegreesMinutesToFloat("4807", "N"));
+        }
+
+        [Fact]
+        public void NmeaPositionsReadTheSameUnderACommaCulture()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(48.1173, GPS.NEMADegreesMinutesToFloat("4807.038", "N"), 4);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
@@ -107,7 +108,7 @@ namespace SpectraSnap.Utils
             catch (Exception ex)
             {
                 MainPage.ExceptionLogging(ex, "ConnectGPS");
-                GPS.serialDevice.Dispose();
+                GPS.serialDevice?.Dispose();
                 GPS.serialDevice = null;
                 // Blocks the calling thread for 500 ms before retrying the connection, and the
                 // retry continues indefinitely while failures persist.
@@ -123,7 +124,7 @@ namespace SpectraSnap.Utils
             listening = false;
             ReceivingData = false;
 
-            serialDevice.Dispose();
+            serialDevice?.Dispose();
             serialDevice = null;
 
             // Both are cleared, so ReadAsync makes new ones on the next connection's streams.
@@ -330,8 +331,8 @@ namespace SpectraSnap.Utils
                                         // Any fix value other than "0" counts as a fix.
                                         GPS.Fix = GPS.parsedDataParams[6] == "0" ? false : true;
                                        
-                                        GPS.FixQuality = (float)Convert.ToDouble("0"+GPS.parsedDataParams[8]);
-                                        GPS.Altitude = (float)Convert.ToDouble("0" + GPS.parsedDataParams[9]);
+                                        GPS.FixQuality = (float)Convert.ToDouble("0"+GPS.parsedDataParams[8], CultureInfo.InvariantCulture);
+                                        GPS.Altitude = (float)Convert.ToDouble("0" + GPS.parsedDataParams[9], CultureInfo.InvariantCulture);
 
                                         if (GPS.Fix == true)
                                         {
@@ -405,7 +406,7 @@ namespace SpectraSnap.Utils
             {
                 if (aValue != null)
                 {
-                    FReturn = (float)(Double.Parse(aValue.Substring(0, aValue.IndexOf(".") - 2))) + ((float)(Double.Parse(aValue.Substring(aValue.IndexOf(".") - 2)) / 60));
+                    FReturn = (float)(Double.Parse(aValue.Substring(0, aValue.IndexOf(".") - 2), CultureInfo.InvariantCulture)) + ((float)(Double.Parse(aValue.Substring(aValue.IndexOf(".") - 2), CultureInfo.InvariantCulture) / 60));
 
                     // Remove negative mark for South and West
                     if (aPrefix == "W" || aPrefix == "S")

@@ -49,8 +49,7 @@ namespace SpectraSnap.Utils
                 var minute = IntToBCD(date.Minute);
                 var hour = IntToBCD(date.Hour);
                 var day = IntToBCD(date.Day);
-                // Day of week comes from the current clock, not from date.
-                var dayofweek = IntToBCD((int)DateTime.Now.DayOfWeek);
+                var dayofweek = IntToBCD((int)date.DayOfWeek);
                 var month = IntToBCD(date.Month);
                 // Only the last two year digits fit in one BCD byte, e.g. 2024 becomes 24, stored
                 // as 0x24.
