@@ -40,7 +40,7 @@ typeof(SignalStrength), new PropertyMetadata(0, OnSecurityChanged));
                     value = (int)State.High;
 
                 SetValue(StrengthProperty, value);
-                SetState((State)value, false);
+                SetState((State)value, SecurityOption == 1);
             }
         }
 
@@ -60,10 +60,9 @@ DependencyPropertyChangedEventArgs e)
             set
             {
                 SetValue(SecurityProperty, value);
-                // Both branches pass false, so the secured marker stays collapsed whatever
-                // SecurityOption is.
+                // 1 marks a secured network and shows the lock marker; any other value hides it.
                 if (value == 1)
-                    SetState((State)Strength, false);
+                    SetState((State)Strength, true);
                 else
                     SetState((State)Strength, false);
             }

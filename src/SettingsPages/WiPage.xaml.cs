@@ -312,6 +312,10 @@ namespace SpectraSnap.SettingsPages
             }
 
 
+            // Without an adapter (access refused or none found) the list is left as it is.
+            if (App.wifiAdapter == null)
+                return;
+
             //Getting all the available networks from the adapter
             App.NetworkList = new List<WifiUtils.WiFiNetworkDisplay>();
 

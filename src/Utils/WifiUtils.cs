@@ -243,11 +243,12 @@ namespace SpectraSnap.Utils
                 // SignalBars is taken as running from 1 upward, so 1 bar becomes image index 0 and
                 // 4 bars becomes 3. A report of 0 bars gives -1.
                 this.WiFiImage = this.AvailableNetwork.SignalBars - 1;
-                // 1 means open, with no authentication; every other authentication type gives 0.
-                this.SecurityOption = 0;
+                // 1 means secured, so the list shows the lock; an open network, with no
+                // authentication, gives 0.
+                this.SecurityOption = 1;
                 if (this.AvailableNetwork.SecuritySettings.NetworkAuthenticationType == Windows.Networking.Connectivity.NetworkAuthenticationType.Open80211)
                 {
-                    this.SecurityOption = 1;
+                    this.SecurityOption = 0;
                 }
             }
 
@@ -432,9 +433,10 @@ namespace SpectraSnap.Utils
                 }
                 catch (Exception) { }
 
-                // The list is replaced only after the scan's try block. If access was refused and
-                // wifiAdapter is still null, the NetworkReport read below throws outside that
-                // catch.
+                // The list is replaced only after the scan's try block. If access was refused or
+                // no adapter was found, wifiAdapter is still null and the old list stays.
+                if (App.wifiAdapter == null)
+                    return;
                 App.NetworkList = new List<WiFiNetworkDisplay>();
                 foreach (var network in App.wifiAdapter.NetworkReport.AvailableNetworks)
                 {
