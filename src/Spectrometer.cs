@@ -194,14 +194,16 @@ namespace SpectraSnap
             {
                 await Task.Delay(1000);
             }
-            // The token is cancelled, but Measure never receives it. The old loop stops only
-            // through AbortReading or the MeasuringData flag.
+            // A running live loop sees its token cancelled after its current measurement and
+            // clears MeasuringData as it ends; the new measurement waits for that.
             if (MeasuringData)
             {
                 MeasuretokenSource.Cancel();
-                await Task.Delay(500);
+                while (MeasuringData)
+                    await Task.Delay(500);
             }
             MeasuretokenSource = new CancellationTokenSource();
+            CancellationToken token = MeasuretokenSource.Token;
             string Mode = App.AppData.ApplicationSettings.Mode;
             double IntegrationTime = App.AppData.ApplicationSettings.IntegrationTime;
             int ScansToAverage = App.AppData.ApplicationSettings.ScansToAverage;
@@ -221,7 +223,7 @@ namespace SpectraSnap
                 MeasuringData = true;
                 // Live preview repeats measurements until an abort is requested. Exceptions are
                 // skipped and the loop retries.
-                while (MeasuringData)
+                while (MeasuringData && !token.IsCancellationRequested)
                 {
                     try
                     {
@@ -262,6 +264,7 @@ namespace SpectraSnap
                     }
 
                 }
+                MeasuringData = false;
                 return;
             }
             else

@@ -60,7 +60,8 @@ namespace SpectraSnap
                 }
             }
 
-            // ready is set even if no device was found; later calls then reach USBDevice as null.
+            // ready is set even if no device was found; later calls then reach USBDevice as null,
+            // except QuickMeasure, whose RestartAvantes clears it again until a device opens.
             MainPage.SetCoefficients();
             ready = true;
         }
@@ -98,10 +99,8 @@ namespace SpectraSnap
             }, 63490);
             // The device config begins after the 6-byte response header.
             DeviceConfigType Result = fromBytes(aDataToReceive, 6);
-            BigEndian.Swap(Result.m_Detector.m_NrPixels);
-            BigEndian.Swap(Result.m_Detector.m_NrPixels);
-            BigEndian.Swap(Result.m_Len);
-            BigEndian.Swap(Result.m_Len);
+            Result.m_Detector.m_NrPixels = BigEndian.Swap(Result.m_Detector.m_NrPixels);
+            Result.m_Len = BigEndian.Swap(Result.m_Len);
             return Result;
         }
 
@@ -179,6 +178,8 @@ namespace SpectraSnap
         {
             if (USBDevice == null)
             {
+                // Cleared before the first await, so QuickMeasure's wait holds until a device opens.
+                ready = false;
                 // Unlike InitUsb, these loops retry the restart script until a device opens, with
                 // no upper limit.
                 var collection = await Windows.Devices.Enumeration.DeviceInformation.FindAllAsync(UsbDevice.GetDeviceSelector(0x1992, 0x668));
@@ -386,7 +387,7 @@ namespace SpectraSnap
                 {
                     uint num5 = await dw.StoreAsync();
                     return num5;
-                });
+                }).Result;
                 Execute(new byte[6]{
                     32,
                     0,
@@ -476,9 +477,9 @@ namespace SpectraSnap
                             return 2d;
                         }
 
-                        // The loop stops only on an exact 60000; growth by percentages can step
-                        // past that value, so this check does not bound the time in every case.
-                        if (num == 60000d)
+                        // The search gives up once the time reaches 60000, whether a growth step
+                        // lands on it or past it.
+                        if (num >= 60000d)
                         {
                             return 2d;
                         }
