@@ -162,7 +162,7 @@ namespace SpectraSnap
                 {
                     foreach (WiFiNetworkDisplay item in App.NetworkList)
                     {
-                        if (item.ConnectivityLevel == "Connected")
+                        if (item.ConnectivityLevel == WifiUtils.ConnectedText)
                         {
                             // The flag is set on the UI thread, but the await finishes before it
                             // is read below, so the value seen is current.

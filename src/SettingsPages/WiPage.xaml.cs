@@ -126,7 +126,7 @@ namespace SpectraSnap.SettingsPages
             NoPassAttempt = false;
 
             //gives it the correct visibility properties
-            if (selected.ConnectivityLevel == "Connected")
+            if (selected.ConnectivityLevel == WifiUtils.ConnectedText)
             {
                 selected.ShowConnect = Visibility.Collapsed;
                 selected.ShowDisconnect = Visibility.Visible;
@@ -360,7 +360,7 @@ namespace SpectraSnap.SettingsPages
                 }
             }
 
-            if (item.ConnectivityLevel == "Connected")
+            if (item.ConnectivityLevel == WifiUtils.ConnectedText)
             {
                 item.ShowConnect = Visibility.Collapsed;
                 item.ShowDisconnect = Visibility.Visible;

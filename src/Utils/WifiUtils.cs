@@ -14,6 +14,20 @@ namespace SpectraSnap.Utils
     public sealed partial class WifiUtils
     {
         /// <summary>
+        /// The "Connected" text in the app's language, as UpdateConnectivityLevel stores it for
+        /// the connected network.
+        /// </summary>
+        public static string ConnectedText
+        {
+            get
+            {
+                var rcontext = new ResourceContext();
+                rcontext.Languages = new string[] { App.AppData.ApplicationSettings.Language };
+                return ResourceManager.Current.MainResourceMap.GetSubtree("Resources").GetValue("Connected/Text", rcontext).ValueAsString;
+            }
+        }
+
+        /// <summary>
         /// Recomputes the Connect, Disconnect and password visibility for every listed network from
         /// its freshly queried state. The device address is cleared first, so only a connected
         /// network can set it again.
@@ -25,9 +39,9 @@ namespace SpectraSnap.Utils
             {
                 var network = App.NetworkList[i];
                 await network.UpdateConnectivityLevel();
-                // The text is compared with the literal "Connected", which UpdateConnectivityLevel
-                // may take from the resource file; every language keeps that word there.
-                if (network.ConnectivityLevel != "Connected")
+                // The text is compared with the localized "Connected" that UpdateConnectivityLevel
+                // stores.
+                if (network.ConnectivityLevel != ConnectedText)
                 {
                     network.ShowConnect = Visibility.Visible;
                     network.ShowDisconnect = Visibility.Collapsed;
