@@ -97,6 +97,16 @@ namespace SpectraSnap.Tests
         }
 
         [Fact]
+        public void GraphThresholdIsStoredInTheSettingsAsEntered()
+        {
+            // The Graph page's threshold box is bound to MinimumThreshold, which writes it
+            // through to the application settings.
+            var graph = new GraphSettings { MinimumThreshold = 10 };
+
+            Assert.Equal(10, App.AppData.ApplicationSettings.MinimumThreshold);
+        }
+
+        [Fact]
         public void CalibrationKeepsTheReferencesAndIntegrationTimesTheMeasurementsUse()
         {
             // CalPage stores 2048-pixel references and the calibrated integration times;

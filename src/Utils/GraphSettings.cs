@@ -29,18 +29,18 @@ namespace SpectraSnap.Utils
 
         public string IPAddress { get => iPAddress; set { iPAddress = value; RaisePropertyChanged("IPAddress"); } }
         /// <summary>
-        /// The setter notifies the main page before raising PropertyChanged, so the page sees the
-        /// new value first.
+        /// The setter notifies the main page, when the frame holds one, before raising
+        /// PropertyChanged, so the page sees the new value first.
         /// </summary>
         public int MinVisibleWavelength { get => minVisibleWavelength; set
             {
                 minVisibleWavelength = value;
 
                 // The result is null when the window content is not a Frame, or when the Frame
-                // does not hold a MainPage; the next line calls through it without a check.
+                // does not hold a MainPage; then there is no main page to notify.
                 MainPage main = Window.Current.Content as Windows.UI.Xaml.Controls.Frame == null ? null : ((Window.Current.Content as Windows.UI.Xaml.Controls.Frame).Content as MainPage);
 
-                main.MinVisibleWavelength_ValueChanged();
+                main?.MinVisibleWavelength_ValueChanged();
                 RaisePropertyChanged("MinVisibleWavelength");
             }
         }
@@ -48,24 +48,21 @@ namespace SpectraSnap.Utils
             {
                 maxVisibleWavelength = value;
                 MainPage main = Window.Current.Content as Windows.UI.Xaml.Controls.Frame == null ? null : ((Window.Current.Content as Windows.UI.Xaml.Controls.Frame).Content as MainPage);
-                main.MaxVisibleWavelength_ValueChanged();
+                main?.MaxVisibleWavelength_ValueChanged();
                 RaisePropertyChanged("MaxVisibleWavelength");
             }
         }
 
         /// <summary>
         /// The setter stores the value twice. Both the field and the application setting end up
-        /// equal to the value passed in: the double path gives x/100*100 back as x, and integer
-        /// division followed by multiplication keeps only whole hundreds only for the setting.
+        /// equal to the value passed in: the double path gives x/100*100 back as x.
         /// </summary>
         public int MinimumThreshold { get => minimumThreshold; set
             {
                 minimumThreshold = value;
                 double localvalue = Convert.ToDouble(value);
                 minimumThreshold = Convert.ToInt32(localvalue / 100 * 100);
-                // Integer arithmetic here: 250 / 100 * 100 gives 200, while the field above keeps
-                // 250.
-                App.AppData.ApplicationSettings.MinimumThreshold = value / 100 * 100;
+                App.AppData.ApplicationSettings.MinimumThreshold = minimumThreshold;
                 RaisePropertyChanged("MinimumThreshold");
             }
         }
