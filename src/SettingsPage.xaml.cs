@@ -23,8 +23,8 @@ namespace SpectraSnap
             SettingsView.Items.Add(new SettingsOptions() { Name = "Wifi", Value = "5" });
             SettingsView.Items.Add(new SettingsOptions() { Name = "Diagnostics", Value = "6" });
             SettingsView.Items.Add(new SettingsOptions() { Name = "About", Value = "7" });
-            // A handler on the static event keeps this page reachable for as long as the event
-            // lives, because it is never removed.
+            // The handler on the static event is removed in Grid_Unloaded, so a closed page is not
+            // kept reachable by the event.
             GeneralPage.LanguageChange += GeneralPage_LanguageChange;
         }
 
@@ -82,12 +82,13 @@ namespace SpectraSnap
         }
 
         /// <summary>
-        /// SelectedItem is cast and read without a null check, so clearing the selection would
-        /// throw here. A Value with no matching branch leaves the frame unchanged.
+        /// A cleared selection, or a Value with no matching branch, leaves the frame unchanged.
         /// </summary>
         private void SettingsView_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             var firstItem = (SettingsOptions)((ListView)sender).SelectedItem;
+            if (firstItem == null)
+                return;
 
             if (firstItem.Value == "5")
             {
@@ -138,6 +139,7 @@ namespace SpectraSnap
         /// </summary>
         private void Grid_Unloaded(object sender, RoutedEventArgs e)
         {
+            GeneralPage.LanguageChange -= GeneralPage_LanguageChange;
             StorageFolder folder = Windows.Storage.ApplicationData.Current.LocalFolder;
 
             XmlIO.SaveObjectToXml<AppSettings>(App.AppData.ApplicationSettings, "ApplicationSettings.xml", folder);

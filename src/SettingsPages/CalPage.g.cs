@@ -85,70 +85,81 @@ namespace SpectraSnap.SettingsPages
             double iTime = MainPage.CurrentIntegrationTime;
             int Sm = App.AppData.ApplicationSettings.Smoothing;
             int Sc = App.AppData.ApplicationSettings.ScansToAverage;
-            if (App.DeviceType == 0)
+            try
             {
-                string Mode = "Reflectance";
-                await Task.Run(() => { return Spectrometer.LightMeasurement(iTime, Sm, Sc, Mode); })
-                    .ContinueWith((t) =>
-                    {
-                        Spectrometer.TempReflectanceLightCalibrationValues = t.Result.Values;
-                        this.Dispatcher.RunAsync(CoreDispatcherPriority.Normal, async () =>
+                if (App.DeviceType == 0)
+                {
+                    string Mode = "Reflectance";
+                    await Task.Run(() => { return Spectrometer.LightMeasurement(iTime, Sm, Sc, Mode); })
+                        .ContinueWith((t) =>
                         {
-                            CalibrationHeader.Text = resourceMap.GetValue("StepTwo/Text", context).ValueAsString + Environment.NewLine + Environment.NewLine +
-                                                     resourceMap.GetValue("ReflectanceDarkMeasurement/Text", context).ValueAsString;
-                            CalibrationInstructions.Text = resourceMap.GetValue("StepTwoInstructionOne/Text", context).ValueAsString + Environment.NewLine + Environment.NewLine +
-                                                           resourceMap.GetValue("PressContinue/Text", context).ValueAsString;
-                            CalibrationProgress.Value = 25;
-                            Cal_B1.Visibility = Visibility.Collapsed;
-                            Cal_B2.IsEnabled = true;
-                            Cal_B2.Visibility = Visibility.Visible;
-                            CalibrationRing.IsActive = false;
+                            Spectrometer.TempReflectanceLightCalibrationValues = t.Result.Values;
+                            this.Dispatcher.RunAsync(CoreDispatcherPriority.Normal, async () =>
+                            {
+                                CalibrationHeader.Text = resourceMap.GetValue("StepTwo/Text", context).ValueAsString + Environment.NewLine + Environment.NewLine +
+                                                         resourceMap.GetValue("ReflectanceDarkMeasurement/Text", context).ValueAsString;
+                                CalibrationInstructions.Text = resourceMap.GetValue("StepTwoInstructionOne/Text", context).ValueAsString + Environment.NewLine + Environment.NewLine +
+                                                               resourceMap.GetValue("PressContinue/Text", context).ValueAsString;
+                                CalibrationProgress.Value = 25;
+                                Cal_B1.Visibility = Visibility.Collapsed;
+                                Cal_B2.IsEnabled = true;
+                                Cal_B2.Visibility = Visibility.Visible;
+                                CalibrationRing.IsActive = false;
+                            });
                         });
-                    });
+                }
+                else if (App.DeviceType == 1)
+                {
+                    string Mode = "Transmittance";
+                    await Task.Run(() => { return Spectrometer.LightMeasurement(iTime, Sm, Sc, Mode); })
+                        .ContinueWith((t) =>
+                        {
+                            Spectrometer.TempTransmittanceLightCalibrationValues = t.Result.Values;
+                            this.Dispatcher.RunAsync(CoreDispatcherPriority.Normal, async () =>
+                            {
+                                CalibrationHeader.Text = resourceMap.GetValue("StepOne/Text", context).ValueAsString + Environment.NewLine + Environment.NewLine +
+                                                         resourceMap.GetValue("CalibrationMeasurement/Text", context).ValueAsString;
+                                CalibrationInstructions.Text = resourceMap.GetValue("StepFourInstructionOne/Text", context).ValueAsString;
+                                CalibrationProgress.Value = 75;
+                            });
+                        });
+                    await Task.Run(() => { return Spectrometer.DarkMeasurement(iTime, Sm, Sc, Mode); })
+                        .ContinueWith((t) =>
+                        {
+                            Spectrometer.TempTransmittanceDarknessCalibrationValues = t.Result.Values;
+                            this.Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () =>
+                            {
+                                CalibrationInstructions.Text = resourceMap.GetValue("CalibrationDone/Text", context).ValueAsString;
+                                CalibrationProgress.Value = 100;
+                                Cal_B3.Visibility = Visibility.Collapsed;
+                                App.AppData.CalibrationSettings.ReflectanceIntegrationTime = 0.0;
+                                App.AppData.CalibrationSettings.TransmittanceIntegrationTime = MainPage.CalibratedIntegrationTimeT;
+                                Spectrometer.ReflectanceDarknessCalibrationValues = null;
+                                Spectrometer.ReflectanceLightCalibrationValues = null;
+                                Spectrometer.TransmittanceDarknessCalibrationValues = Spectrometer.TempTransmittanceDarknessCalibrationValues;
+                                Spectrometer.TransmittanceLightCalibrationValues = Spectrometer.TempTransmittanceLightCalibrationValues;
+                                App.AppData.CalibrationSettings.ReflectanceDarknessCalibrationValues = null;
+                                App.AppData.CalibrationSettings.ReflectanceLightCalibrationValues = null;
+                                App.AppData.CalibrationSettings.TransmittanceDarknessCalibrationValues = Spectrometer.TransmittanceDarknessCalibrationValues;
+                                App.AppData.CalibrationSettings.TransmittanceLightCalibrationValues = Spectrometer.TransmittanceLightCalibrationValues;
+                                App.AppData.CalibrationSettings.ReflectanceDarknessLampOFFCalibrationValues = null;
+                                MainPage.CurrentCalibrationID = System.Guid.NewGuid();
+                                App.AppData.CalibrationSettings.CalibrationID = MainPage.CurrentCalibrationID;
+                                StorageFolder folder = ApplicationData.Current.LocalFolder;
+                                XmlIO.SaveObjectToXml(App.AppData.CalibrationSettings, "CalibrationSettings.xml", folder);
+                                CalibrationRing.IsActive = false;
+                                Spectrometer.LightControl(Microsoft.Maker.RemoteWiring.PinState.HIGH, Microsoft.Maker.RemoteWiring.PinState.HIGH);
+                            });
+                        });
+                }
             }
-            else if (App.DeviceType == 1)
+            catch (Exception ex)
             {
-                string Mode = "Transmittance";
-                await Task.Run(() => { return Spectrometer.LightMeasurement(iTime, Sm, Sc, Mode); })
-                    .ContinueWith((t) =>
-                    {
-                        Spectrometer.TempTransmittanceLightCalibrationValues = t.Result.Values;
-                        this.Dispatcher.RunAsync(CoreDispatcherPriority.Normal, async () =>
-                        {
-                            CalibrationHeader.Text = resourceMap.GetValue("StepOne/Text", context).ValueAsString + Environment.NewLine + Environment.NewLine +
-                                                     resourceMap.GetValue("CalibrationMeasurement/Text", context).ValueAsString;
-                            CalibrationInstructions.Text = resourceMap.GetValue("StepFourInstructionOne/Text", context).ValueAsString;
-                            CalibrationProgress.Value = 75;
-                        });
-                    });
-                await Task.Run(() => { return Spectrometer.DarkMeasurement(iTime, Sm, Sc, Mode); })
-                    .ContinueWith((t) =>
-                    {
-                        Spectrometer.TempTransmittanceDarknessCalibrationValues = t.Result.Values;
-                        this.Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () =>
-                        {
-                            CalibrationInstructions.Text = resourceMap.GetValue("CalibrationDone/Text", context).ValueAsString;
-                            CalibrationProgress.Value = 100;
-                            Cal_B3.Visibility = Visibility.Collapsed;
-                            App.AppData.CalibrationSettings.ReflectanceIntegrationTime = 0.0;
-                            App.AppData.CalibrationSettings.TransmittanceIntegrationTime = MainPage.CalibratedIntegrationTimeT;
-                            Spectrometer.ReflectanceDarknessCalibrationValues = null;
-                            Spectrometer.ReflectanceLightCalibrationValues = null;
-                            Spectrometer.TransmittanceDarknessCalibrationValues = Spectrometer.TempTransmittanceDarknessCalibrationValues;
-                            Spectrometer.TransmittanceLightCalibrationValues = Spectrometer.TempTransmittanceLightCalibrationValues;
-                            App.AppData.CalibrationSettings.ReflectanceDarknessCalibrationValues = null;
-                            App.AppData.CalibrationSettings.ReflectanceLightCalibrationValues = null;
-                            App.AppData.CalibrationSettings.TransmittanceDarknessCalibrationValues = Spectrometer.TransmittanceDarknessCalibrationValues;
-                            App.AppData.CalibrationSettings.TransmittanceLightCalibrationValues = Spectrometer.TransmittanceLightCalibrationValues;
-                            App.AppData.CalibrationSettings.ReflectanceDarknessLampOFFCalibrationValues = null;
-                            MainPage.CurrentCalibrationID = System.Guid.NewGuid();
-                            App.AppData.CalibrationSettings.CalibrationID = MainPage.CurrentCalibrationID;
-                            StorageFolder folder = ApplicationData.Current.LocalFolder;
-                            XmlIO.SaveObjectToXml(App.AppData.CalibrationSettings, "CalibrationSettings.xml", folder);
-                            CalibrationRing.IsActive = false;
-                            Spectrometer.LightControl(Microsoft.Maker.RemoteWiring.PinState.HIGH, Microsoft.Maker.RemoteWiring.PinState.HIGH);
-                        });
-                    });
+                // A failed measurement, such as a disconnected spectrometer, ends this step: the
+                // ring stops and the button can be pressed again.
+                CalibrationRing.IsActive = false;
+                Cal_B1.IsEnabled = true;
+                MainPage.ExceptionLogging(ex, "Calibration step one");
             }
         }
         private async void SecondCalibrationInstruction_B(object sender, TappedRoutedEventArgs e)
@@ -162,46 +173,55 @@ namespace SpectraSnap.SettingsPages
             double iTime = MainPage.CurrentIntegrationTime;
             int Sm = App.AppData.ApplicationSettings.Smoothing;
             int Sc = App.AppData.ApplicationSettings.ScansToAverage;
-            await Task.Run(() => { return Spectrometer.DarkOFFMeasurement(iTime, Sm, Sc, Mode); })
-                   .ContinueWith((t) =>
-                   {
-                       Spectrometer.ReflectanceDarknessLampOFFCalibrationValues = t.Result.Values;
-                   });
-            await Task.Run(() => { return Spectrometer.DarkMeasurement(iTime, Sm, Sc, Mode); })
-                .ContinueWith((t) =>
-                {
-                    Spectrometer.TempReflectanceDarknessCalibrationValues = t.Result.Values;
-                    for (int i = 0; i < Spectrometer.TempReflectanceDarknessCalibrationValues.Length; i++)
+            try
+            {
+                await Task.Run(() => { return Spectrometer.DarkOFFMeasurement(iTime, Sm, Sc, Mode); })
+                       .ContinueWith((t) =>
+                       {
+                           Spectrometer.ReflectanceDarknessLampOFFCalibrationValues = t.Result.Values;
+                       });
+                await Task.Run(() => { return Spectrometer.DarkMeasurement(iTime, Sm, Sc, Mode); })
+                    .ContinueWith((t) =>
                     {
-                        if (Spectrometer.ReflectanceDarknessLampOFFCalibrationValues[i] > 75)
+                        Spectrometer.TempReflectanceDarknessCalibrationValues = t.Result.Values;
+                        for (int i = 0; i < Spectrometer.TempReflectanceDarknessCalibrationValues.Length; i++)
                         {
-                            while (Spectrometer.ReflectanceDarknessLampOFFCalibrationValues[i] > Spectrometer.TempReflectanceDarknessCalibrationValues[i])
+                            if (Spectrometer.ReflectanceDarknessLampOFFCalibrationValues[i] > 75)
                             {
-                                Spectrometer.ReflectanceDarknessLampOFFCalibrationValues[i] = Spectrometer.ReflectanceDarknessLampOFFCalibrationValues[i] - 75;
-                            }
-                            if (Spectrometer.ReflectanceDarknessLampOFFCalibrationValues[i] - 50 > Spectrometer.TempReflectanceDarknessCalibrationValues[i])
-                            {
-                                Spectrometer.ReflectanceDarknessLampOFFCalibrationValues[i] = Spectrometer.ReflectanceDarknessLampOFFCalibrationValues[i] - 75;
+                                while (Spectrometer.ReflectanceDarknessLampOFFCalibrationValues[i] > Spectrometer.TempReflectanceDarknessCalibrationValues[i])
+                                {
+                                    Spectrometer.ReflectanceDarknessLampOFFCalibrationValues[i] = Spectrometer.ReflectanceDarknessLampOFFCalibrationValues[i] - 75;
+                                }
+                                if (Spectrometer.ReflectanceDarknessLampOFFCalibrationValues[i] - 50 > Spectrometer.TempReflectanceDarknessCalibrationValues[i])
+                                {
+                                    Spectrometer.ReflectanceDarknessLampOFFCalibrationValues[i] = Spectrometer.ReflectanceDarknessLampOFFCalibrationValues[i] - 75;
+                                }
                             }
                         }
-                    }
-                    this.Dispatcher.RunAsync(CoreDispatcherPriority.Normal, async () =>
-                    {
-                        try
+                        this.Dispatcher.RunAsync(CoreDispatcherPriority.Normal, async () =>
                         {
-                            CalibrationHeader.Text = resourceMap.GetValue("StepThree/Text", context).ValueAsString + Environment.NewLine + Environment.NewLine +
-                                                     resourceMap.GetValue("TransmittanceMeasurements/Text", context).ValueAsString;
-                            CalibrationInstructions.Text = resourceMap.GetValue("StepThreeInstructionOne/Text", context).ValueAsString + Environment.NewLine + Environment.NewLine +
-                                                           resourceMap.GetValue("PressContinue/Text", context).ValueAsString;
-                        }
-                        catch (Exception) { }
-                        CalibrationProgress.Value = 50;
-                        Cal_B2.Visibility = Visibility.Collapsed;
-                        Cal_B3.Visibility = Visibility.Visible;
-                        Cal_B3.IsEnabled = true;
-                        CalibrationRing.IsActive = false;
+                            try
+                            {
+                                CalibrationHeader.Text = resourceMap.GetValue("StepThree/Text", context).ValueAsString + Environment.NewLine + Environment.NewLine +
+                                                         resourceMap.GetValue("TransmittanceMeasurements/Text", context).ValueAsString;
+                                CalibrationInstructions.Text = resourceMap.GetValue("StepThreeInstructionOne/Text", context).ValueAsString + Environment.NewLine + Environment.NewLine +
+                                                               resourceMap.GetValue("PressContinue/Text", context).ValueAsString;
+                            }
+                            catch (Exception) { }
+                            CalibrationProgress.Value = 50;
+                            Cal_B2.Visibility = Visibility.Collapsed;
+                            Cal_B3.Visibility = Visibility.Visible;
+                            Cal_B3.IsEnabled = true;
+                            CalibrationRing.IsActive = false;
+                        });
                     });
-                });
+            }
+            catch (Exception ex)
+            {
+                CalibrationRing.IsActive = false;
+                Cal_B2.IsEnabled = true;
+                MainPage.ExceptionLogging(ex, "Calibration step two");
+            }
         }
         private async void ThirdCalibrationInstruction_B(object sender, TappedRoutedEventArgs e)
         {
@@ -214,46 +234,55 @@ namespace SpectraSnap.SettingsPages
             int Sm = App.AppData.ApplicationSettings.Smoothing;
             int Sc = App.AppData.ApplicationSettings.ScansToAverage;
             string Mode = "Transmittance";
-            await Task.Run(() => { return Spectrometer.LightMeasurement(iTime, Sm, Sc, Mode); })
-                .ContinueWith((t) =>
-                {
-                    Spectrometer.TempTransmittanceLightCalibrationValues = t.Result.Values;
-                    this.Dispatcher.RunAsync(CoreDispatcherPriority.Normal, async () =>
+            try
+            {
+                await Task.Run(() => { return Spectrometer.LightMeasurement(iTime, Sm, Sc, Mode); })
+                    .ContinueWith((t) =>
                     {
-                        CalibrationHeader.Text = resourceMap.GetValue("StepFour/Text", context).ValueAsString + Environment.NewLine + Environment.NewLine +
-                                                 resourceMap.GetValue("TransmittanceMeasurements/Text", context).ValueAsString;
-                        CalibrationInstructions.Text = resourceMap.GetValue("StepFourInstructionOne/Text", context).ValueAsString;
-                        CalibrationProgress.Value = 75;
+                        Spectrometer.TempTransmittanceLightCalibrationValues = t.Result.Values;
+                        this.Dispatcher.RunAsync(CoreDispatcherPriority.Normal, async () =>
+                        {
+                            CalibrationHeader.Text = resourceMap.GetValue("StepFour/Text", context).ValueAsString + Environment.NewLine + Environment.NewLine +
+                                                     resourceMap.GetValue("TransmittanceMeasurements/Text", context).ValueAsString;
+                            CalibrationInstructions.Text = resourceMap.GetValue("StepFourInstructionOne/Text", context).ValueAsString;
+                            CalibrationProgress.Value = 75;
+                        });
                     });
-                });
-            await Task.Run(() => { return Spectrometer.DarkMeasurement(iTime, Sm, Sc, Mode); })
-                .ContinueWith((t) =>
-                {
-                    Spectrometer.TempTransmittanceDarknessCalibrationValues = t.Result.Values;
-                    this.Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () =>
+                await Task.Run(() => { return Spectrometer.DarkMeasurement(iTime, Sm, Sc, Mode); })
+                    .ContinueWith((t) =>
                     {
-                        CalibrationInstructions.Text = resourceMap.GetValue("CalibrationDone/Text", context).ValueAsString;
-                        CalibrationProgress.Value = 100;
-                        Cal_B3.Visibility = Visibility.Collapsed;
-                        App.AppData.CalibrationSettings.ReflectanceIntegrationTime = MainPage.CalibratedIntegrationTimeR;
-                        App.AppData.CalibrationSettings.TransmittanceIntegrationTime = MainPage.CalibratedIntegrationTimeT;
-                        Spectrometer.ReflectanceDarknessCalibrationValues = Spectrometer.TempReflectanceDarknessCalibrationValues;
-                        Spectrometer.ReflectanceLightCalibrationValues = Spectrometer.TempReflectanceLightCalibrationValues;
-                        Spectrometer.TransmittanceDarknessCalibrationValues = Spectrometer.TempTransmittanceDarknessCalibrationValues;
-                        Spectrometer.TransmittanceLightCalibrationValues = Spectrometer.TempTransmittanceLightCalibrationValues;
-                        App.AppData.CalibrationSettings.ReflectanceDarknessCalibrationValues = Spectrometer.ReflectanceDarknessCalibrationValues;
-                        App.AppData.CalibrationSettings.ReflectanceLightCalibrationValues = Spectrometer.ReflectanceLightCalibrationValues;
-                        App.AppData.CalibrationSettings.TransmittanceDarknessCalibrationValues = Spectrometer.TransmittanceDarknessCalibrationValues;
-                        App.AppData.CalibrationSettings.TransmittanceLightCalibrationValues = Spectrometer.TransmittanceLightCalibrationValues;
-                        App.AppData.CalibrationSettings.ReflectanceDarknessLampOFFCalibrationValues = Spectrometer.ReflectanceDarknessLampOFFCalibrationValues;
-                        MainPage.CurrentCalibrationID = System.Guid.NewGuid();
-                        App.AppData.CalibrationSettings.CalibrationID = MainPage.CurrentCalibrationID;
-                        StorageFolder folder = ApplicationData.Current.LocalFolder;
-                        XmlIO.SaveObjectToXml(App.AppData.CalibrationSettings, "CalibrationSettings.xml", folder);
-                        CalibrationRing.IsActive = false;
-                        Spectrometer.LightControl(Microsoft.Maker.RemoteWiring.PinState.HIGH, Microsoft.Maker.RemoteWiring.PinState.HIGH);
+                        Spectrometer.TempTransmittanceDarknessCalibrationValues = t.Result.Values;
+                        this.Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () =>
+                        {
+                            CalibrationInstructions.Text = resourceMap.GetValue("CalibrationDone/Text", context).ValueAsString;
+                            CalibrationProgress.Value = 100;
+                            Cal_B3.Visibility = Visibility.Collapsed;
+                            App.AppData.CalibrationSettings.ReflectanceIntegrationTime = MainPage.CalibratedIntegrationTimeR;
+                            App.AppData.CalibrationSettings.TransmittanceIntegrationTime = MainPage.CalibratedIntegrationTimeT;
+                            Spectrometer.ReflectanceDarknessCalibrationValues = Spectrometer.TempReflectanceDarknessCalibrationValues;
+                            Spectrometer.ReflectanceLightCalibrationValues = Spectrometer.TempReflectanceLightCalibrationValues;
+                            Spectrometer.TransmittanceDarknessCalibrationValues = Spectrometer.TempTransmittanceDarknessCalibrationValues;
+                            Spectrometer.TransmittanceLightCalibrationValues = Spectrometer.TempTransmittanceLightCalibrationValues;
+                            App.AppData.CalibrationSettings.ReflectanceDarknessCalibrationValues = Spectrometer.ReflectanceDarknessCalibrationValues;
+                            App.AppData.CalibrationSettings.ReflectanceLightCalibrationValues = Spectrometer.ReflectanceLightCalibrationValues;
+                            App.AppData.CalibrationSettings.TransmittanceDarknessCalibrationValues = Spectrometer.TransmittanceDarknessCalibrationValues;
+                            App.AppData.CalibrationSettings.TransmittanceLightCalibrationValues = Spectrometer.TransmittanceLightCalibrationValues;
+                            App.AppData.CalibrationSettings.ReflectanceDarknessLampOFFCalibrationValues = Spectrometer.ReflectanceDarknessLampOFFCalibrationValues;
+                            MainPage.CurrentCalibrationID = System.Guid.NewGuid();
+                            App.AppData.CalibrationSettings.CalibrationID = MainPage.CurrentCalibrationID;
+                            StorageFolder folder = ApplicationData.Current.LocalFolder;
+                            XmlIO.SaveObjectToXml(App.AppData.CalibrationSettings, "CalibrationSettings.xml", folder);
+                            CalibrationRing.IsActive = false;
+                            Spectrometer.LightControl(Microsoft.Maker.RemoteWiring.PinState.HIGH, Microsoft.Maker.RemoteWiring.PinState.HIGH);
+                        });
                     });
-                });
+            }
+            catch (Exception ex)
+            {
+                CalibrationRing.IsActive = false;
+                Cal_B3.IsEnabled = true;
+                MainPage.ExceptionLogging(ex, "Calibration step three");
+            }
         }
         private void CalibrationHeader_Loading(FrameworkElement sender, object args)
         {

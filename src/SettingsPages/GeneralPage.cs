@@ -211,10 +211,10 @@ namespace SpectraSnap.SettingsPages
         async private void TimeZoneBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // The handler waits half a second before reading the added item and changing the
-            // system time zone.
+            // system time zone. A cleared selection adds no item and changes nothing.
             await Task.Delay(500);
 
-            string seltimezone = e.AddedItems[0].ToString();
+            string seltimezone = e.AddedItems.Count > 0 ? e.AddedItems[0].ToString() : null;
             if (seltimezone != null)
             {
                 try
@@ -413,9 +413,9 @@ namespace SpectraSnap.SettingsPages
             DateTime newDateTime = new DateTime(DatePick.Date.Year,DatePick.Date.Month,DatePick.Date.Day, 
                 TimePick.Time.Hours,TimePick.Time.Minutes, TimePick.Time.Seconds);
             
-            // The chosen wall time is tied to the zone's base offset, with no daylight adjustment.
-            // With a base of -06:00, 14:00 local becomes 20:00 UTC.
-            DateTimeOffset chosenTimeOffset = new DateTimeOffset(newDateTime, TimeZoneInfo.Local.BaseUtcOffset);
+            // The chosen wall time is tied to the zone's offset at that time, daylight saving
+            // included. With an offset of -06:00, 14:00 local becomes 20:00 UTC.
+            DateTimeOffset chosenTimeOffset = new DateTimeOffset(newDateTime, TimeZoneInfo.Local.GetUtcOffset(newDateTime));
             
             // The system clock is set first. The hardware clock then gets the same instant in UTC
             // and is read back.

@@ -53,7 +53,7 @@ namespace SpectraSnap.SettingsPages
 				CoreDispatcher dispatcher = CoreApplication.Views[0].Dispatcher;
 				dispatcher.RunAsync(CoreDispatcherPriority.Normal, delegate
 				{
-					this.PropertyChanged(this, new PropertyChangedEventArgs(name));
+					this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
 				});
 			}
 		}
