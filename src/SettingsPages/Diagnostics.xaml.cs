@@ -283,7 +283,7 @@ namespace SpectraSnap.SettingsPages
                     {
                         if (Currentfile.Name.Equals("FullAppData.xml") || Currentfile.Name.EndsWith("ApplicationSettings.xml") || Currentfile.Name.EndsWith("CalibrationSettings.xml"))
                         {
-                            Currentfile.DeleteAsync();
+                            await Currentfile.DeleteAsync();
                         }
                     }
                 }
@@ -321,7 +321,7 @@ namespace SpectraSnap.SettingsPages
                     {
                         if (Currentfile.Name.Equals("FullAppData.xml") || Currentfile.Name.EndsWith("ApplicationSettings.xml") || Currentfile.Name.EndsWith("CalibrationSettings.xml"))
                         {
-                            Currentfile.DeleteAsync();
+                            await Currentfile.DeleteAsync();
                         }
                     }
                 }
@@ -340,7 +340,7 @@ namespace SpectraSnap.SettingsPages
                         // precisely "Exceptions" is preserved.
                         if (!Currentfolder.Name.Equals("Exceptions"))
                         {
-                            Currentfolder.DeleteAsync();
+                            await Currentfolder.DeleteAsync();
                         }
                      }
                 }

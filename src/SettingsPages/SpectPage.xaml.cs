@@ -49,7 +49,7 @@ namespace SpectraSnap.SettingsPages {
                     // 0.25, z = "0.25" → "25". Fifteen significant digits drop the floating-point
                     // error of the subtraction, so 2.3 gives "0.3", not "0.2999999999999998".
                     var y = App.AppData.ApplicationSettings.IntegrationTime - x;
-                    var z = y.ToString("G15");
+                    var z = y.ToString("G15", System.Globalization.CultureInfo.InvariantCulture);
                     if (z.Contains("0."))
                         z = z.Replace("0.", "");
 
@@ -185,7 +185,7 @@ namespace SpectraSnap.SettingsPages {
 
             // The decimal box holds only the digits after the point, so "5" parses as 0.5 and "03"
             // as 0.03.
-            if (!double.TryParse("." + IntegrationTimeComboBoxDecimal.Text, out var decimalNum)) {
+            if (!double.TryParse("." + IntegrationTimeComboBoxDecimal.Text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var decimalNum)) {
                 if (IntegrationTimeComboBoxDecimal.Text == "") {
 
                     IntegrationTimeComboBoxDecimal.Text = "0";
@@ -347,13 +347,13 @@ namespace SpectraSnap.SettingsPages {
 
         /// <summary>
         /// Allows digits only and at most four decimal places. A fifth character is refused, and
-        /// the box is set to the first five characters of the new text.
+        /// the box is set to the first four characters of the new text.
         /// </summary>
         private void IntegrationTimeComboBoxDecimal_BeforeTextChanging(TextBox sender, TextBoxBeforeTextChangingEventArgs args) {
             args.Cancel = args.NewText.Any(c => !char.IsDigit(c));
             if (args.NewText.Length >= 5) {
                 args.Cancel = true;
-                sender.Text = args.NewText.Substring(0, 5);
+                sender.Text = args.NewText.Substring(0, 4);
             }
         }
     }
