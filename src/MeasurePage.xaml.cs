@@ -155,14 +155,13 @@ namespace SpectraSnap
 
                     // A long wavelength list is cut at its third comma, so for example
                     // "400,410,420,430..." shows as "400,410,420...". If there are fewer than
-                    // three commas, the index is -1 and Substring throws, and the empty catch
-                    // leaves the window unchanged.
+                    // three commas, the index is -1 and the whole list is shown.
                     if (SaturatedWavelengths.Length > 20)
                     {
                         int ind = GetNthIndex(SaturatedWavelengths, ',', 3);
                         await this.Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () =>
                         {
-                            SaturationWindow.Text = "Spectra Oversaturated at " + SaturatedWavelengths.Substring(0, ind) + "...";
+                            SaturationWindow.Text = "Spectra Oversaturated at " + (ind == -1 ? SaturatedWavelengths : SaturatedWavelengths.Substring(0, ind) + "...");
                             SaturationWindow.Visibility = Windows.UI.Xaml.Visibility.Visible;
                         });
                     }
@@ -587,8 +586,9 @@ namespace SpectraSnap
                         {
 
                         }
-                        RemoveAllMeasure();
                     });
+                    // The graph is changed on the UI thread, which this method runs on.
+                    RemoveAllMeasure();
                     GC.Collect();
 
                     // Final Update
