@@ -178,7 +178,8 @@ namespace SpectraSnap
 
         /// <summary>
         /// Records the current wavelength window so that StaticUpdateGraphs does not rebuild a
-        /// second time, then re-adds every measurement against the new window.
+        /// second time, then re-adds every measurement against the new window. The live trace in
+        /// Scope mode keeps its slot, since AddMeasurement would not add it back.
         /// </summary>
         public void AdjustSizes()
         {
@@ -186,6 +187,7 @@ namespace SpectraSnap
             oldMaxWavelength = MainPage.LineGraphSettings.MaxVisibleWavelength;
             foreach (var meas in new List<Measurement>(Measurements))
             {
+                if (meas.Mode == "Scope") continue;
                 RemoveMeasurement(meas);
                 AddMeasurement(meas);
             }
@@ -702,7 +704,8 @@ namespace SpectraSnap
             }
             // A change in the visible wavelength window is detected here, and every measurement's
             // path is then rebuilt from scratch. The list is copied first because
-            // RemoveMeasurement and AddMeasurement both change Measurements.
+            // RemoveMeasurement and AddMeasurement both change Measurements. The live trace in
+            // Scope mode keeps its slot, since AddMeasurement would not add it back.
             if (control.oldMinWavelength != MainPage.LineGraphSettings.MinVisibleWavelength ||
                   control.oldMaxWavelength != MainPage.LineGraphSettings.MaxVisibleWavelength)
             {
@@ -710,6 +713,7 @@ namespace SpectraSnap
                 control.oldMaxWavelength = MainPage.LineGraphSettings.MaxVisibleWavelength;
                 foreach (var meas in new List<Measurement>(control.Measurements))
                 {
+                    if (meas.Mode == "Scope") continue;
                     control.RemoveMeasurement(meas);
                     control.AddMeasurement(meas);
                 }
