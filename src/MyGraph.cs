@@ -991,8 +991,14 @@ namespace SpectraSnap
 
                     return;
                 }
-                foreach (Measurement meas in Measurements)
+                // The list is changed on the UI thread, so it is copied there and the copy is
+                // walked here.
+                List<Measurement> measurements = null;
+                await Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () => measurements = new List<Measurement>(Measurements));
+                int slot = -1;
+                foreach (Measurement meas in measurements)
                 {
+                    slot++;
 
                     //This is important to keep to prevent an error.
                     await Task.Delay(100);
@@ -1051,15 +1057,20 @@ namespace SpectraSnap
                     }
                     else if (meas.Mode == "Absorbance")
                     {
+                        // An absorbance measurement fills consecutive slots ending with
+                        // [reflectance,] transmittance, absorbance, so the slot's distance from
+                        // its last one picks the series.
+                        int fromLast = measurements.LastIndexOf(meas) - slot;
+                        SpectrometerData data = fromLast == 0 ? meas.AbsorbanceData : fromLast == 1 ? meas.TransmittanceData : meas.ReflectanceData;
                         if (dispatch.HasThreadAccess)
                         {
-                            UpdateMeasurementEx(meas, meas.AbsorbanceData, ct);
+                            UpdateMeasurementEx(meas, data, ct);
                         }
                         else
                         {
                             await Task.Run(() => Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () =>
                             {
-                                UpdateMeasurementEx(meas, meas.AbsorbanceData, ct);
+                                UpdateMeasurementEx(meas, data, ct);
                             }));
                         }
                     }
@@ -1368,14 +1379,18 @@ namespace SpectraSnap
         /// <summary>
         /// Same redraw as UpdatePlot, but it rescales first, thins points, and stops as soon as the
         /// token is cancelled. A measurement missing from the list gives index -1, and the failed
-        /// lookup ends the call.
+        /// lookup ends the call. An absorbance measurement's series is drawn on its own slot,
+        /// counted back from its last one: absorbance, transmittance, then reflectance.
         /// </summary>
         public async void UpdateMeasurementEx(Measurement aMeasurement, SpectrometerData spectrometerData, CancellationToken ct)
         {
             Path path1;
             try
             {
-                path1 = Paths[Measurements.IndexOf(aMeasurement)];
+                int slot = Measurements.IndexOf(aMeasurement);
+                if (aMeasurement.Mode == "Absorbance" && Measurements.LastIndexOf(aMeasurement) != slot)
+                    slot = Measurements.LastIndexOf(aMeasurement) - (spectrometerData == aMeasurement.AbsorbanceData ? 0 : spectrometerData == aMeasurement.TransmittanceData ? 1 : 2);
+                path1 = Paths[slot];
             }
             catch (Exception)
             {
@@ -1983,13 +1998,14 @@ namespace SpectraSnap
                         if (measurement.Mode == "Reflectance")
                         {
                             // Label x is the peak's wavelength in pixels from the left edge of the
-                            // view. Label y assumes a 0 to 100 scale: value 50 on a 400 px panel
-                            // with no zoom or offset sits at 200, and the label is placed 15 px
-                            // above that, at 185. Anything above 30 px is pushed down by 30.
+                            // view. Label y uses the lines' 0 to MaxPercent scale: value 50 with
+                            // MaxPercent 100 on a 400 px panel with no zoom or offset sits at 200,
+                            // and the label is placed 15 px above that, at 185. Anything above
+                            // 30 px is pushed down by 30.
                             beforeX = XAxisWidthPx / (XAxisUpperRightPosNm - XAxisUpperleftPosNm);
                             beforeY = ((Math.Round(measurement.ReflectanceData.Wavelengths[SinglePeak] - 0.5f) - XAxisUpperleftPosNm) * beforeX);
                             afterY = Math.Round(measurement.ReflectanceData.AdjustedValues[SinglePeak] - 0.5f);
-                            double yourNumber2 = (YAxisMaxPx * (1 - (afterY / 100)) * CanvasZoomPerc) - YAxisOffsetPx;
+                            double yourNumber2 = (YAxisMaxPx * (1 - (afterY / MaxPercent)) * CanvasZoomPerc) - YAxisOffsetPx;
                             textboxposY = 15;
                             tmpText.Text = measurement.ReflectanceData.Wavelengths[SinglePeak].ToString("0nm");
                             Windows.UI.Xaml.Controls.Canvas.SetLeft(tmpText, beforeY); textboxposY = yourNumber2 - textboxposY;
@@ -2009,7 +2025,7 @@ namespace SpectraSnap
                             beforeX = XAxisWidthPx / (XAxisUpperRightPosNm - XAxisUpperleftPosNm);
                             beforeY = ((Math.Round(measurement.TransmittanceData.Wavelengths[SinglePeak] - 0.5f) - XAxisUpperleftPosNm) * beforeX);
                             afterY = Math.Round(measurement.TransmittanceData.AdjustedValues[SinglePeak] - 0.5f);
-                            double yourNumber2 = (YAxisMaxPx * (1 - (afterY / 100)) * CanvasZoomPerc) - YAxisOffsetPx;
+                            double yourNumber2 = (YAxisMaxPx * (1 - (afterY / MaxPercent)) * CanvasZoomPerc) - YAxisOffsetPx;
                             textboxposY = 15;
                             tmpText.Text = measurement.TransmittanceData.Wavelengths[SinglePeak].ToString("0nm");
                             Windows.UI.Xaml.Controls.Canvas.SetLeft(tmpText, beforeY); textboxposY = yourNumber2 - textboxposY;
@@ -2027,7 +2043,7 @@ namespace SpectraSnap
                             beforeX = XAxisWidthPx / (XAxisUpperRightPosNm - XAxisUpperleftPosNm);
                             beforeY = ((Math.Round(measurement.AbsorbanceData.Wavelengths[SinglePeak] - 0.5f) - XAxisUpperleftPosNm) * beforeX);
                             afterY = Math.Round(measurement.AbsorbanceData.AdjustedValues[SinglePeak] - 0.5f);
-                            double yourNumber = (YAxisMaxPx * (1 - (afterY / 100)) * CanvasZoomPerc) - YAxisOffsetPx;
+                            double yourNumber = (YAxisMaxPx * (1 - (afterY / MaxPercent)) * CanvasZoomPerc) - YAxisOffsetPx;
                             textboxposY = 15;
                             tmpText.Text = measurement.AbsorbanceData.Wavelengths[SinglePeak].ToString("0nm");
                             Windows.UI.Xaml.Controls.Canvas.SetLeft(tmpText, beforeY); textboxposY = yourNumber - textboxposY;
