@@ -1207,7 +1207,8 @@ namespace SpectraSnap
 
             if (App.AppData.ApplicationSettings.LivePreview == false)
             {
-                UpdateBarGraphMeasurementList.RemoveAt(0);
+                if (aMeasurement.Mode != "Scope")
+                    UpdateBarGraphMeasurementList.RemoveAt(0);
             }
             else
             {
@@ -1279,7 +1280,8 @@ namespace SpectraSnap
 
             if (App.AppData.ApplicationSettings.LivePreview == false)
             {
-                UpdateBarGraphMeasurementList.RemoveAt(0);
+                if (aMeasurement.Mode != "Scope")
+                    UpdateBarGraphMeasurementList.RemoveAt(0);
             }
             else
             {
@@ -1292,8 +1294,7 @@ namespace SpectraSnap
                 {
                     UpdateBarGraphMeasurementList.RemoveAt(0);
                 }
-
-                if ((UpdateBarGraphMeasurementList[0].Mode == "Absorbance") && (UpdateBarGraphMeasurementList[0].AbsorbanceData.AdjustedValues == null))
+                else if ((UpdateBarGraphMeasurementList[0].Mode == "Absorbance") && (UpdateBarGraphMeasurementList[0].AbsorbanceData.AdjustedValues == null))
                 {
                     UpdateBarGraphMeasurementList.RemoveAt(0);
                 }
