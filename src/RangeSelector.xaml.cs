@@ -53,8 +53,9 @@ namespace SpectraSnap
 
         /// <summary>
         /// Clamps RangeMin into [Minimum, Maximum], then pushes RangeMax up so the pair stays at
-        /// least 130 apart. Writing RangeMin from inside its own handler re-enters this handler,
-        /// which ends once the value no longer changes.
+        /// least 130 apart, when Maximum - Minimum leaves room for that gap. Writing RangeMin from
+        /// inside its own handler re-enters this handler, which ends once the value no longer
+        /// changes.
         /// </summary>
         private static void OnRangeMinPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -66,13 +67,13 @@ namespace SpectraSnap
             // Keeps the 130 gap by moving the other bound. With Minimum 0, Maximum 1000 and
             // RangeMax 500, setting RangeMin to 450 gives RangeMax 580. That write runs
             // OnRangeMaxPropertyChanged, which clamps it to Maximum.
-            if (control.RangeMin > control.RangeMax - 130) { control.RangeMax = control.RangeMin + 130; }
+            if (control.Maximum - control.Minimum >= 130 && control.RangeMin > control.RangeMax - 130) { control.RangeMax = control.RangeMin + 130; }
             control.UpdateMinThumb(control.RangeMin, false);
         }
 
         /// <summary>
         /// Mirror of the RangeMin handler. It clamps RangeMax and pulls RangeMin down to keep
-        /// RangeMax - RangeMin at 130 or more.
+        /// RangeMax - RangeMin at 130 or more, when the range leaves room for that gap.
         /// </summary>
         private static void OnRangeMaxPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -81,7 +82,7 @@ namespace SpectraSnap
             if (value < control.Minimum) control.RangeMax = control.Minimum;
             else if (value > control.Maximum) control.RangeMax = control.Maximum;
             else control.RangeMax = value;
-            if (control.RangeMax < control.RangeMin + 130) { control.RangeMin = control.RangeMax - 130; }
+            if (control.Maximum - control.Minimum >= 130 && control.RangeMax < control.RangeMin + 130) { control.RangeMin = control.RangeMax - 130; }
             control.UpdateMaxThumb(control.RangeMax, false);
         }
 
