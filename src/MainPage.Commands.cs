@@ -387,7 +387,7 @@ namespace SpectraSnap
         /// again only for device type 0. The Contains checks keep repeated openings from adding
         /// duplicates.
         /// </summary>
-        private void Flyout_Opened_1(object sender, object e)
+        private void ModeFlyout_Opened(object sender, object e)
         {
             ModeListView.SelectedItem = CurrentMode;
 
@@ -637,7 +637,7 @@ namespace SpectraSnap
         public static event MeasurementsListHandler RefreshList;
 
         /// <summary>
-        /// EditingTags stops the flyout from being reopened while it is showing. Flyout_Closed
+        /// EditingTags stops the flyout from being reopened while it is showing. EditTagsFlyout_Closed
         /// resets it.
         /// </summary>
         private void TagButton_Tapped(object sender, TappedRoutedEventArgs e)
@@ -702,7 +702,7 @@ namespace SpectraSnap
 
         }
 
-        private void Flyout_Opened(object sender, object e)
+        private void EditTagsFlyout_Opened(object sender, object e)
         {
             ResourceContext context = new ResourceContext();
             context.Languages = new[] { App.AppData.ApplicationSettings.Language };
@@ -734,7 +734,7 @@ namespace SpectraSnap
         /// <summary>
         /// Resets both flags so that the tag flyout can be opened again.
         /// </summary>
-        private void Flyout_Closed(object sender, object e)
+        private void EditTagsFlyout_Closed(object sender, object e)
         {
             EditingTags = false;
             EditTagsOpen = false;
@@ -757,7 +757,7 @@ namespace SpectraSnap
 
 
 
-        private void EditCalcPopup_Opened(object sender, object e)
+        private void NewCalcPopup_Opened(object sender, object e)
         {
         }
 
@@ -924,7 +924,7 @@ namespace SpectraSnap
                                                group i by i.Category;
         }
 
-        private void Button_Tapped(object sender, TappedRoutedEventArgs e)
+        private void ExitNewCalcPopup_Tapped(object sender, TappedRoutedEventArgs e)
         {
 
             if (NewCalcPopup.IsOpen)

@@ -316,7 +316,7 @@ namespace SpectraSnap
             TagWindow.Visibility = Visibility.Collapsed;
         }
 
-        private async void Flyout_Opening(object sender, object e)
+        private async void ExportFlyout_Opening(object sender, object e)
         {
             CheckforUSB();
             CheckForUsbDrive();

@@ -105,7 +105,7 @@ namespace SpectraSnap
         /// Debounce: the filter runs only if the text length is the same after 300 ms. Length is
         /// the only test, so replacing "ab" with "cd" within that time still counts as unchanged.
         /// </summary>
-        private async void TextBox_TextChanged(object sender, TextChangedEventArgs e)
+        private async void FilterTextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
             TextBox tb = (TextBox)sender;
             int startLength = tb.Text.Length;
@@ -172,7 +172,7 @@ namespace SpectraSnap
                 {
                     await Dispatcher.RunAsync(CoreDispatcherPriority.Normal, new DispatchedHandler(() =>
                       {
-                          TextBox_TextChanged(sender, e);
+                          FilterTextBox_TextChanged(sender, e);
                       }));
                 }
             }

@@ -160,7 +160,7 @@ namespace SpectraSnap {
                 case 2:
                     {
                         global::Windows.UI.Xaml.Controls.Flyout element2 = (global::Windows.UI.Xaml.Controls.Flyout)(target);
-                        ((global::Windows.UI.Xaml.Controls.Flyout)element2).Opened += this.Flyout_Opened_1;
+                        ((global::Windows.UI.Xaml.Controls.Flyout)element2).Opened += this.ModeFlyout_Opened;
                     }
                     break;
                 case 3:
@@ -171,7 +171,7 @@ namespace SpectraSnap {
                     {
                         global::Windows.UI.Xaml.Controls.Flyout element4 = (global::Windows.UI.Xaml.Controls.Flyout)(target);
                         ((global::Windows.UI.Xaml.Controls.Flyout)element4).Opened += this.ExportFlyout_Opened;
-                        ((global::Windows.UI.Xaml.Controls.Flyout)element4).Opening += this.Flyout_Opening;
+                        ((global::Windows.UI.Xaml.Controls.Flyout)element4).Opening += this.ExportFlyout_Opening;
                     }
                     break;
                 case 5:
@@ -210,8 +210,8 @@ namespace SpectraSnap {
                 case 12:
                     {
                         global::Windows.UI.Xaml.Controls.Flyout element12 = (global::Windows.UI.Xaml.Controls.Flyout)(target);
-                        ((global::Windows.UI.Xaml.Controls.Flyout)element12).Opened += this.Flyout_Opened;
-                        ((global::Windows.UI.Xaml.Controls.Flyout)element12).Closed += this.Flyout_Closed;
+                        ((global::Windows.UI.Xaml.Controls.Flyout)element12).Opened += this.EditTagsFlyout_Opened;
+                        ((global::Windows.UI.Xaml.Controls.Flyout)element12).Closed += this.EditTagsFlyout_Closed;
                     }
                     break;
                 case 13:
@@ -312,7 +312,7 @@ namespace SpectraSnap {
                     break;
                 case 36:
                     this.MeasurementButton = (global::Windows.UI.Xaml.Controls.Button)(target);
-                    ((global::Windows.UI.Xaml.Controls.Button)this.MeasurementButton).Tapped += this.MeasureB_Tapped;
+                    ((global::Windows.UI.Xaml.Controls.Button)this.MeasurementButton).Tapped += this.MeasurementButton_Tapped;
                     break;
                 case 37:
                     this.MeasurementButtonSymbol = (global::Windows.UI.Xaml.Controls.SymbolIcon)(target);
@@ -340,7 +340,7 @@ namespace SpectraSnap {
                     break;
                 case 43:
                     this.FilterTextBox = (global::Windows.UI.Xaml.Controls.TextBox)(target);
-                    ((global::Windows.UI.Xaml.Controls.TextBox)this.FilterTextBox).TextChanged += this.TextBox_TextChanged;
+                    ((global::Windows.UI.Xaml.Controls.TextBox)this.FilterTextBox).TextChanged += this.FilterTextBox_TextChanged;
                     break;
                 case 44:
                     this.FilteringRing = (global::Windows.UI.Xaml.Controls.ProgressRing)(target);
@@ -437,7 +437,7 @@ namespace SpectraSnap {
                     break;
                 case 68:
                     this.NewCalcPopup = (global::Windows.UI.Xaml.Controls.Primitives.Popup)(target);
-                    ((global::Windows.UI.Xaml.Controls.Primitives.Popup)this.NewCalcPopup).Opened += this.EditCalcPopup_Opened;
+                    ((global::Windows.UI.Xaml.Controls.Primitives.Popup)this.NewCalcPopup).Opened += this.NewCalcPopup_Opened;
                     break;
                 case 69:
                     this.AddCalculationTextbox = (global::Windows.UI.Xaml.Controls.TextBlock)(target);
@@ -478,7 +478,7 @@ namespace SpectraSnap {
                 case 79:
                     {
                         global::Windows.UI.Xaml.Controls.Button element79 = (global::Windows.UI.Xaml.Controls.Button)(target);
-                        ((global::Windows.UI.Xaml.Controls.Button)element79).Tapped += this.Button_Tapped;
+                        ((global::Windows.UI.Xaml.Controls.Button)element79).Tapped += this.ExitNewCalcPopup_Tapped;
                     }
                     break;
                 case 80:

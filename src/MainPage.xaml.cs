@@ -624,7 +624,7 @@ namespace SpectraSnap {
         /// The main button has two roles, chosen by its symbol. Home means open the Measure page
         /// and set the symbol to Play. Play or Stop means start or stop a reading.
         /// </summary>
-        private async void MeasureB_Tapped(object sender, TappedRoutedEventArgs e)
+        private async void MeasurementButton_Tapped(object sender, TappedRoutedEventArgs e)
         {
             //Play sound
             ElementSoundPlayer.Play(ElementSoundKind.Invoke);
