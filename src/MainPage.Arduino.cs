@@ -23,7 +23,7 @@ namespace SpectraSnap
 {
     public sealed partial class MainPage : Page
     {
-        private void TempGPSSound()
+        private void SetupDisplayGPSAndSound()
         {
             // An exception skips all remaining steps and is ignored. The GPS connection runs in
             // the background and only on device type 0.

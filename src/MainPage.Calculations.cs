@@ -104,7 +104,7 @@ namespace SpectraSnap
             }
         }
 
-        private async Task BTsaveCalculation()
+        private async Task SaveCalculation()
         {
             // This creates the folder on first use and blocks until it exists.
             StorageFolder localFolder = ApplicationData.Current.LocalFolder.CreateFolderAsync("XmlCalculations", CreationCollisionOption.OpenIfExists).AsTask().Result;

@@ -887,7 +887,7 @@ namespace SpectraSnap
                 }
 
                 //Add New calculation icon
-                await BTsaveCalculation();
+                await SaveCalculation();
             }
             else
             {

@@ -41,9 +41,9 @@ namespace SpectraSnap
                 ExceptionLogging(ex, "SetupSystem, ReadObject - ReloadData");
             }
 
-            WifiAvantesArduino();
+            WifiMonitoring();
 
-            TempGPSSound();
+            SetupDisplayGPSAndSound();
 
             // Subscribed after the setup calls return; the async methods above may still be
             // running at this point.
@@ -138,7 +138,7 @@ namespace SpectraSnap
         /// Runs forever, every 10 s. The scan is skipped while the Wi-Fi page is open so it does
         /// not disturb that page's own list.
         /// </summary>
-        private async void WifiAvantesArduino()
+        private async void WifiMonitoring()
         {
             bool ConnectedNetwork = false;
 

@@ -9,7 +9,7 @@ namespace SpectraSnap.Tests
 {
     public class CalculationTests
     {
-        // BTsaveCalculation and ShowHideCalculation write a Calculation with XmlIO.SaveObjectToXmlAsync
+        // SaveCalculation and ShowHideCalculation write a Calculation with XmlIO.SaveObjectToXmlAsync
         // (XmlSerializer over the file stream); LazyCalculation reads it back with
         // XmlIO.ReadObjectFromXmlFileAsync, and only a calculation read back as Visible feeds the bar graph.
         [Fact]
