@@ -33,7 +33,7 @@ namespace SpectraSnap
             {
                 // Blocks until the measurement folder exists. It is created on first start and
                 // reused after that.
-                var testFolder = ApplicationData.Current.LocalFolder.CreateFolderAsync("XmlMeasurements", CreationCollisionOption.OpenIfExists).AsTask().Result;
+                var measurementsFolder = ApplicationData.Current.LocalFolder.CreateFolderAsync("XmlMeasurements", CreationCollisionOption.OpenIfExists).AsTask().Result;
 
                 // When no mode is saved, it is chosen by device type: reflectance for SoCTron,
                 // transmittance otherwise.
@@ -104,7 +104,7 @@ namespace SpectraSnap
 
                 Measurement SingleMeasurement = new Measurement();
 
-                foreach (string measurementFile in System.IO.Directory.EnumerateFiles(testFolder.Path))
+                foreach (string measurementFile in System.IO.Directory.EnumerateFiles(measurementsFolder.Path))
                 {
                     listOfMeasurements.Insert(0, new LazyListItem(measurementFile));
                 }

@@ -128,16 +128,16 @@ namespace SpectraSnap
             SelectedMeasurements.Remove(aMeasurement);
         }
 
-        private void LazyCalculation_CalculationAddedToLazyList(Calculation aArgs)
+        private void LazyCalculation_CalculationAddedToLazyList(Calculation aCalculation)
         {
             bool wasAlreadyThere = false;
             // Only calculations shown as selected are added. Duplicates are matched by Title, so a
             // second calculation with an equal title is not added.
-            if (aArgs.IsSelectedVisiblity == Visibility.Visible)
+            if (aCalculation.IsSelectedVisiblity == Visibility.Visible)
             {
                 foreach (var item in SelectedCalculations)
                 {
-                    if (item.Title == aArgs.Title)
+                    if (item.Title == aCalculation.Title)
                     {
                         wasAlreadyThere = true;
                     }
@@ -145,7 +145,7 @@ namespace SpectraSnap
 
                 if (!wasAlreadyThere)
                 {
-                    SelectedCalculations.Add(aArgs);
+                    SelectedCalculations.Add(aCalculation);
                 }
             }
         }
@@ -487,10 +487,10 @@ namespace SpectraSnap
             // dropped before it reaches either average.
             if (Double.IsNaN(Toutside))
             { return; }
-            var news = Toutside - 273.15;
+            var celsius = Toutside - 273.15;
 
-            CoolerAverage.ComputeAverage((Decimal)news);
-            SmallAverage.ComputeAverage((Decimal)news);
+            CoolerAverage.ComputeAverage((Decimal)celsius);
+            SmallAverage.ComputeAverage((Decimal)celsius);
             CoolerTemperature = (decimal)Math.Round(CoolerAverage.Average, 1);
             Math.Round(Toutside - 273.15, 2);
 

@@ -645,9 +645,9 @@ namespace SpectraSnap
             if (!EditingTags)
             {
                 EditingTags = true;
-                Flyout flou = Resources["EditTagsFlyout"] as Flyout;
-                flou.Placement = FlyoutPlacementMode.Left;
-                flou.ShowAt(TagButton);
+                Flyout flyout = Resources["EditTagsFlyout"] as Flyout;
+                flyout.Placement = FlyoutPlacementMode.Left;
+                flyout.ShowAt(TagButton);
 
             }
         }

@@ -137,15 +137,15 @@ namespace SpectraSnap
                         // The file path is stripped down to its digits and dots so the name can be
                         // parsed as a number and compared with the top item's date; a name with no
                         // digits, or with more than one dot left, makes Double.Parse throw.
-                        double GetNumbersOnly = Double.Parse(Regex.Replace(elem.Replace(@"C:\Data\Users\DefaultAccount\AppData\Local\Packages\049b3af0-64f2-4cbc-b5fa-39a180d519a8_wffjq6232gjve\LocalState\XmlMeasurements\", ""), "[^0-9.]", ""));
+                        double fileNumber = Double.Parse(Regex.Replace(elem.Replace(@"C:\Data\Users\DefaultAccount\AppData\Local\Packages\049b3af0-64f2-4cbc-b5fa-39a180d519a8_wffjq6232gjve\LocalState\XmlMeasurements\", ""), "[^0-9.]", ""));
 
                         /// Make sure the list is loaded.
                         await listOfMeasurements[0].NotLazyLoadValue();
-                        double GetTopMeasurementDate = Double.Parse(listOfMeasurements[0].MeasurementDataAllAccess.sDate);
+                        double topMeasurementDate = Double.Parse(listOfMeasurements[0].MeasurementDataAllAccess.sDate);
                         // A file numbered above the current top item goes to the front of the
                         // loaded list, anything else goes to the end; listOfMeasurements itself is
                         // always appended to.
-                        if (GetNumbersOnly > GetTopMeasurementDate)
+                        if (fileNumber > topMeasurementDate)
                         {
                             await this.Dispatcher.RunAsync(Windows.UI.Core.CoreDispatcherPriority.Low, () =>
                             {

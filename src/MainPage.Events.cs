@@ -247,7 +247,7 @@ namespace SpectraSnap
               });
         }
 
-        private async void SelectAllButton_Tapped(object sender, TappedRoutedEventArgs he)
+        private async void SelectAllButton_Tapped(object sender, TappedRoutedEventArgs e)
         {
             SelectAllMeasurements();
         }

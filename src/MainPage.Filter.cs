@@ -240,10 +240,10 @@ namespace SpectraSnap
             process.StartInfo.CreateNoWindow = true; // Don't create a console window
 
             process.Start();
-            string x = await process.StandardOutput.ReadToEndAsync();
+            string output = await process.StandardOutput.ReadToEndAsync();
             // findstr ends each line with CRLF, so the last element after splitting is empty; the
             // loop below stops one short of the array length to skip it.
-            string[] files = x.Split("\r\n");
+            string[] files = output.Split("\r\n");
             await Dispatcher.RunAsync(CoreDispatcherPriority.Normal, delegate ()
             {
                 lock (originalList)

@@ -120,7 +120,7 @@ namespace SpectraSnap {
         private async void Query_ContentsChanged(IStorageQueryResultBase sender, object args)
         {
             queryingTest++;
-            int valetocompare = queryingTest;
+            int ticket = queryingTest;
             while (QueryModifying)
             {
                 Thread.Sleep(20);
@@ -132,7 +132,7 @@ namespace SpectraSnap {
             // Each call takes a ticket from the counter, and only the call whose ticket is still
             // current after 400 ms starts Clean. Example: three notifications within 400 ms raise
             // the counter to 3. Only the third sees its own value unchanged, so Clean runs once.
-            if (valetocompare == queryingTest) //just a check to make sure another iteration of this method hasn't started in the meantime
+            if (ticket == queryingTest) //just a check to make sure another iteration of this method hasn't started in the meantime
             {
                 Task.Run(() => Clean());
                 // The counter goes back to 0 only after a run is started, so the next burst counts
@@ -847,7 +847,7 @@ namespace SpectraSnap {
             //  * dont like light colors , so *
             //
             // Prendre en compte la luminance pour nétre pas dans les tons clair; > 180
-            double emu = Math.Sqrt(
+            double luminance = Math.Sqrt(
       0.241 * Math.Pow(r, 2) +
       0.691 * Math.Pow(g, 2) +
       0.068 * Math.Pow(b, 2));
@@ -856,12 +856,12 @@ namespace SpectraSnap {
             // equal to its channel value. Example: 250/250/250 gives 250, then each pass
             // multiplies by 0.88 and truncates, giving 220, then 193, then 169. The loop stops at
             // 169. Each pass lowers every nonzero channel, so the loop always ends.
-            while (emu > 180)
+            while (luminance > 180)
             {
                 r = (int)(r * 0.88);
                 g = (int)(g * 0.88);
                 b = (int)(b * 0.88);
-                emu = Math.Sqrt(
+                luminance = Math.Sqrt(
       0.241 * Math.Pow(r, 2) +
       0.691 * Math.Pow(g, 2) +
       0.068 * Math.Pow(b, 2));
