@@ -39,7 +39,7 @@ namespace SpectraSnap
                 // transmittance otherwise.
                 if (App.AppData.ApplicationSettings.Mode == null)
                 {
-                    if (App.DeviceType == (int)DeviceTypes.SoCTron)
+                    if (App.DeviceType == DeviceTypes.SoCTron)
                     {
                         App.AppData.ApplicationSettings.Mode = "Reflectance";
                     }

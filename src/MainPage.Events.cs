@@ -261,7 +261,7 @@ namespace SpectraSnap
                    // length.
                    while (i < listOfMeasurements.Count)
                    {
-                       var measurement = (LazyListItem)listOfMeasurements[i];
+                       var measurement = listOfMeasurements[i];
                        if (measurement.MeasurementDataAllAccess.Mode == null)
                        {
                            await Task.Delay(100);

@@ -338,7 +338,7 @@ namespace SpectraSnap
                 lastKeyPressTime = DateTime.Now.Ticks;
                 // The key code is cast straight to a char, which holds only for keys whose
                 // VirtualKey value equals their character code, such as letters and digits.
-                newMeasurementTag = newMeasurementTag + ((char)(int)args.VirtualKey).ToString();
+                newMeasurementTag = newMeasurementTag + ((char)args.VirtualKey).ToString();
             }
         }
 
