@@ -8,8 +8,7 @@ namespace SpectraSnap {
   /// </summary>
   public static class BigEndian {
     public static ushort Swap(this ushort val) {
-      var big_end_u16 = val;
-      return (ushort)(((val & 0xFF00) >> 8)|(big_end_u16 & 0xFF) << 8);
+      return (ushort)(((val & 0xFF00) >> 8)|(val & 0xFF) << 8);
     }
     public static short Swap(this short val) => (short)Swap((ushort)val);
     public static uint Swap(this uint val)  {

@@ -579,8 +579,7 @@ namespace SpectraSnap
             double NowE = 8.2;      //G4 //lw800: 8.2
             double MinE = 1.0;      //G3
             // Same mapping as the A7 branch: 855 counts give 7.48 V.
-            double x = (((value - B) * (NowE - MinE)) / (A - B)) + MinE;
-            BatteryVoltage = x;
+            BatteryVoltage = (((value - B) * (NowE - MinE)) / (A - B)) + MinE;
 
             int currentBatt = 0;
             if (TemperatureValue != 0)
@@ -717,8 +716,7 @@ namespace SpectraSnap
                     // Maps 0–950 counts linearly onto 1.0–8.2 V: 7.2/950 volts per count plus a
                     // 1.0 V offset. A reading of 855 gives 7.48 V, which BatteryGuess turns into
                     // 65.
-                    double x = (((value - B) * (NowE - MinE)) / (A - B)) + MinE;
-                    BatteryVoltage = x;
+                    BatteryVoltage = (((value - B) * (NowE - MinE)) / (A - B)) + MinE;
 
                     int currentBatt = 0;
                     // A TemperatureValue of 0 selects the voltage-only guess. This includes a

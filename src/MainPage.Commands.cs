@@ -232,8 +232,7 @@ namespace SpectraSnap
         public string GetAppVersion()
         {
             var version = Package.Current.Id.Version;
-            string assemblyVersion = string.Format("{0}.{1}.{2}.{3}", version.Major, version.Minor, version.Build, version.Revision);
-            return assemblyVersion;
+            return string.Format("{0}.{1}.{2}.{3}", version.Major, version.Minor, version.Build, version.Revision);
         }
 
 

@@ -93,15 +93,14 @@ namespace SpectraSnap
     {
         public static T ReadObjectFromXmlFile<T>(string filename, StorageFolder aFolder)
         {
-            StorageFolder folder = aFolder;
             // isThere is not consulted; a missing file makes GetFileAsync throw.
-            bool isThere = File.Exists(folder.Path + "\\" + filename);
+            bool isThere = File.Exists(aFolder.Path + "\\" + filename);
             T returnValue = default(T);
 
             XmlSerializer serializer = new XmlSerializer(typeof(T));
 
             // Blocks the calling thread on .Result until the file is open.
-            IRandomAccessStream accessStream = folder.GetFileAsync(filename).AsTask().Result.OpenAsync(FileAccessMode.Read).AsTask().Result;
+            IRandomAccessStream accessStream = aFolder.GetFileAsync(filename).AsTask().Result.OpenAsync(FileAccessMode.Read).AsTask().Result;
             accessStream.Seek(0);
             XmlReaderSettings settings = new XmlReaderSettings();
             settings.Async=false;
