@@ -859,22 +859,13 @@ namespace SpectraSnap
         {
             Calculation newCalculation = new Calculation();
 
-            var equationText = EquationTextBox.Text;
-            var title = CalculationTitleTextBox.Text;
-            var description = CalculationDescriptionTextBox.Text;
-            var note = CalculationNotesTextBox.Text;
-            var mask = MaskTextBox.Text;
-
-            Color newColor = myColor;
-            Color newlabelColor = TitleColor;
-
-            newCalculation.Mask = mask;
-            newCalculation.Equation = equationText;
-            newCalculation.Title = title;
-            newCalculation.Description = description;
-            newCalculation.Notes = note;
-            newCalculation.Color = newColor;
-            newCalculation.TitleColor = newlabelColor;
+            newCalculation.Mask = MaskTextBox.Text;
+            newCalculation.Equation = EquationTextBox.Text;
+            newCalculation.Title = CalculationTitleTextBox.Text;
+            newCalculation.Description = CalculationDescriptionTextBox.Text;
+            newCalculation.Notes = CalculationNotesTextBox.Text;
+            newCalculation.Color = myColor;
+            newCalculation.TitleColor = TitleColor;
 
             if (await CalculationTest(newCalculation))
             {

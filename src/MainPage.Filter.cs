@@ -284,20 +284,13 @@ namespace SpectraSnap
             try
             {
                 Calculation ctest = new Calculation();
-                var tem = EquationTextBox.Text;
-                var ti = CalculationTitleTextBox.Text;
-                var des = CalculationDescriptionTextBox.Text;
-                var not = CalculationNotesTextBox.Text;
-                var mask = MaskTextBox.Text;
-                var col = myColor;
-                var titelcol = TitleColor;
-                ctest.Mask = mask;
-                ctest.Equation = tem;
-                ctest.Title = ti;
-                ctest.Description = des;
-                ctest.Notes = not;
-                ctest.Color = col;
-                ctest.TitleColor = titelcol;
+                ctest.Mask = MaskTextBox.Text;
+                ctest.Equation = EquationTextBox.Text;
+                ctest.Title = CalculationTitleTextBox.Text;
+                ctest.Description = CalculationDescriptionTextBox.Text;
+                ctest.Notes = CalculationNotesTextBox.Text;
+                ctest.Color = myColor;
+                ctest.TitleColor = TitleColor;
                 // Any exception from building or testing the trial calculation is swallowed, so
                 // the outcome shown to the user rests only on ValidateFormula.
                 await CalculationTest(ctest);
