@@ -101,7 +101,7 @@ namespace SpectraSnap
             await LoadDeviceType();
             // Only 0 maps to the 35000 count limit; every other value, including negatives or
             // unknown models, gets the 16-bit maximum 65535.
-            if (DeviceType == 0)
+            if (DeviceType == DeviceTypes.Spectrometer)
                 SpectrometerCommunication.MaxCountValue = 35000;
             else
                 SpectrometerCommunication.MaxCountValue = 65535;

@@ -33,7 +33,7 @@ namespace SpectraSnap
                 {
                     _ = Windows.System.ProcessLauncher.RunToCompletionAsync("c:\\in\\fixdisplay.bat", "");
                 });
-                if (App.DeviceType == 0)
+                if (App.DeviceType == DeviceTypes.Spectrometer)
                 {
                     _ = Task.Run(() => { GPSsystem.ConnectGPS(); });
                 }
@@ -238,12 +238,12 @@ namespace SpectraSnap
             {
                 // Only device type 0 looks up the COM port. The connection itself is always opened
                 // below by USB VID and PID.
-                if (App.DeviceType == 0)
+                if (App.DeviceType == DeviceTypes.Spectrometer)
                 {
                     if (ArduinoPort == string.Empty)
                     {
                         String selector;
-                        if (App.DeviceType == 0)
+                        if (App.DeviceType == DeviceTypes.Spectrometer)
                             selector = UsbBaudRateAndPin.PIC32maxArduino;
                         else
                             selector = UsbBaudRateAndPin.UruginSolAGT;
@@ -270,7 +270,7 @@ namespace SpectraSnap
                     else
                     {
                         String selector;
-                        if (App.DeviceType == 0)
+                        if (App.DeviceType == DeviceTypes.Spectrometer)
                             selector = UsbBaudRateAndPin.PIC32maxArduino;
                         else
                             selector = UsbBaudRateAndPin.UruginSolAGT;
@@ -365,7 +365,7 @@ namespace SpectraSnap
 
             // On device type 1, StartCooler makes A1 the analog cooler thermistor input. Other
             // types drive A1 as an output and hold the cooler pins LOW.
-            if (App.DeviceType == 1)
+            if (App.DeviceType == DeviceTypes.Bloodanalyzer)
             {
                 StartCooler();
             }
@@ -674,7 +674,7 @@ namespace SpectraSnap
             // is the battery pin's alone.
             if (pin == "A1")
             {
-                if (App.DeviceType == 1)
+                if (App.DeviceType == DeviceTypes.Bloodanalyzer)
                     CheckCoolerTemperature(value);
                 return;
             }

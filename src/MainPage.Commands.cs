@@ -163,7 +163,7 @@ namespace SpectraSnap
                 newMeasurementToSave.sDate = sDate;
 
                 // Cooler temperature is recorded only for device type 1.
-                if (App.DeviceType == 1)
+                if (App.DeviceType == DeviceTypes.Bloodanalyzer)
                 {
                     newMeasurementToSave.Temperature = (double)CoolerTemperature;
                 }
@@ -272,7 +272,7 @@ namespace SpectraSnap
             newMeasurementToSave.Date = date.ToString();
             newMeasurementToSave.sDate = sDate;
 
-            if (App.DeviceType == 1)
+            if (App.DeviceType == DeviceTypes.Bloodanalyzer)
             {
                 newMeasurementToSave.Temperature = (double)CoolerTemperature;
             }
@@ -390,14 +390,14 @@ namespace SpectraSnap
         {
             ModeListView.SelectedItem = CurrentMode;
 
-            if (App.DeviceType == 0)
+            if (App.DeviceType == DeviceTypes.Spectrometer)
             {
                 if (!ModeListView.Items.Contains("Reflectance"))
                 {
                     ModeListView.Items.Add("Reflectance");
                 }
             }
-            else if (App.DeviceType == 1)
+            else if (App.DeviceType == DeviceTypes.Bloodanalyzer)
             {
                 if (ModeListView.Items.Contains("Reflectance"))
                 {
@@ -410,14 +410,14 @@ namespace SpectraSnap
             if (App.AppData.ApplicationSettings.LivePreview)
             {
 
-                if (App.DeviceType == 0)
+                if (App.DeviceType == DeviceTypes.Spectrometer)
                 {
                     if (!ModeListView.Items.Contains("Scope(Reflectance)"))
                     {
                         ModeListView.Items.Add("Scope(Reflectance)");
                     }
                 }
-                else if (App.DeviceType == 1)
+                else if (App.DeviceType == DeviceTypes.Bloodanalyzer)
                 {
                     if (ModeListView.Items.Contains("Scope(Reflectance)"))
                     {

@@ -226,21 +226,21 @@ namespace SpectraSnap
                     //avantes
                     Avantes = new SpectrometerCommunication();
                     //GPS
-                    if (App.DeviceType == 0)
+                    if (App.DeviceType == DeviceTypes.Spectrometer)
                     {
                         GPSsystem.CloseGPS();
                     }
                     // The GPS is given 3 s after closing before it is reconnected on a worker
                     // thread, so the UI thread is not blocked.
                     await Task.Delay(3000);
-                    if (App.DeviceType == 0)
+                    if (App.DeviceType == DeviceTypes.Spectrometer)
                     {
                         Task.Run(() => {
                             GPSsystem.ConnectGPS();
                         });
                     }
 
-                    if (App.DeviceType == 1)
+                    if (App.DeviceType == DeviceTypes.Bloodanalyzer)
                     {
                         CoolerControl(false);
                     }

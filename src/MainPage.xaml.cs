@@ -703,7 +703,7 @@ namespace SpectraSnap {
                         // Device type 1 never takes Reflectance readings in single mode, so a
                         // stored Reflectance mode is switched to Transmittance before the reading
                         // starts.
-                        if (App.DeviceType == 1 && App.AppData.ApplicationSettings.Mode == "Reflectance")
+                        if (App.DeviceType == DeviceTypes.Bloodanalyzer && App.AppData.ApplicationSettings.Mode == "Reflectance")
                         {
                             App.AppData.ApplicationSettings.Mode = "Transmittance";
                         }
@@ -714,11 +714,11 @@ namespace SpectraSnap {
                         if (App.AppData.ApplicationSettings.Mode == "Scope(Transmittance)" || App.AppData.ApplicationSettings.Mode == "Scope(Reflectance)")
                         {
                             App.AppData.ApplicationSettings.Mode = "Reflectance";
-                            if (App.DeviceType == 0)
+                            if (App.DeviceType == DeviceTypes.Spectrometer)
                             {
                                 App.AppData.ApplicationSettings.Mode = "Reflectance";
                             }
-                            else if (App.DeviceType == 1)
+                            else if (App.DeviceType == DeviceTypes.Bloodanalyzer)
                             {
                                 App.AppData.ApplicationSettings.Mode = "Transmittance";
                             }
