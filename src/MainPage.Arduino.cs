@@ -356,7 +356,7 @@ namespace SpectraSnap
             {
                 App.LattePandaArduino.pinMode(pin, PinMode.IGNORED);
             }
-            App.LattePandaArduino.pinMode(App.LattePandaArduino.DeviceHardwareProfile.DigitalPins[6], PinMode.INPUT); // laser power
+            App.LattePandaArduino.pinMode(App.LattePandaArduino.DeviceHardwareProfile.DigitalPins[LedPowerPin], PinMode.INPUT); // laser power
             App.LattePandaArduino.pinMode(App.LattePandaArduino.DeviceHardwareProfile.DigitalPins[5], PinMode.OUTPUT); // Cooler power
             App.LattePandaArduino.pinMode(App.LattePandaArduino.DeviceHardwareProfile.DigitalPins[10], PinMode.OUTPUT); // led
 
@@ -686,7 +686,7 @@ namespace SpectraSnap
             // Ticks are 100 ns, so dividing by 10,000,000 gives whole seconds as a truncated long,
             // and passing 1.93 needs at least 2 full seconds. Only A7 readings renew the
             // timestamp, so the A3 reading just before each one cannot take its slot.
-            if (pin.Equals("A7") && (DateTime.Now.Ticks - lastAnalogUpdate) / 10000000L > 1.93)
+            if (pin.Equals("A7") && (DateTime.Now.Ticks - lastAnalogUpdate) / TimeSpan.TicksPerSecond > 1.93)
             {
                 lastAnalogUpdate = DateTime.Now.Ticks;
 
@@ -903,7 +903,7 @@ namespace SpectraSnap
                 {
                     try
                     {
-                        App.LattePandaArduino.pinMode(App.LattePandaArduino.DeviceHardwareProfile.DigitalPins[6], PinMode.INPUT);
+                        App.LattePandaArduino.pinMode(App.LattePandaArduino.DeviceHardwareProfile.DigitalPins[LedPowerPin], PinMode.INPUT);
                     }
                     catch (Exception)
                     {

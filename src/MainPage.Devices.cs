@@ -186,7 +186,7 @@ namespace SpectraSnap
             var TimeNow = DateTime.Now.Ticks;
             // Busy-waits five seconds after the batch file finishes, so the USB devices can come
             // back before the spectrometer is opened again; this blocks the calling thread.
-            while (((DateTime.Now.Ticks - TimeNow) / 10000000) < 5)
+            while (((DateTime.Now.Ticks - TimeNow) / TimeSpan.TicksPerSecond) < 5)
             {
                 Thread.Sleep(100);
             }

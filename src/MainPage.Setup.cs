@@ -259,7 +259,7 @@ namespace SpectraSnap
             // Ticks are 100 ns, so dividing by 10000 gives milliseconds, e.g. 3,000,000 ticks is
             // 300 ms. On the first key lastKeyPressTime may be far in the past, so the value is
             // clamped to int.MaxValue before the int cast.
-            double elapsedMilliseconds = (DateTime.Now.Ticks - lastKeyPressTime) / 10000L;
+            double elapsedMilliseconds = (DateTime.Now.Ticks - lastKeyPressTime) / TimeSpan.TicksPerMillisecond;
             if (elapsedMilliseconds > int.MaxValue)
             {
                 timeSinceLastKey = int.MaxValue;
