@@ -83,7 +83,7 @@ namespace SpectraSnap
                     App.AppData.ApplicationSettings.Language = "en-US";
                 }
 
-                // This runs after the default at 66, so with auto integration on, the integration
+                // This runs after the default above, so with auto integration on, the integration
                 // time ends at 0 rather than 1.
                 if (App.AppData.ApplicationSettings.AutoIntegrationToggled == true)
                 {
