@@ -102,7 +102,7 @@ namespace SpectraSnap
         private StorageFileQueryResult CalcQuery;
         private StorageFileQueryResult query;
         private bool QueryModifying = false;
-        private int queryingTest = 0;
+        private int lastQueryTicket = 0;
         private bool Filtering = false;
         private StorageFolder searchFolder;
         private ObservableCollection<LazyListItem> originalList = new ObservableCollection<LazyListItem>();

@@ -119,8 +119,8 @@ namespace SpectraSnap {
         /// </summary>
         private async void Query_ContentsChanged(IStorageQueryResultBase sender, object args)
         {
-            queryingTest++;
-            int ticket = queryingTest;
+            lastQueryTicket++;
+            int ticket = lastQueryTicket;
             while (QueryModifying)
             {
                 Thread.Sleep(20);
@@ -132,12 +132,12 @@ namespace SpectraSnap {
             // Each call takes a ticket from the counter, and only the call whose ticket is still
             // current after 400 ms starts Clean. Example: three notifications within 400 ms raise
             // the counter to 3. Only the third sees its own value unchanged, so Clean runs once.
-            if (ticket == queryingTest) //just a check to make sure another iteration of this method hasn't started in the meantime
+            if (ticket == lastQueryTicket) //just a check to make sure another iteration of this method hasn't started in the meantime
             {
                 Task.Run(() => Clean());
                 // The counter goes back to 0 only after a run is started, so the next burst counts
                 // from 1 again.
-                queryingTest = 0;
+                lastQueryTicket = 0;
             }
 
             QueryModifying = false;
