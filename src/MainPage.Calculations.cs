@@ -167,10 +167,10 @@ namespace SpectraSnap
                     listOfCalculations.Remove(DuplicateCalc);
                 }
 
-                Calculation d = SelectedCalculations.Where(x => x.Title == TempNewCalc.Title).FirstOrDefault();
-                if (d != null)
+                Calculation selectedCalc = SelectedCalculations.Where(x => x.Title == TempNewCalc.Title).FirstOrDefault();
+                if (selectedCalc != null)
                 {
-                    SelectedCalculations.Remove(d);
+                    SelectedCalculations.Remove(selectedCalc);
                 }
             }
 

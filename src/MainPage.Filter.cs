@@ -258,12 +258,12 @@ namespace SpectraSnap
                             // Reuses the item already held in originalList for the same file so
                             // loaded state is kept; a new LazyListItem is made only for files not
                             // seen before.
-                            LazyListItem tempitem2 = originalList.Where(x => x.fileName == tempitem.fileName).FirstOrDefault();
-                            if (tempitem2 != null)
+                            LazyListItem knownItem = originalList.Where(x => x.fileName == tempitem.fileName).FirstOrDefault();
+                            if (knownItem != null)
                             {
                                 // Inserting at index 0 reverses findstr's output order in the
                                 // shown list.
-                                listOfMeasurements.Insert(0, tempitem2);
+                                listOfMeasurements.Insert(0, knownItem);
                             }
                             else
                             {
