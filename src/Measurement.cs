@@ -205,8 +205,8 @@ namespace SpectraSnap
                         // distance is taken, so ties go to the first element in array order.
                         var closestMinNumber = Spectrometer.m_waveLengths.OrderBy(v => Math.Abs((long)v - targetNumberMin)).First();
                         MinWaveLengthIndex = Array.IndexOf(Spectrometer.m_waveLengths, closestMinNumber);
-                        var closesMaxtNumber = Spectrometer.m_waveLengths.OrderBy(v => Math.Abs((long)v - targetNumberMax)).First();
-                        MaxWaveLengthIndex = Array.IndexOf(Spectrometer.m_waveLengths, closesMaxtNumber);
+                        var closestMaxNumber = Spectrometer.m_waveLengths.OrderBy(v => Math.Abs((long)v - targetNumberMax)).First();
+                        MaxWaveLengthIndex = Array.IndexOf(Spectrometer.m_waveLengths, closestMaxNumber);
                     }
                   
                     if (Mode == "Reflectance")
