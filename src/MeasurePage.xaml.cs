@@ -127,30 +127,30 @@ namespace SpectraSnap
         {
             try
             {
-                bool STEST = false;
-                Windows.Foundation.Collections.IPropertySet sessions = ApplicationData.Current.LocalSettings.Values;
-                if (sessions.ContainsKey("AlwaysSaturationCheck"))
+                bool alwaysCheck = false;
+                Windows.Foundation.Collections.IPropertySet settings = ApplicationData.Current.LocalSettings.Values;
+                if (settings.ContainsKey("AlwaysSaturationCheck"))
                 {
-                    String message = ((string)sessions["AlwaysSaturationCheck"]);
+                    String message = ((string)settings["AlwaysSaturationCheck"]);
                     Debug.WriteLine("Message: " + message);
                     if (message == "True")
-                        STEST = true;
+                        alwaysCheck = true;
                 }
                 // The warning is shown only when the "AlwaysSaturationCheck" setting holds the
                 // string "True" and the latest measurement is flagged as saturated. Any other
                 // stored value, or a missing key, hides the warning.
-                if (STEST == true && MainPage.MostRecentMeasurement.Saturated == 1)
+                if (alwaysCheck == true && MainPage.MostRecentMeasurement.Saturated == 1)
                 {
                     string SaturatedWavelengths = "";
-                    bool SSTEST = false;
-                    Windows.Foundation.Collections.IPropertySet seesions = ApplicationData.Current.LocalSettings.Values;
-                    if (seesions.ContainsKey("AlwaysSaturationCheck"))
+                    bool listWavelengths = false;
+                    Windows.Foundation.Collections.IPropertySet localSettings = ApplicationData.Current.LocalSettings.Values;
+                    if (localSettings.ContainsKey("AlwaysSaturationCheck"))
                     {
-                        String iii = ((string)seesions["AlwaysSaturationCheck"]);
-                        if (iii == "True")
-                            SSTEST = true;
+                        String message = ((string)localSettings["AlwaysSaturationCheck"]);
+                        if (message == "True")
+                            listWavelengths = true;
                     }
-                    if (SSTEST == true)
+                    if (listWavelengths == true)
                         SaturatedWavelengths = SaturatedWavelengths + MainPage.MostRecentMeasurement.SaturatedValues;
 
                     // A long wavelength list is cut at its third comma, so for example
