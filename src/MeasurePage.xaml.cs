@@ -86,9 +86,9 @@ namespace SpectraSnap
                         await Task.Delay(100);
                     }
                     MeasurementNumber = i;
-                    LazyListItem viewOfX = MainPage.listOfMeasurements[i];
-                    await viewOfX.NotLazyLoadValue();
-                    Measurement selected = viewOfX.MeasurementDataAllAccess;
+                    LazyListItem item = MainPage.listOfMeasurements[i];
+                    await item.NotLazyLoadValue();
+                    Measurement selected = item.MeasurementDataAllAccess;
                     // Only measurements that are not already selected get added. This keeps the
                     // selection lists and the graph free of duplicates when everything is selected
                     // a second time.
@@ -96,7 +96,7 @@ namespace SpectraSnap
                     {
                         MainPage.MostRecentMeasurement = selected;
                         selected.IsSelectedVisiblity = Visibility.Visible;
-                        App.AppData.SelectedMeasurements.Add(viewOfX.fileName);
+                        App.AppData.SelectedMeasurements.Add(item.fileName);
                         MainPage.SelectedMeasurements.Add(selected);
                         // The graph is added to on the UI thread at low priority after a short
                         // delay. As a result, the graph count can lag behind i, which is what the
@@ -725,9 +725,9 @@ namespace SpectraSnap
 
                 // The points are built on a worker and then waited on, which blocks the calling
                 // thread until the copy is finished.
-                var mh = Task.Run(() => PointsWork(e));
-                mh.Wait();
-                listOfPoints = (List<MainChartData>)mh.Result;
+                var pointsTask = Task.Run(() => PointsWork(e));
+                pointsTask.Wait();
+                listOfPoints = (List<MainChartData>)pointsTask.Result;
 
 
 
@@ -869,14 +869,14 @@ namespace SpectraSnap
         {
             DateTime current = DateTime.Now;
             string[] names = { "en-US", "en-GB", "fr-FR", "de-DE", "ru-RU" };
-            string test = "";
+            string date = "";
             for (int i = 0; i < names.Length; i++)
             {
                 System.Globalization.CultureInfo ci = new System.Globalization.CultureInfo(names[i]);
-                test = current.ToString(ci);
+                date = current.ToString(ci);
                 break;
             }
-            return test;
+            return date;
         }
     }
 }
