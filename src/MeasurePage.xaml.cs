@@ -727,7 +727,7 @@ namespace SpectraSnap
                 // thread until the copy is finished.
                 var pointsTask = Task.Run(() => PointsWork(e));
                 pointsTask.Wait();
-                listOfPoints = (List<MainChartData>)pointsTask.Result;
+                listOfPoints = pointsTask.Result;
 
 
 

@@ -725,7 +725,7 @@ namespace SpectraSnap
             }
 
             // The mean is taken before the count check, so an empty index list gives NaN here.
-            result = (double)(result / count);
+            result = result / count;
 
             if (count > 0 && aMode == "Absorbance" && result != 0)
             {
