@@ -161,7 +161,7 @@ namespace SpectraSnap
         /// the call still holding the latest number redraws, so a burst of calls triggers a single
         /// UpdateAllLines. The counter is wrapped back to zero after 1000 calls.
         /// </summary>
-        public async void AdjustAYxis()
+        public async void AdjustYAxis()
         {
             lastRun++;
             int startLength = lastRun;
@@ -1370,7 +1370,7 @@ namespace SpectraSnap
                     await Task.Delay(110);
                 }
 
-                Task.Run(() => AdjustAYxis());
+                Task.Run(() => AdjustYAxis());
 
                 Task.Run(() => UpdateGraphs());
             }
