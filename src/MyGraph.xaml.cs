@@ -1031,13 +1031,13 @@ namespace SpectraSnap
                     {
                         if (dispatch.HasThreadAccess)
                         {
-                            UpdateMeasurementEx(meas, meas.ReflectanceData, ct);
+                            UpdateMeasurementSeries(meas, meas.ReflectanceData, ct);
                         }
                         else
                         {
                             await Task.Run(() => Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () =>
                             {
-                                UpdateMeasurementEx(meas, meas.ReflectanceData, ct);
+                                UpdateMeasurementSeries(meas, meas.ReflectanceData, ct);
                             }));
                         }
                     }
@@ -1045,13 +1045,13 @@ namespace SpectraSnap
                     {
                         if (dispatch.HasThreadAccess)
                         {
-                            UpdateMeasurementEx(meas, meas.TransmittanceData, ct);
+                            UpdateMeasurementSeries(meas, meas.TransmittanceData, ct);
                         }
                         else
                         {
                             await Task.Run(() => Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () =>
                             {
-                                UpdateMeasurementEx(meas, meas.TransmittanceData, ct);
+                                UpdateMeasurementSeries(meas, meas.TransmittanceData, ct);
                             }));
                         }
                     }
@@ -1064,13 +1064,13 @@ namespace SpectraSnap
                         SpectrometerData data = fromLast == 0 ? meas.AbsorbanceData : fromLast == 1 ? meas.TransmittanceData : meas.ReflectanceData;
                         if (dispatch.HasThreadAccess)
                         {
-                            UpdateMeasurementEx(meas, data, ct);
+                            UpdateMeasurementSeries(meas, data, ct);
                         }
                         else
                         {
                             await Task.Run(() => Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () =>
                             {
-                                UpdateMeasurementEx(meas, data, ct);
+                                UpdateMeasurementSeries(meas, data, ct);
                             }));
                         }
                     }
@@ -1382,7 +1382,7 @@ namespace SpectraSnap
         /// lookup ends the call. An absorbance measurement's series is drawn on its own slot,
         /// counted back from its last one: absorbance, transmittance, then reflectance.
         /// </summary>
-        public async void UpdateMeasurementEx(Measurement aMeasurement, SpectrometerData spectrometerData, CancellationToken ct)
+        public async void UpdateMeasurementSeries(Measurement aMeasurement, SpectrometerData spectrometerData, CancellationToken ct)
         {
             Path path1;
             try
