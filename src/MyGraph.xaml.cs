@@ -1924,10 +1924,10 @@ namespace SpectraSnap
             TextBlock tmpText = new TextBlock();
 
             SingleListOfPeaks LOP = new SingleListOfPeaks();
-            bool flag = false;
+            bool cached = false;
             foreach (Measurement measurement in Measurements)
             {
-                flag = false;
+                cached = false;
                 if (measurement.Mode != null && measurement.Mode != "Scope")
                 {
 
@@ -1945,21 +1945,21 @@ namespace SpectraSnap
                             {
                                 if (measurement.SpectraData[500].Value == lop.testpoint)
                                 {
-                                    flag = true;
+                                    cached = true;
                                     tmpList = lop;
 
                                 }
                             }
                             else
                             {
-                                flag = true;
+                                cached = true;
                                 tmpList = lop;
                             }
                         }
                     }
 
 
-                    if (!flag)
+                    if (!cached)
                     {
                         LOP = new SingleListOfPeaks();
                         if (measurement.Mode == "Transmittance")
@@ -1990,7 +1990,7 @@ namespace SpectraSnap
                         tmpList = LOP;
                     }
 
-                    double beforeX = 0; double beforeY = 0; double afterX = 0; double afterY = 0; double textboxposY = 0;
+                    double pixelsPerNm = 0; double labelX = 0; double afterX = 0; double peakValue = 0; double textboxposY = 0;
 
                     foreach (int SinglePeak in tmpList.Peaks)
                     {
@@ -2002,13 +2002,13 @@ namespace SpectraSnap
                             // MaxPercent 100 on a 400 px panel with no zoom or offset sits at 200,
                             // and the label is placed 15 px above that, at 185. Anything above
                             // 30 px is pushed down by 30.
-                            beforeX = XAxisWidthPx / (XAxisUpperRightPosNm - XAxisUpperleftPosNm);
-                            beforeY = ((Math.Round(measurement.ReflectanceData.Wavelengths[SinglePeak] - 0.5f) - XAxisUpperleftPosNm) * beforeX);
-                            afterY = Math.Round(measurement.ReflectanceData.AdjustedValues[SinglePeak] - 0.5f);
-                            double yourNumber2 = (YAxisMaxPx * (1 - (afterY / MaxPercent)) * CanvasZoomPerc) - YAxisOffsetPx;
+                            pixelsPerNm = XAxisWidthPx / (XAxisUpperRightPosNm - XAxisUpperleftPosNm);
+                            labelX = ((Math.Round(measurement.ReflectanceData.Wavelengths[SinglePeak] - 0.5f) - XAxisUpperleftPosNm) * pixelsPerNm);
+                            peakValue = Math.Round(measurement.ReflectanceData.AdjustedValues[SinglePeak] - 0.5f);
+                            double peakY = (YAxisMaxPx * (1 - (peakValue / MaxPercent)) * CanvasZoomPerc) - YAxisOffsetPx;
                             textboxposY = 15;
                             tmpText.Text = measurement.ReflectanceData.Wavelengths[SinglePeak].ToString("0nm");
-                            Windows.UI.Xaml.Controls.Canvas.SetLeft(tmpText, beforeY); textboxposY = yourNumber2 - textboxposY;
+                            Windows.UI.Xaml.Controls.Canvas.SetLeft(tmpText, labelX); textboxposY = peakY - textboxposY;
                             if (textboxposY < 30) { textboxposY += 30; }
                             tmpText.Foreground = new SolidColorBrush(measurement.Color);
 
@@ -2022,13 +2022,13 @@ namespace SpectraSnap
                         }
                         else if (measurement.Mode == "Transmittance")
                         {
-                            beforeX = XAxisWidthPx / (XAxisUpperRightPosNm - XAxisUpperleftPosNm);
-                            beforeY = ((Math.Round(measurement.TransmittanceData.Wavelengths[SinglePeak] - 0.5f) - XAxisUpperleftPosNm) * beforeX);
-                            afterY = Math.Round(measurement.TransmittanceData.AdjustedValues[SinglePeak] - 0.5f);
-                            double yourNumber2 = (YAxisMaxPx * (1 - (afterY / MaxPercent)) * CanvasZoomPerc) - YAxisOffsetPx;
+                            pixelsPerNm = XAxisWidthPx / (XAxisUpperRightPosNm - XAxisUpperleftPosNm);
+                            labelX = ((Math.Round(measurement.TransmittanceData.Wavelengths[SinglePeak] - 0.5f) - XAxisUpperleftPosNm) * pixelsPerNm);
+                            peakValue = Math.Round(measurement.TransmittanceData.AdjustedValues[SinglePeak] - 0.5f);
+                            double peakY = (YAxisMaxPx * (1 - (peakValue / MaxPercent)) * CanvasZoomPerc) - YAxisOffsetPx;
                             textboxposY = 15;
                             tmpText.Text = measurement.TransmittanceData.Wavelengths[SinglePeak].ToString("0nm");
-                            Windows.UI.Xaml.Controls.Canvas.SetLeft(tmpText, beforeY); textboxposY = yourNumber2 - textboxposY;
+                            Windows.UI.Xaml.Controls.Canvas.SetLeft(tmpText, labelX); textboxposY = peakY - textboxposY;
                             if (textboxposY < 30) { textboxposY += 30; }
                             tmpText.Foreground = new SolidColorBrush(measurement.Color);
 
@@ -2040,13 +2040,13 @@ namespace SpectraSnap
                         }
                         else if (measurement.Mode == "Absorbance")
                         {
-                            beforeX = XAxisWidthPx / (XAxisUpperRightPosNm - XAxisUpperleftPosNm);
-                            beforeY = ((Math.Round(measurement.AbsorbanceData.Wavelengths[SinglePeak] - 0.5f) - XAxisUpperleftPosNm) * beforeX);
-                            afterY = Math.Round(measurement.AbsorbanceData.AdjustedValues[SinglePeak] - 0.5f);
-                            double yourNumber = (YAxisMaxPx * (1 - (afterY / MaxPercent)) * CanvasZoomPerc) - YAxisOffsetPx;
+                            pixelsPerNm = XAxisWidthPx / (XAxisUpperRightPosNm - XAxisUpperleftPosNm);
+                            labelX = ((Math.Round(measurement.AbsorbanceData.Wavelengths[SinglePeak] - 0.5f) - XAxisUpperleftPosNm) * pixelsPerNm);
+                            peakValue = Math.Round(measurement.AbsorbanceData.AdjustedValues[SinglePeak] - 0.5f);
+                            double peakY = (YAxisMaxPx * (1 - (peakValue / MaxPercent)) * CanvasZoomPerc) - YAxisOffsetPx;
                             textboxposY = 15;
                             tmpText.Text = measurement.AbsorbanceData.Wavelengths[SinglePeak].ToString("0nm");
-                            Windows.UI.Xaml.Controls.Canvas.SetLeft(tmpText, beforeY); textboxposY = yourNumber - textboxposY;
+                            Windows.UI.Xaml.Controls.Canvas.SetLeft(tmpText, labelX); textboxposY = peakY - textboxposY;
                             if (textboxposY < 30) { textboxposY += 30; }
                             tmpText.Foreground = new SolidColorBrush(measurement.Color);
 
@@ -2059,7 +2059,7 @@ namespace SpectraSnap
 
                         // Labels left of the view, above it, or more than 900 px right are not
                         // added.
-                        if (!(beforeY < 0 | textboxposY < 0 | beforeY > 900))
+                        if (!(labelX < 0 | textboxposY < 0 | labelX > 900))
                         {
                             PeakGrid.Children.Add(tmpText);
                         }
