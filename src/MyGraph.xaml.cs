@@ -613,12 +613,12 @@ namespace SpectraSnap
                     // Calculation equations mark wavelengths as a letter followed by digits, for
                     // example T550 or R700, matched case-insensitively. A bar is drawn only for
                     // wavelengths inside the visible nm range.
-                    string immoveable = calculation.Equation;
+                    string equation = calculation.Equation;
                     //do paths
-                    Match mypath = regexT.Match(immoveable);
-                    while (mypath.Success)
+                    Match match = regexT.Match(equation);
+                    while (match.Success)
                     {
-                        int wavelengthT = int.Parse(mypath.Value);
+                        int wavelengthT = int.Parse(match.Value);
                         if (wavelengthT >= XAxisUpperleftPosNm && wavelengthT <= XAxisUpperRightPosNm)
                         {
                             double PixelOfNmT = XAxisWidthPx / (XAxisUpperRightPosNm - XAxisUpperleftPosNm);
@@ -643,13 +643,13 @@ namespace SpectraSnap
                         // and the same token cannot match again, which is what ends the while
                         // loop. Because the letter is gone, later passes for R and A do not see T
                         // tokens, and so on.
-                        immoveable = immoveable.Substring(0, mypath.Index - 1) + wavelengthT.ToString() + immoveable.Substring(mypath.Index + mypath.Length);
-                        mypath = regexT.Match(immoveable);
+                        equation = equation.Substring(0, match.Index - 1) + wavelengthT.ToString() + equation.Substring(match.Index + match.Length);
+                        match = regexT.Match(equation);
                     }
-                    mypath = regexR.Match(immoveable);
-                    while (mypath.Success)
+                    match = regexR.Match(equation);
+                    while (match.Success)
                     {
-                        int wavelengthR = int.Parse(mypath.Value);
+                        int wavelengthR = int.Parse(match.Value);
                         if (wavelengthR >= XAxisUpperleftPosNm && wavelengthR <= XAxisUpperRightPosNm)
                         {
                             double PixelOfNmR = XAxisWidthPx / (XAxisUpperRightPosNm - XAxisUpperleftPosNm);
@@ -665,14 +665,14 @@ namespace SpectraSnap
                             newCalRec.Opacity = 50;
                             control.CalculationGrid.Children.Add(newCalRec);
                         }
-                        immoveable = immoveable.Substring(0, mypath.Index - 1) + wavelengthR.ToString() + immoveable.Substring(mypath.Index + mypath.Length);
-                        mypath = regexR.Match(immoveable);
+                        equation = equation.Substring(0, match.Index - 1) + wavelengthR.ToString() + equation.Substring(match.Index + match.Length);
+                        match = regexR.Match(equation);
                     }
 
-                    mypath = regexA.Match(immoveable);
-                    while (mypath.Success)
+                    match = regexA.Match(equation);
+                    while (match.Success)
                     {
-                        int wavelengthA = int.Parse(mypath.Value);
+                        int wavelengthA = int.Parse(match.Value);
                         if (wavelengthA >= XAxisUpperleftPosNm && wavelengthA <= XAxisUpperRightPosNm)
                         {
                             double PixelOfNmA = XAxisWidthPx / (XAxisUpperRightPosNm - XAxisUpperleftPosNm);
@@ -688,8 +688,8 @@ namespace SpectraSnap
                             newCalRec.Opacity = 50;
                             control.CalculationGrid.Children.Add(newCalRec);
                         }
-                        immoveable = immoveable.Substring(0, mypath.Index - 1) + wavelengthA.ToString() + immoveable.Substring(mypath.Index + mypath.Length);
-                        mypath = regexA.Match(immoveable);
+                        equation = equation.Substring(0, match.Index - 1) + wavelengthA.ToString() + equation.Substring(match.Index + match.Length);
+                        match = regexA.Match(equation);
                     }
                 }
             }
@@ -850,12 +850,12 @@ namespace SpectraSnap
                 CalculationGrid.Children.Clear();
                 foreach (var calculation in MainPage.SelectedCalculations)
                 {
-                    string immoveable = calculation.Equation;
+                    string equation = calculation.Equation;
                     //do paths
-                    Match mypath = regexT.Match(immoveable);
-                    while (mypath.Success)
+                    Match match = regexT.Match(equation);
+                    while (match.Success)
                     {
-                        int wavelengthT = int.Parse(mypath.Value);
+                        int wavelengthT = int.Parse(match.Value);
                         if (wavelengthT >= XAxisUpperleftPosNm && wavelengthT <= XAxisUpperRightPosNm)
                         {
                             double PixelOfNmT = XAxisWidthPx / (XAxisUpperRightPosNm - XAxisUpperleftPosNm);
@@ -871,14 +871,14 @@ namespace SpectraSnap
                             newCalRec.Opacity = 50;
                             CalculationGrid.Children.Add(newCalRec);
                         }
-                        immoveable = immoveable.Substring(0, mypath.Index - 1) + wavelengthT.ToString() + immoveable.Substring(mypath.Index + mypath.Length);
-                        mypath = regexT.Match(immoveable);
+                        equation = equation.Substring(0, match.Index - 1) + wavelengthT.ToString() + equation.Substring(match.Index + match.Length);
+                        match = regexT.Match(equation);
                     }
 
-                    mypath = regexR.Match(immoveable);
-                    while (mypath.Success)
+                    match = regexR.Match(equation);
+                    while (match.Success)
                     {
-                        int wavelengthR = int.Parse(mypath.Value);
+                        int wavelengthR = int.Parse(match.Value);
                         if (wavelengthR >= XAxisUpperleftPosNm && wavelengthR <= XAxisUpperRightPosNm)
                         {
                             double PixelOfNmR = XAxisWidthPx / (XAxisUpperRightPosNm - XAxisUpperleftPosNm);
@@ -894,14 +894,14 @@ namespace SpectraSnap
                             newCalRec.Opacity = 50;
                             CalculationGrid.Children.Add(newCalRec);
                         }
-                        immoveable = immoveable.Substring(0, mypath.Index - 1) + wavelengthR.ToString() + immoveable.Substring(mypath.Index + mypath.Length);
-                        mypath = regexR.Match(immoveable);
+                        equation = equation.Substring(0, match.Index - 1) + wavelengthR.ToString() + equation.Substring(match.Index + match.Length);
+                        match = regexR.Match(equation);
                     }
 
-                    mypath = regexA.Match(immoveable);
-                    while (mypath.Success)
+                    match = regexA.Match(equation);
+                    while (match.Success)
                     {
-                        int wavelengthA = int.Parse(mypath.Value);
+                        int wavelengthA = int.Parse(match.Value);
                         if (wavelengthA >= XAxisUpperleftPosNm && wavelengthA <= XAxisUpperRightPosNm)
                         {
                             double PixelOfNmA = XAxisWidthPx / (XAxisUpperRightPosNm - XAxisUpperleftPosNm);
@@ -917,8 +917,8 @@ namespace SpectraSnap
                             newCalRec.Opacity = 50;
                             CalculationGrid.Children.Add(newCalRec);
                         }
-                        immoveable = immoveable.Substring(0, mypath.Index - 1) + wavelengthA.ToString() + immoveable.Substring(mypath.Index + mypath.Length);
-                        mypath = regexA.Match(immoveable);
+                        equation = equation.Substring(0, match.Index - 1) + wavelengthA.ToString() + equation.Substring(match.Index + match.Length);
+                        match = regexA.Match(equation);
                     }
                 }
             }
