@@ -319,7 +319,7 @@ namespace SpectraSnap
             }
             else
             {
-                XAxisTextBlockWidth = control.MainScrollViewer.ActualWidth / 12;
+                XAxisTextBlockWidth = control.MainScrollViewer.ActualWidth / numberOfXTextBoxes;
             }
 
             //At the moment below statement Textbox's dont leave the screen
