@@ -140,9 +140,8 @@ namespace SpectraSnap
             }
             UpdatetokenSource = new CancellationTokenSource();
             var ct = UpdatetokenSource.Token;
-            CoreDispatcher dispatch = Dispatcher;
             updatingGraphs = true;
-            if (dispatch.HasThreadAccess)
+            if (Dispatcher.HasThreadAccess)
             {
                 StaticUpdateGraphs(this, ct);
             }
