@@ -320,8 +320,7 @@ namespace SpectraSnap
 
 
             CalcWords.Text = Calculation.Title;
-            Windows.UI.Color has = Calculation.TitleColor;
-            CalcWords.Foreground = new SolidColorBrush(has);
+            CalcWords.Foreground = new SolidColorBrush(Calculation.TitleColor);
 
             stackline.Children.Add(CalcWords);
 
@@ -492,10 +491,9 @@ namespace SpectraSnap
                 return "0";
             }
 
-            string Formulastring = aFormula;
             // The cache key joins the measurement's ID with the raw formula, so editing a formula
             // creates a new entry.
-            string tempkey = aMeasurement.UniqueID.ToString() + Formulastring;
+            string tempkey = aMeasurement.UniqueID.ToString() + aFormula;
 
             // The current measurement always skips the cache, because its data can change between
             // updates while other measurements stay fixed.
