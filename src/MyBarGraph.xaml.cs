@@ -567,8 +567,8 @@ namespace SpectraSnap
                     // grows past that.
                     if(ResultDict.Count > 500)
                     {
-                        var FirstValue = ResultDict.Last();
-                        ResultDict.Remove(FirstValue.Key);
+                        var lastEntry = ResultDict.Last();
+                        ResultDict.Remove(lastEntry.Key);
 
                     }
                 }
@@ -1315,7 +1315,7 @@ namespace SpectraSnap
                 await BuildJavaScriptForCalculation(UpdateBarGraphMeasurementList, aCalculationList, ct).ContinueWith(t =>
                 {
                     
-                    DrawValuesEX(t.Result, aCalculationList, UpdateBarGraphMeasurementList, ct);
+                    StoreValues(t.Result, aCalculationList, UpdateBarGraphMeasurementList, ct);
                 });
                 updatingGraphs = false;
             }
@@ -1324,7 +1324,7 @@ namespace SpectraSnap
             }
         }
 
-        async void DrawValuesEX(string result, List<Calculation> aCalculationList, List<Measurement> aMeasurementList, CancellationToken ct)
+        async void StoreValues(string result, List<Calculation> aCalculationList, List<Measurement> aMeasurementList, CancellationToken ct)
         {
             if (result == null)
             {
