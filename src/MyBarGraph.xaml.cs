@@ -1094,7 +1094,7 @@ namespace SpectraSnap
 
                 if (MeasurementList.Count() != 0)
                 {
-                    int temp = 0;
+                    int panelIndex = 0;
                     for (int x = 0; x < calcSpecificValues.Count; x++)
                     {
                         try
@@ -1105,8 +1105,8 @@ namespace SpectraSnap
                         {
                             return;
                         }
-                        Grid stackline = (Grid)(StackpanelLine.Children[temp]);
-                        Windows.UI.Xaml.Controls.StackPanel newStackPanel = (Windows.UI.Xaml.Controls.StackPanel)(MyStackPanel.Children[temp]);
+                        Grid stackline = (Grid)(StackpanelLine.Children[panelIndex]);
+                        Windows.UI.Xaml.Controls.StackPanel newStackPanel = (Windows.UI.Xaml.Controls.StackPanel)(MyStackPanel.Children[panelIndex]);
                         if (Calculations[x].Mask != null)
                         {
                             mask = Calculations[x].Mask;
@@ -1114,19 +1114,19 @@ namespace SpectraSnap
 
                         newStackPanel = MakeBarGraph(stackline, newStackPanel, calcSpecificValues[x], mask, Calculations[x], MeasurementList, calcSpecificValues);
 
-                        Rectangle RectBetweenGraphsLine = (Rectangle)(MyStackPanel.Children[temp + 1]);
+                        Rectangle RectBetweenGraphsLine = (Rectangle)(MyStackPanel.Children[panelIndex + 1]);
                         RectBetweenGraphsLine.Fill = new SolidColorBrush(Windows.UI.Colors.White);
                         RectBetweenGraphsLine.Width = 50;
                         RectBetweenGraphsLine.Height = MainPage.DesiredBarGraphHeight;
 
                         LineWidth += 50 + newStackPanel.Width;
 
-                        Rectangle RectBetweenGraphs = (Rectangle)(StackpanelLine.Children[temp + 1]);
+                        Rectangle RectBetweenGraphs = (Rectangle)(StackpanelLine.Children[panelIndex + 1]);
                         RectBetweenGraphs.Fill = new SolidColorBrush(Windows.UI.Colors.White);
                         RectBetweenGraphs.Width = 50;
                         RectBetweenGraphs.Height = MainPage.DesiredBarGraphHeight;
 
-                        if (temp == 0)
+                        if (panelIndex == 0)
                         {
                             // Only the first graph gets a left margin. The bar panel and its title
                             // line get the same margin so they stay lined up.
@@ -1136,7 +1136,7 @@ namespace SpectraSnap
 
                         // The index moves by 2 to step over each spacer so it always lands on the
                         // next graph of a pair.
-                        temp = temp + 2;
+                        panelIndex = panelIndex + 2;
                     }
                 }
                 else
