@@ -1521,7 +1521,7 @@ namespace SpectraSnap
                 }
             }
         }
-        private void ok()
+        private void HideNoCalculationText()
         {
             NoCalculationTextBlock.Visibility = Visibility.Collapsed;
             NoCalculationTextBlock.Text = "";
