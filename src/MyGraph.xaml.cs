@@ -378,12 +378,12 @@ namespace SpectraSnap
             // top label reads about 66.7 % and the bottom about 16.7 %.
             double YAxisZoomFactorHeight = control.MainScrollViewer.ViewportHeight / control.MainScrollViewer.ZoomFactor;
             double YAxisOffsetPx = control.MainScrollViewer.VerticalOffset / control.MainScrollViewer.ZoomFactor;
-            double YAxisNmPerPx = max / control.MainScrollViewer.ActualHeight;
-            double YAxis2NmPerPx = max2 / control.MainScrollViewer.ActualHeight;
-            double YAxisMinOffset = max2 - YAxisOffsetPx * YAxis2NmPerPx;
-            double YAxisMaxOffset = max2 - (YAxisOffsetPx + YAxisZoomFactorHeight) * YAxis2NmPerPx;
-            double YAxisMinOffset2 = max - YAxisOffsetPx * YAxisNmPerPx;
-            double YAxisMaxOffset2 = max - (YAxisOffsetPx + YAxisZoomFactorHeight) * YAxisNmPerPx;
+            double YAxisUnitsPerPx = max / control.MainScrollViewer.ActualHeight;
+            double YAxisOdPerPx = max2 / control.MainScrollViewer.ActualHeight;
+            double YAxisMinOffset = max2 - YAxisOffsetPx * YAxisOdPerPx;
+            double YAxisMaxOffset = max2 - (YAxisOffsetPx + YAxisZoomFactorHeight) * YAxisOdPerPx;
+            double YAxisMinOffset2 = max - YAxisOffsetPx * YAxisUnitsPerPx;
+            double YAxisMaxOffset2 = max - (YAxisOffsetPx + YAxisZoomFactorHeight) * YAxisUnitsPerPx;
 
             //Textblock placements
             var TextBlockGraphYWidth = 40.0f;
@@ -470,9 +470,9 @@ namespace SpectraSnap
             {
                 float scopemax = (float)SpectrometerCommunication.MaxCountValue;
 
-                YAxisNmPerPx = scopemax / control.MainScrollViewer.ActualHeight;
-                double YAxisMinOffset3 = scopemax - YAxisOffsetPx * YAxisNmPerPx;
-                double YAxisMaxOffset3 = scopemax - (YAxisOffsetPx + YAxisZoomFactorHeight) * YAxisNmPerPx;
+                YAxisUnitsPerPx = scopemax / control.MainScrollViewer.ActualHeight;
+                double YAxisMinOffset3 = scopemax - YAxisOffsetPx * YAxisUnitsPerPx;
+                double YAxisMaxOffset3 = scopemax - (YAxisOffsetPx + YAxisZoomFactorHeight) * YAxisUnitsPerPx;
                 double textBoxValRangeY3 = (YAxisMinOffset3 - YAxisMaxOffset3) / numberOfYTextBoxes;
                 for (int i = 0; i < numberOfYTextBoxes; i++)
                 {
