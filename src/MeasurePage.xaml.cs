@@ -58,10 +58,10 @@ namespace SpectraSnap
             LazyListItem.MeasurementAddedToLazyList += MainPage_LazyListAdded;
             MyGraph.SaturationTest += MyGraph_SaturationTest;
             InitManipulationTransforms();
-            GraphSplitter.ManipulationStarted += ManipulateMe_ManipulationStarted;
-            GraphSplitter.ManipulationDelta += ManipulateMe_ManipulationDelta;
-            GraphSplitter.ManipulationInertiaStarting += ManipulateMe_ManipulationInertiaStarting;
-            GraphSplitter.ManipulationCompleted += ManipulateMe_ManipulationCompleted;
+            GraphSplitter.ManipulationStarted += GraphSplitter_ManipulationStarted;
+            GraphSplitter.ManipulationDelta += GraphSplitter_ManipulationDelta;
+            GraphSplitter.ManipulationInertiaStarting += GraphSplitter_ManipulationInertiaStarting;
+            GraphSplitter.ManipulationCompleted += GraphSplitter_ManipulationCompleted;
         }
 
         void MainPage_SelectAllMeasurements(bool e)
@@ -233,12 +233,12 @@ namespace SpectraSnap
 
             GraphSplitter.RenderTransform = transforms;
         }
-        private void ManipulateMe_ManipulationStarted(object sender, ManipulationStartedRoutedEventArgs e)
+        private void GraphSplitter_ManipulationStarted(object sender, ManipulationStartedRoutedEventArgs e)
         {
             forceManipulationsToEnd = false;
             GraphSplitter.Background = new SolidColorBrush(Colors.DeepSkyBlue); //Indicator here
         }
-        private async void ManipulateMe_ManipulationDelta(object sender, ManipulationDeltaRoutedEventArgs e)
+        private async void GraphSplitter_ManipulationDelta(object sender, ManipulationDeltaRoutedEventArgs e)
         {
             if (forceManipulationsToEnd)
             {
@@ -367,11 +367,11 @@ namespace SpectraSnap
 
             }
         }
-        private void ManipulateMe_ManipulationInertiaStarting(object sender, ManipulationInertiaStartingRoutedEventArgs e)
+        private void GraphSplitter_ManipulationInertiaStarting(object sender, ManipulationInertiaStartingRoutedEventArgs e)
         {
             GraphSplitter.Background = new SolidColorBrush(Colors.RoyalBlue); //Indicator here
         }
-        private void ManipulateMe_ManipulationCompleted(object sender, ManipulationCompletedRoutedEventArgs e)
+        private void GraphSplitter_ManipulationCompleted(object sender, ManipulationCompletedRoutedEventArgs e)
         {
             GraphSplitter.Background = new SolidColorBrush(Colors.Gray); //Indicator here
         }
