@@ -462,7 +462,7 @@ namespace SpectraSnap
 
             //Get heights of text boxes to create text box ranges 
             textBox = null;
-            int thirdi = 0;
+            int gridLineCount = 0;
             // Scope modes label raw counts on a scale from 0 to
             // SpectrometerCommunication.MaxCountValue instead of percent or OD, and use the same
             // vertical offset and zoom mapping.
@@ -511,7 +511,7 @@ namespace SpectraSnap
                         textBox.Height = resultY;
                     }
 
-                    if (thirdi % 1 == 0)
+                    if (gridLineCount % 1 == 0)
                     {
                         var line = new Line();
                         line.X1 = 0;
@@ -524,7 +524,7 @@ namespace SpectraSnap
                         line.Stroke = new SolidColorBrush(Windows.UI.Color.FromArgb(15, 0, 0, 0));
                         control.drawingGrid.Children.Add(line);
                     }
-                    thirdi++;
+                    gridLineCount++;
 
                 }
             }
@@ -578,7 +578,7 @@ namespace SpectraSnap
                         control.YAxis1.Children.Add(textBox); ;
                     }
 
-                    if (thirdi % 1 == 0)
+                    if (gridLineCount % 1 == 0)
                     {
                         var line = new Line();
                         line.X1 = 0;
@@ -589,7 +589,7 @@ namespace SpectraSnap
                         line.Stroke = new SolidColorBrush(Windows.UI.Color.FromArgb(15, 0, 0, 0));
                         control.drawingGrid.Children.Add(line);
                     }
-                    thirdi++;
+                    gridLineCount++;
                 }
             }
 
