@@ -1601,7 +1601,7 @@ namespace SpectraSnap
                 {
                     if(App.DeviceType == 0)
                     {
-                        // Dash pattern 12,12 makes long dashes, and 2,2 at line 1501 makes dots,
+                        // Dash pattern 12,12 makes long dashes, and 2,2 below makes dots,
                         // so the three series can be told apart in the same colour.
                         aMeasurement.ReflectancePath.StrokeDashArray = new DoubleCollection() { 12, 12 };       //First value is dash size, second value is the gap size
                         PlotMeasurement(aMeasurement.ReflectancePath, aMeasurement.ReflectanceData, aMeasurement.Color);
