@@ -58,10 +58,10 @@ namespace SpectraSnap
             LazyListItem.MeasurementAddedToLazyList += MainPage_LazyListAdded;
             MyGraph.SaturationTest += MyGraph_SaturationTest;
             InitManipulationTransforms();
-            GraphSplitter.ManipulationStarted += ManipulateMe_ManipulationStarted;
-            GraphSplitter.ManipulationDelta += ManipulateMe_ManipulationDelta;
-            GraphSplitter.ManipulationInertiaStarting += ManipulateMe_ManipulationInertiaStarting;
-            GraphSplitter.ManipulationCompleted += ManipulateMe_ManipulationCompleted;
+            GraphSplitter.ManipulationStarted += GraphSplitter_ManipulationStarted;
+            GraphSplitter.ManipulationDelta += GraphSplitter_ManipulationDelta;
+            GraphSplitter.ManipulationInertiaStarting += GraphSplitter_ManipulationInertiaStarting;
+            GraphSplitter.ManipulationCompleted += GraphSplitter_ManipulationCompleted;
         }
 
         void MainPage_SelectAllMeasurements(bool e)
@@ -86,9 +86,9 @@ namespace SpectraSnap
                         await Task.Delay(100);
                     }
                     MeasurementNumber = i;
-                    LazyListItem viewOfX = MainPage.listOfMeasurements[i];
-                    await viewOfX.NotLazyLoadValue();
-                    Measurement selected = viewOfX.MeasurementDataAllAccess;
+                    LazyListItem item = MainPage.listOfMeasurements[i];
+                    await item.NotLazyLoadValue();
+                    Measurement selected = item.MeasurementDataAllAccess;
                     // Only measurements that are not already selected get added. This keeps the
                     // selection lists and the graph free of duplicates when everything is selected
                     // a second time.
@@ -96,7 +96,7 @@ namespace SpectraSnap
                     {
                         MainPage.MostRecentMeasurement = selected;
                         selected.IsSelectedVisiblity = Visibility.Visible;
-                        App.AppData.SelectedMeasurements.Add(viewOfX.fileName);
+                        App.AppData.SelectedMeasurements.Add(item.fileName);
                         MainPage.SelectedMeasurements.Add(selected);
                         // The graph is added to on the UI thread at low priority after a short
                         // delay. As a result, the graph count can lag behind i, which is what the
@@ -127,30 +127,30 @@ namespace SpectraSnap
         {
             try
             {
-                bool STEST = false;
-                Windows.Foundation.Collections.IPropertySet sessions = ApplicationData.Current.LocalSettings.Values;
-                if (sessions.ContainsKey("AlwaysSaturationCheck"))
+                bool alwaysCheck = false;
+                Windows.Foundation.Collections.IPropertySet settings = ApplicationData.Current.LocalSettings.Values;
+                if (settings.ContainsKey("AlwaysSaturationCheck"))
                 {
-                    String message = ((string)sessions["AlwaysSaturationCheck"]);
+                    String message = ((string)settings["AlwaysSaturationCheck"]);
                     Debug.WriteLine("Message: " + message);
                     if (message == "True")
-                        STEST = true;
+                        alwaysCheck = true;
                 }
                 // The warning is shown only when the "AlwaysSaturationCheck" setting holds the
                 // string "True" and the latest measurement is flagged as saturated. Any other
                 // stored value, or a missing key, hides the warning.
-                if (STEST == true && MainPage.MostRecentMeasurement.Saturated == 1)
+                if (alwaysCheck == true && MainPage.MostRecentMeasurement.Saturated == 1)
                 {
                     string SaturatedWavelengths = "";
-                    bool SSTEST = false;
-                    Windows.Foundation.Collections.IPropertySet seesions = ApplicationData.Current.LocalSettings.Values;
-                    if (seesions.ContainsKey("AlwaysSaturationCheck"))
+                    bool listWavelengths = false;
+                    Windows.Foundation.Collections.IPropertySet localSettings = ApplicationData.Current.LocalSettings.Values;
+                    if (localSettings.ContainsKey("AlwaysSaturationCheck"))
                     {
-                        String iii = ((string)seesions["AlwaysSaturationCheck"]);
-                        if (iii == "True")
-                            SSTEST = true;
+                        String message = ((string)localSettings["AlwaysSaturationCheck"]);
+                        if (message == "True")
+                            listWavelengths = true;
                     }
-                    if (SSTEST == true)
+                    if (listWavelengths == true)
                         SaturatedWavelengths = SaturatedWavelengths + MainPage.MostRecentMeasurement.SaturatedValues;
 
                     // A long wavelength list is cut at its third comma, so for example
@@ -233,12 +233,12 @@ namespace SpectraSnap
 
             GraphSplitter.RenderTransform = transforms;
         }
-        private void ManipulateMe_ManipulationStarted(object sender, ManipulationStartedRoutedEventArgs e)
+        private void GraphSplitter_ManipulationStarted(object sender, ManipulationStartedRoutedEventArgs e)
         {
             forceManipulationsToEnd = false;
             GraphSplitter.Background = new SolidColorBrush(Colors.DeepSkyBlue); //Indicator here
         }
-        private async void ManipulateMe_ManipulationDelta(object sender, ManipulationDeltaRoutedEventArgs e)
+        private async void GraphSplitter_ManipulationDelta(object sender, ManipulationDeltaRoutedEventArgs e)
         {
             if (forceManipulationsToEnd)
             {
@@ -367,11 +367,11 @@ namespace SpectraSnap
 
             }
         }
-        private void ManipulateMe_ManipulationInertiaStarting(object sender, ManipulationInertiaStartingRoutedEventArgs e)
+        private void GraphSplitter_ManipulationInertiaStarting(object sender, ManipulationInertiaStartingRoutedEventArgs e)
         {
             GraphSplitter.Background = new SolidColorBrush(Colors.RoyalBlue); //Indicator here
         }
-        private void ManipulateMe_ManipulationCompleted(object sender, ManipulationCompletedRoutedEventArgs e)
+        private void GraphSplitter_ManipulationCompleted(object sender, ManipulationCompletedRoutedEventArgs e)
         {
             GraphSplitter.Background = new SolidColorBrush(Colors.Gray); //Indicator here
         }
@@ -725,9 +725,9 @@ namespace SpectraSnap
 
                 // The points are built on a worker and then waited on, which blocks the calling
                 // thread until the copy is finished.
-                var mh = Task.Run(() => PointsWork(e));
-                mh.Wait();
-                listOfPoints = (List<MainChartData>)mh.Result;
+                var pointsTask = Task.Run(() => PointsWork(e));
+                pointsTask.Wait();
+                listOfPoints = pointsTask.Result;
 
 
 
@@ -869,14 +869,14 @@ namespace SpectraSnap
         {
             DateTime current = DateTime.Now;
             string[] names = { "en-US", "en-GB", "fr-FR", "de-DE", "ru-RU" };
-            string test = "";
+            string date = "";
             for (int i = 0; i < names.Length; i++)
             {
                 System.Globalization.CultureInfo ci = new System.Globalization.CultureInfo(names[i]);
-                test = current.ToString(ci);
+                date = current.ToString(ci);
                 break;
             }
-            return test;
+            return date;
         }
     }
 }

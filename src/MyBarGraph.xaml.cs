@@ -320,8 +320,7 @@ namespace SpectraSnap
 
 
             CalcWords.Text = Calculation.Title;
-            Windows.UI.Color has = Calculation.TitleColor;
-            CalcWords.Foreground = new SolidColorBrush(has);
+            CalcWords.Foreground = new SolidColorBrush(Calculation.TitleColor);
 
             stackline.Children.Add(CalcWords);
 
@@ -492,10 +491,9 @@ namespace SpectraSnap
                 return "0";
             }
 
-            string Formulastring = aFormula;
             // The cache key joins the measurement's ID with the raw formula, so editing a formula
             // creates a new entry.
-            string tempkey = aMeasurement.UniqueID.ToString() + Formulastring;
+            string tempkey = aMeasurement.UniqueID.ToString() + aFormula;
 
             // The current measurement always skips the cache, because its data can change between
             // updates while other measurements stay fixed.
@@ -569,8 +567,8 @@ namespace SpectraSnap
                     // grows past that.
                     if(ResultDict.Count > 500)
                     {
-                        var FirstValue = ResultDict.Last();
-                        ResultDict.Remove(FirstValue.Key);
+                        var lastEntry = ResultDict.Last();
+                        ResultDict.Remove(lastEntry.Key);
 
                     }
                 }
@@ -725,7 +723,7 @@ namespace SpectraSnap
             }
 
             // The mean is taken before the count check, so an empty index list gives NaN here.
-            result = (double)(result / count);
+            result = result / count;
 
             if (count > 0 && aMode == "Absorbance" && result != 0)
             {
@@ -1096,7 +1094,7 @@ namespace SpectraSnap
 
                 if (MeasurementList.Count() != 0)
                 {
-                    int temp = 0;
+                    int panelIndex = 0;
                     for (int x = 0; x < calcSpecificValues.Count; x++)
                     {
                         try
@@ -1107,8 +1105,8 @@ namespace SpectraSnap
                         {
                             return;
                         }
-                        Grid stackline = (Grid)(StackpanelLine.Children[temp]);
-                        Windows.UI.Xaml.Controls.StackPanel newStackPanel = (Windows.UI.Xaml.Controls.StackPanel)(MyStackPanel.Children[temp]);
+                        Grid stackline = (Grid)(StackpanelLine.Children[panelIndex]);
+                        Windows.UI.Xaml.Controls.StackPanel newStackPanel = (Windows.UI.Xaml.Controls.StackPanel)(MyStackPanel.Children[panelIndex]);
                         if (Calculations[x].Mask != null)
                         {
                             mask = Calculations[x].Mask;
@@ -1116,19 +1114,19 @@ namespace SpectraSnap
 
                         newStackPanel = MakeBarGraph(stackline, newStackPanel, calcSpecificValues[x], mask, Calculations[x], MeasurementList, calcSpecificValues);
 
-                        Rectangle RectBetweenGraphsLine = (Rectangle)(MyStackPanel.Children[temp + 1]);
+                        Rectangle RectBetweenGraphsLine = (Rectangle)(MyStackPanel.Children[panelIndex + 1]);
                         RectBetweenGraphsLine.Fill = new SolidColorBrush(Windows.UI.Colors.White);
                         RectBetweenGraphsLine.Width = 50;
                         RectBetweenGraphsLine.Height = MainPage.DesiredBarGraphHeight;
 
                         LineWidth += 50 + newStackPanel.Width;
 
-                        Rectangle RectBetweenGraphs = (Rectangle)(StackpanelLine.Children[temp + 1]);
+                        Rectangle RectBetweenGraphs = (Rectangle)(StackpanelLine.Children[panelIndex + 1]);
                         RectBetweenGraphs.Fill = new SolidColorBrush(Windows.UI.Colors.White);
                         RectBetweenGraphs.Width = 50;
                         RectBetweenGraphs.Height = MainPage.DesiredBarGraphHeight;
 
-                        if (temp == 0)
+                        if (panelIndex == 0)
                         {
                             // Only the first graph gets a left margin. The bar panel and its title
                             // line get the same margin so they stay lined up.
@@ -1138,7 +1136,7 @@ namespace SpectraSnap
 
                         // The index moves by 2 to step over each spacer so it always lands on the
                         // next graph of a pair.
-                        temp = temp + 2;
+                        panelIndex = panelIndex + 2;
                     }
                 }
                 else
@@ -1317,7 +1315,7 @@ namespace SpectraSnap
                 await BuildJavaScriptForCalculation(UpdateBarGraphMeasurementList, aCalculationList, ct).ContinueWith(t =>
                 {
                     
-                    DrawValuesEX(t.Result, aCalculationList, UpdateBarGraphMeasurementList, ct);
+                    StoreValues(t.Result, aCalculationList, UpdateBarGraphMeasurementList, ct);
                 });
                 updatingGraphs = false;
             }
@@ -1326,7 +1324,7 @@ namespace SpectraSnap
             }
         }
 
-        async void DrawValuesEX(string result, List<Calculation> aCalculationList, List<Measurement> aMeasurementList, CancellationToken ct)
+        async void StoreValues(string result, List<Calculation> aCalculationList, List<Measurement> aMeasurementList, CancellationToken ct)
         {
             if (result == null)
             {
@@ -1523,7 +1521,7 @@ namespace SpectraSnap
                 }
             }
         }
-        private void ok()
+        private void HideNoCalculationText()
         {
             NoCalculationTextBlock.Visibility = Visibility.Collapsed;
             NoCalculationTextBlock.Text = "";

@@ -140,9 +140,8 @@ namespace SpectraSnap
             }
             UpdatetokenSource = new CancellationTokenSource();
             var ct = UpdatetokenSource.Token;
-            CoreDispatcher dispatch = Dispatcher;
             updatingGraphs = true;
-            if (dispatch.HasThreadAccess)
+            if (Dispatcher.HasThreadAccess)
             {
                 StaticUpdateGraphs(this, ct);
             }
@@ -161,7 +160,7 @@ namespace SpectraSnap
         /// the call still holding the latest number redraws, so a burst of calls triggers a single
         /// UpdateAllLines. The counter is wrapped back to zero after 1000 calls.
         /// </summary>
-        public async void AdjustAYxis()
+        public async void AdjustYAxis()
         {
             lastRun++;
             int startLength = lastRun;
@@ -319,7 +318,7 @@ namespace SpectraSnap
             }
             else
             {
-                XAxisTextBlockWidth = control.MainScrollViewer.ActualWidth / 12;
+                XAxisTextBlockWidth = control.MainScrollViewer.ActualWidth / numberOfXTextBoxes;
             }
 
             //At the moment below statement Textbox's dont leave the screen
@@ -379,12 +378,12 @@ namespace SpectraSnap
             // top label reads about 66.7 % and the bottom about 16.7 %.
             double YAxisZoomFactorHeight = control.MainScrollViewer.ViewportHeight / control.MainScrollViewer.ZoomFactor;
             double YAxisOffsetPx = control.MainScrollViewer.VerticalOffset / control.MainScrollViewer.ZoomFactor;
-            double YAxisNmPerPx = max / control.MainScrollViewer.ActualHeight;
-            double YAxis2NmPerPx = max2 / control.MainScrollViewer.ActualHeight;
-            double YAxisMinOffset = max2 - YAxisOffsetPx * YAxis2NmPerPx;
-            double YAxisMaxOffset = max2 - (YAxisOffsetPx + YAxisZoomFactorHeight) * YAxis2NmPerPx;
-            double YAxisMinOffset2 = max - YAxisOffsetPx * YAxisNmPerPx;
-            double YAxisMaxOffset2 = max - (YAxisOffsetPx + YAxisZoomFactorHeight) * YAxisNmPerPx;
+            double YAxisUnitsPerPx = max / control.MainScrollViewer.ActualHeight;
+            double YAxisOdPerPx = max2 / control.MainScrollViewer.ActualHeight;
+            double YAxisMinOffset = max2 - YAxisOffsetPx * YAxisOdPerPx;
+            double YAxisMaxOffset = max2 - (YAxisOffsetPx + YAxisZoomFactorHeight) * YAxisOdPerPx;
+            double YAxisMinOffset2 = max - YAxisOffsetPx * YAxisUnitsPerPx;
+            double YAxisMaxOffset2 = max - (YAxisOffsetPx + YAxisZoomFactorHeight) * YAxisUnitsPerPx;
 
             //Textblock placements
             var TextBlockGraphYWidth = 40.0f;
@@ -463,7 +462,7 @@ namespace SpectraSnap
 
             //Get heights of text boxes to create text box ranges 
             textBox = null;
-            int thirdi = 0;
+            int gridLineCount = 0;
             // Scope modes label raw counts on a scale from 0 to
             // SpectrometerCommunication.MaxCountValue instead of percent or OD, and use the same
             // vertical offset and zoom mapping.
@@ -471,9 +470,9 @@ namespace SpectraSnap
             {
                 float scopemax = (float)SpectrometerCommunication.MaxCountValue;
 
-                YAxisNmPerPx = scopemax / control.MainScrollViewer.ActualHeight;
-                double YAxisMinOffset3 = scopemax - YAxisOffsetPx * YAxisNmPerPx;
-                double YAxisMaxOffset3 = scopemax - (YAxisOffsetPx + YAxisZoomFactorHeight) * YAxisNmPerPx;
+                YAxisUnitsPerPx = scopemax / control.MainScrollViewer.ActualHeight;
+                double YAxisMinOffset3 = scopemax - YAxisOffsetPx * YAxisUnitsPerPx;
+                double YAxisMaxOffset3 = scopemax - (YAxisOffsetPx + YAxisZoomFactorHeight) * YAxisUnitsPerPx;
                 double textBoxValRangeY3 = (YAxisMinOffset3 - YAxisMaxOffset3) / numberOfYTextBoxes;
                 for (int i = 0; i < numberOfYTextBoxes; i++)
                 {
@@ -512,7 +511,7 @@ namespace SpectraSnap
                         textBox.Height = resultY;
                     }
 
-                    if (thirdi % 1 == 0)
+                    if (gridLineCount % 1 == 0)
                     {
                         var line = new Line();
                         line.X1 = 0;
@@ -525,7 +524,7 @@ namespace SpectraSnap
                         line.Stroke = new SolidColorBrush(Windows.UI.Color.FromArgb(15, 0, 0, 0));
                         control.drawingGrid.Children.Add(line);
                     }
-                    thirdi++;
+                    gridLineCount++;
 
                 }
             }
@@ -579,7 +578,7 @@ namespace SpectraSnap
                         control.YAxis1.Children.Add(textBox); ;
                     }
 
-                    if (thirdi % 1 == 0)
+                    if (gridLineCount % 1 == 0)
                     {
                         var line = new Line();
                         line.X1 = 0;
@@ -590,7 +589,7 @@ namespace SpectraSnap
                         line.Stroke = new SolidColorBrush(Windows.UI.Color.FromArgb(15, 0, 0, 0));
                         control.drawingGrid.Children.Add(line);
                     }
-                    thirdi++;
+                    gridLineCount++;
                 }
             }
 
@@ -613,12 +612,12 @@ namespace SpectraSnap
                     // Calculation equations mark wavelengths as a letter followed by digits, for
                     // example T550 or R700, matched case-insensitively. A bar is drawn only for
                     // wavelengths inside the visible nm range.
-                    string immoveable = calculation.Equation;
+                    string equation = calculation.Equation;
                     //do paths
-                    Match mypath = regexT.Match(immoveable);
-                    while (mypath.Success)
+                    Match match = regexT.Match(equation);
+                    while (match.Success)
                     {
-                        int wavelengthT = int.Parse(mypath.Value);
+                        int wavelengthT = int.Parse(match.Value);
                         if (wavelengthT >= XAxisUpperleftPosNm && wavelengthT <= XAxisUpperRightPosNm)
                         {
                             double PixelOfNmT = XAxisWidthPx / (XAxisUpperRightPosNm - XAxisUpperleftPosNm);
@@ -643,13 +642,13 @@ namespace SpectraSnap
                         // and the same token cannot match again, which is what ends the while
                         // loop. Because the letter is gone, later passes for R and A do not see T
                         // tokens, and so on.
-                        immoveable = immoveable.Substring(0, mypath.Index - 1) + wavelengthT.ToString() + immoveable.Substring(mypath.Index + mypath.Length);
-                        mypath = regexT.Match(immoveable);
+                        equation = equation.Substring(0, match.Index - 1) + wavelengthT.ToString() + equation.Substring(match.Index + match.Length);
+                        match = regexT.Match(equation);
                     }
-                    mypath = regexR.Match(immoveable);
-                    while (mypath.Success)
+                    match = regexR.Match(equation);
+                    while (match.Success)
                     {
-                        int wavelengthR = int.Parse(mypath.Value);
+                        int wavelengthR = int.Parse(match.Value);
                         if (wavelengthR >= XAxisUpperleftPosNm && wavelengthR <= XAxisUpperRightPosNm)
                         {
                             double PixelOfNmR = XAxisWidthPx / (XAxisUpperRightPosNm - XAxisUpperleftPosNm);
@@ -665,14 +664,14 @@ namespace SpectraSnap
                             newCalRec.Opacity = 50;
                             control.CalculationGrid.Children.Add(newCalRec);
                         }
-                        immoveable = immoveable.Substring(0, mypath.Index - 1) + wavelengthR.ToString() + immoveable.Substring(mypath.Index + mypath.Length);
-                        mypath = regexR.Match(immoveable);
+                        equation = equation.Substring(0, match.Index - 1) + wavelengthR.ToString() + equation.Substring(match.Index + match.Length);
+                        match = regexR.Match(equation);
                     }
 
-                    mypath = regexA.Match(immoveable);
-                    while (mypath.Success)
+                    match = regexA.Match(equation);
+                    while (match.Success)
                     {
-                        int wavelengthA = int.Parse(mypath.Value);
+                        int wavelengthA = int.Parse(match.Value);
                         if (wavelengthA >= XAxisUpperleftPosNm && wavelengthA <= XAxisUpperRightPosNm)
                         {
                             double PixelOfNmA = XAxisWidthPx / (XAxisUpperRightPosNm - XAxisUpperleftPosNm);
@@ -688,8 +687,8 @@ namespace SpectraSnap
                             newCalRec.Opacity = 50;
                             control.CalculationGrid.Children.Add(newCalRec);
                         }
-                        immoveable = immoveable.Substring(0, mypath.Index - 1) + wavelengthA.ToString() + immoveable.Substring(mypath.Index + mypath.Length);
-                        mypath = regexA.Match(immoveable);
+                        equation = equation.Substring(0, match.Index - 1) + wavelengthA.ToString() + equation.Substring(match.Index + match.Length);
+                        match = regexA.Match(equation);
                     }
                 }
             }
@@ -850,12 +849,12 @@ namespace SpectraSnap
                 CalculationGrid.Children.Clear();
                 foreach (var calculation in MainPage.SelectedCalculations)
                 {
-                    string immoveable = calculation.Equation;
+                    string equation = calculation.Equation;
                     //do paths
-                    Match mypath = regexT.Match(immoveable);
-                    while (mypath.Success)
+                    Match match = regexT.Match(equation);
+                    while (match.Success)
                     {
-                        int wavelengthT = int.Parse(mypath.Value);
+                        int wavelengthT = int.Parse(match.Value);
                         if (wavelengthT >= XAxisUpperleftPosNm && wavelengthT <= XAxisUpperRightPosNm)
                         {
                             double PixelOfNmT = XAxisWidthPx / (XAxisUpperRightPosNm - XAxisUpperleftPosNm);
@@ -871,14 +870,14 @@ namespace SpectraSnap
                             newCalRec.Opacity = 50;
                             CalculationGrid.Children.Add(newCalRec);
                         }
-                        immoveable = immoveable.Substring(0, mypath.Index - 1) + wavelengthT.ToString() + immoveable.Substring(mypath.Index + mypath.Length);
-                        mypath = regexT.Match(immoveable);
+                        equation = equation.Substring(0, match.Index - 1) + wavelengthT.ToString() + equation.Substring(match.Index + match.Length);
+                        match = regexT.Match(equation);
                     }
 
-                    mypath = regexR.Match(immoveable);
-                    while (mypath.Success)
+                    match = regexR.Match(equation);
+                    while (match.Success)
                     {
-                        int wavelengthR = int.Parse(mypath.Value);
+                        int wavelengthR = int.Parse(match.Value);
                         if (wavelengthR >= XAxisUpperleftPosNm && wavelengthR <= XAxisUpperRightPosNm)
                         {
                             double PixelOfNmR = XAxisWidthPx / (XAxisUpperRightPosNm - XAxisUpperleftPosNm);
@@ -894,14 +893,14 @@ namespace SpectraSnap
                             newCalRec.Opacity = 50;
                             CalculationGrid.Children.Add(newCalRec);
                         }
-                        immoveable = immoveable.Substring(0, mypath.Index - 1) + wavelengthR.ToString() + immoveable.Substring(mypath.Index + mypath.Length);
-                        mypath = regexR.Match(immoveable);
+                        equation = equation.Substring(0, match.Index - 1) + wavelengthR.ToString() + equation.Substring(match.Index + match.Length);
+                        match = regexR.Match(equation);
                     }
 
-                    mypath = regexA.Match(immoveable);
-                    while (mypath.Success)
+                    match = regexA.Match(equation);
+                    while (match.Success)
                     {
-                        int wavelengthA = int.Parse(mypath.Value);
+                        int wavelengthA = int.Parse(match.Value);
                         if (wavelengthA >= XAxisUpperleftPosNm && wavelengthA <= XAxisUpperRightPosNm)
                         {
                             double PixelOfNmA = XAxisWidthPx / (XAxisUpperRightPosNm - XAxisUpperleftPosNm);
@@ -917,8 +916,8 @@ namespace SpectraSnap
                             newCalRec.Opacity = 50;
                             CalculationGrid.Children.Add(newCalRec);
                         }
-                        immoveable = immoveable.Substring(0, mypath.Index - 1) + wavelengthA.ToString() + immoveable.Substring(mypath.Index + mypath.Length);
-                        mypath = regexA.Match(immoveable);
+                        equation = equation.Substring(0, match.Index - 1) + wavelengthA.ToString() + equation.Substring(match.Index + match.Length);
+                        match = regexA.Match(equation);
                     }
                 }
             }
@@ -1031,13 +1030,13 @@ namespace SpectraSnap
                     {
                         if (dispatch.HasThreadAccess)
                         {
-                            UpdateMeasurementEx(meas, meas.ReflectanceData, ct);
+                            UpdateMeasurementSeries(meas, meas.ReflectanceData, ct);
                         }
                         else
                         {
                             await Task.Run(() => Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () =>
                             {
-                                UpdateMeasurementEx(meas, meas.ReflectanceData, ct);
+                                UpdateMeasurementSeries(meas, meas.ReflectanceData, ct);
                             }));
                         }
                     }
@@ -1045,13 +1044,13 @@ namespace SpectraSnap
                     {
                         if (dispatch.HasThreadAccess)
                         {
-                            UpdateMeasurementEx(meas, meas.TransmittanceData, ct);
+                            UpdateMeasurementSeries(meas, meas.TransmittanceData, ct);
                         }
                         else
                         {
                             await Task.Run(() => Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () =>
                             {
-                                UpdateMeasurementEx(meas, meas.TransmittanceData, ct);
+                                UpdateMeasurementSeries(meas, meas.TransmittanceData, ct);
                             }));
                         }
                     }
@@ -1064,13 +1063,13 @@ namespace SpectraSnap
                         SpectrometerData data = fromLast == 0 ? meas.AbsorbanceData : fromLast == 1 ? meas.TransmittanceData : meas.ReflectanceData;
                         if (dispatch.HasThreadAccess)
                         {
-                            UpdateMeasurementEx(meas, data, ct);
+                            UpdateMeasurementSeries(meas, data, ct);
                         }
                         else
                         {
                             await Task.Run(() => Dispatcher.RunAsync(CoreDispatcherPriority.Normal, () =>
                             {
-                                UpdateMeasurementEx(meas, data, ct);
+                                UpdateMeasurementSeries(meas, data, ct);
                             }));
                         }
                     }
@@ -1370,7 +1369,7 @@ namespace SpectraSnap
                     await Task.Delay(110);
                 }
 
-                Task.Run(() => AdjustAYxis());
+                Task.Run(() => AdjustYAxis());
 
                 Task.Run(() => UpdateGraphs());
             }
@@ -1382,7 +1381,7 @@ namespace SpectraSnap
         /// lookup ends the call. An absorbance measurement's series is drawn on its own slot,
         /// counted back from its last one: absorbance, transmittance, then reflectance.
         /// </summary>
-        public async void UpdateMeasurementEx(Measurement aMeasurement, SpectrometerData spectrometerData, CancellationToken ct)
+        public async void UpdateMeasurementSeries(Measurement aMeasurement, SpectrometerData spectrometerData, CancellationToken ct)
         {
             Path path1;
             try
@@ -1602,7 +1601,7 @@ namespace SpectraSnap
                 {
                     if(App.DeviceType == 0)
                     {
-                        // Dash pattern 12,12 makes long dashes, and 2,2 at line 1501 makes dots,
+                        // Dash pattern 12,12 makes long dashes, and 2,2 below makes dots,
                         // so the three series can be told apart in the same colour.
                         aMeasurement.ReflectancePath.StrokeDashArray = new DoubleCollection() { 12, 12 };       //First value is dash size, second value is the gap size
                         PlotMeasurement(aMeasurement.ReflectancePath, aMeasurement.ReflectanceData, aMeasurement.Color);
@@ -1924,10 +1923,10 @@ namespace SpectraSnap
             TextBlock tmpText = new TextBlock();
 
             SingleListOfPeaks LOP = new SingleListOfPeaks();
-            bool flag = false;
+            bool cached = false;
             foreach (Measurement measurement in Measurements)
             {
-                flag = false;
+                cached = false;
                 if (measurement.Mode != null && measurement.Mode != "Scope")
                 {
 
@@ -1945,21 +1944,21 @@ namespace SpectraSnap
                             {
                                 if (measurement.SpectraData[500].Value == lop.testpoint)
                                 {
-                                    flag = true;
+                                    cached = true;
                                     tmpList = lop;
 
                                 }
                             }
                             else
                             {
-                                flag = true;
+                                cached = true;
                                 tmpList = lop;
                             }
                         }
                     }
 
 
-                    if (!flag)
+                    if (!cached)
                     {
                         LOP = new SingleListOfPeaks();
                         if (measurement.Mode == "Transmittance")
@@ -1990,7 +1989,7 @@ namespace SpectraSnap
                         tmpList = LOP;
                     }
 
-                    double beforeX = 0; double beforeY = 0; double afterX = 0; double afterY = 0; double textboxposY = 0;
+                    double pixelsPerNm = 0; double labelX = 0; double afterX = 0; double peakValue = 0; double textboxposY = 0;
 
                     foreach (int SinglePeak in tmpList.Peaks)
                     {
@@ -2002,13 +2001,13 @@ namespace SpectraSnap
                             // MaxPercent 100 on a 400 px panel with no zoom or offset sits at 200,
                             // and the label is placed 15 px above that, at 185. Anything above
                             // 30 px is pushed down by 30.
-                            beforeX = XAxisWidthPx / (XAxisUpperRightPosNm - XAxisUpperleftPosNm);
-                            beforeY = ((Math.Round(measurement.ReflectanceData.Wavelengths[SinglePeak] - 0.5f) - XAxisUpperleftPosNm) * beforeX);
-                            afterY = Math.Round(measurement.ReflectanceData.AdjustedValues[SinglePeak] - 0.5f);
-                            double yourNumber2 = (YAxisMaxPx * (1 - (afterY / MaxPercent)) * CanvasZoomPerc) - YAxisOffsetPx;
+                            pixelsPerNm = XAxisWidthPx / (XAxisUpperRightPosNm - XAxisUpperleftPosNm);
+                            labelX = ((Math.Round(measurement.ReflectanceData.Wavelengths[SinglePeak] - 0.5f) - XAxisUpperleftPosNm) * pixelsPerNm);
+                            peakValue = Math.Round(measurement.ReflectanceData.AdjustedValues[SinglePeak] - 0.5f);
+                            double peakY = (YAxisMaxPx * (1 - (peakValue / MaxPercent)) * CanvasZoomPerc) - YAxisOffsetPx;
                             textboxposY = 15;
                             tmpText.Text = measurement.ReflectanceData.Wavelengths[SinglePeak].ToString("0nm");
-                            Windows.UI.Xaml.Controls.Canvas.SetLeft(tmpText, beforeY); textboxposY = yourNumber2 - textboxposY;
+                            Windows.UI.Xaml.Controls.Canvas.SetLeft(tmpText, labelX); textboxposY = peakY - textboxposY;
                             if (textboxposY < 30) { textboxposY += 30; }
                             tmpText.Foreground = new SolidColorBrush(measurement.Color);
 
@@ -2022,13 +2021,13 @@ namespace SpectraSnap
                         }
                         else if (measurement.Mode == "Transmittance")
                         {
-                            beforeX = XAxisWidthPx / (XAxisUpperRightPosNm - XAxisUpperleftPosNm);
-                            beforeY = ((Math.Round(measurement.TransmittanceData.Wavelengths[SinglePeak] - 0.5f) - XAxisUpperleftPosNm) * beforeX);
-                            afterY = Math.Round(measurement.TransmittanceData.AdjustedValues[SinglePeak] - 0.5f);
-                            double yourNumber2 = (YAxisMaxPx * (1 - (afterY / MaxPercent)) * CanvasZoomPerc) - YAxisOffsetPx;
+                            pixelsPerNm = XAxisWidthPx / (XAxisUpperRightPosNm - XAxisUpperleftPosNm);
+                            labelX = ((Math.Round(measurement.TransmittanceData.Wavelengths[SinglePeak] - 0.5f) - XAxisUpperleftPosNm) * pixelsPerNm);
+                            peakValue = Math.Round(measurement.TransmittanceData.AdjustedValues[SinglePeak] - 0.5f);
+                            double peakY = (YAxisMaxPx * (1 - (peakValue / MaxPercent)) * CanvasZoomPerc) - YAxisOffsetPx;
                             textboxposY = 15;
                             tmpText.Text = measurement.TransmittanceData.Wavelengths[SinglePeak].ToString("0nm");
-                            Windows.UI.Xaml.Controls.Canvas.SetLeft(tmpText, beforeY); textboxposY = yourNumber2 - textboxposY;
+                            Windows.UI.Xaml.Controls.Canvas.SetLeft(tmpText, labelX); textboxposY = peakY - textboxposY;
                             if (textboxposY < 30) { textboxposY += 30; }
                             tmpText.Foreground = new SolidColorBrush(measurement.Color);
 
@@ -2040,13 +2039,13 @@ namespace SpectraSnap
                         }
                         else if (measurement.Mode == "Absorbance")
                         {
-                            beforeX = XAxisWidthPx / (XAxisUpperRightPosNm - XAxisUpperleftPosNm);
-                            beforeY = ((Math.Round(measurement.AbsorbanceData.Wavelengths[SinglePeak] - 0.5f) - XAxisUpperleftPosNm) * beforeX);
-                            afterY = Math.Round(measurement.AbsorbanceData.AdjustedValues[SinglePeak] - 0.5f);
-                            double yourNumber = (YAxisMaxPx * (1 - (afterY / MaxPercent)) * CanvasZoomPerc) - YAxisOffsetPx;
+                            pixelsPerNm = XAxisWidthPx / (XAxisUpperRightPosNm - XAxisUpperleftPosNm);
+                            labelX = ((Math.Round(measurement.AbsorbanceData.Wavelengths[SinglePeak] - 0.5f) - XAxisUpperleftPosNm) * pixelsPerNm);
+                            peakValue = Math.Round(measurement.AbsorbanceData.AdjustedValues[SinglePeak] - 0.5f);
+                            double peakY = (YAxisMaxPx * (1 - (peakValue / MaxPercent)) * CanvasZoomPerc) - YAxisOffsetPx;
                             textboxposY = 15;
                             tmpText.Text = measurement.AbsorbanceData.Wavelengths[SinglePeak].ToString("0nm");
-                            Windows.UI.Xaml.Controls.Canvas.SetLeft(tmpText, beforeY); textboxposY = yourNumber - textboxposY;
+                            Windows.UI.Xaml.Controls.Canvas.SetLeft(tmpText, labelX); textboxposY = peakY - textboxposY;
                             if (textboxposY < 30) { textboxposY += 30; }
                             tmpText.Foreground = new SolidColorBrush(measurement.Color);
 
@@ -2059,7 +2058,7 @@ namespace SpectraSnap
 
                         // Labels left of the view, above it, or more than 900 px right are not
                         // added.
-                        if (!(beforeY < 0 | textboxposY < 0 | beforeY > 900))
+                        if (!(labelX < 0 | textboxposY < 0 | labelX > 900))
                         {
                             PeakGrid.Children.Add(tmpText);
                         }
