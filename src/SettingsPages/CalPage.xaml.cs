@@ -60,14 +60,14 @@ namespace SpectraSnap.SettingsPages
             Cal_B3.Content = resourceMap.GetValue("Continue/Text", context).ValueAsString;
             CalibrationProgress.Value = 0;
 
-            if (App.DeviceType == 0)
+            if (App.DeviceType == DeviceTypes.Spectrometer)
             {
                 CalibrationHeader.Text = resourceMap.GetValue("StepOne/Text", context).ValueAsString + Environment.NewLine + Environment.NewLine + 
                                          resourceMap.GetValue("ReflectanceLightMeasurement/Text", context).ValueAsString;
                 CalibrationInstructions.Text = resourceMap.GetValue("StepOneInstructionOne/Text", context).ValueAsString + Environment.NewLine + Environment.NewLine +
                                                resourceMap.GetValue("PressContinue/Text", context).ValueAsString;
             }
-            else if (App.DeviceType == 1)
+            else if (App.DeviceType == DeviceTypes.Bloodanalyzer)
             {
                 CalibrationHeader.Text = resourceMap.GetValue("StepOne/Text", context).ValueAsString + Environment.NewLine + Environment.NewLine +
                                          resourceMap.GetValue("CalibrationMeasurement/Text", context).ValueAsString;
@@ -87,7 +87,7 @@ namespace SpectraSnap.SettingsPages
             int Sc = App.AppData.ApplicationSettings.ScansToAverage;
             try
             {
-                if (App.DeviceType == 0)
+                if (App.DeviceType == DeviceTypes.Spectrometer)
                 {
                     string Mode = "Reflectance";
                     await Task.Run(() => { return Spectrometer.LightMeasurement(iTime, Sm, Sc, Mode); })
@@ -108,7 +108,7 @@ namespace SpectraSnap.SettingsPages
                             });
                         });
                 }
-                else if (App.DeviceType == 1)
+                else if (App.DeviceType == DeviceTypes.Bloodanalyzer)
                 {
                     string Mode = "Transmittance";
                     await Task.Run(() => { return Spectrometer.LightMeasurement(iTime, Sm, Sc, Mode); })
@@ -289,12 +289,12 @@ namespace SpectraSnap.SettingsPages
             ResourceContext context = new ResourceContext();
             context.Languages = new List<string> { App.AppData.ApplicationSettings.Language };
             ResourceMap resourceMap = ResourceManager.Current.MainResourceMap.GetSubtree("Resources");
-            if (App.DeviceType == 0)
+            if (App.DeviceType == DeviceTypes.Spectrometer)
             {
                 CalibrationHeader.Text = resourceMap.GetValue("StepOne/Text", context).ValueAsString + Environment.NewLine + Environment.NewLine +
                                          resourceMap.GetValue("ReflectanceLightMeasurement/Text", context).ValueAsString;
             }
-            else if (App.DeviceType == 1)
+            else if (App.DeviceType == DeviceTypes.Bloodanalyzer)
             {
                 CalibrationHeader.Text = resourceMap.GetValue("StepOne/Text", context).ValueAsString + Environment.NewLine + Environment.NewLine +
                                          resourceMap.GetValue("CalibrationMeasurement/Text", context).ValueAsString;
@@ -305,12 +305,12 @@ namespace SpectraSnap.SettingsPages
             ResourceContext context = new ResourceContext();
             context.Languages = new List<string> { App.AppData.ApplicationSettings.Language };
             ResourceMap resourceMap = ResourceManager.Current.MainResourceMap.GetSubtree("Resources");
-            if (App.DeviceType == 0)
+            if (App.DeviceType == DeviceTypes.Spectrometer)
             {
                 CalibrationInstructions.Text = resourceMap.GetValue("StepOneInstructionOne/Text", context).ValueAsString + Environment.NewLine + Environment.NewLine +
                                                resourceMap.GetValue("PressContinue/Text", context).ValueAsString;
             }
-            else if (App.DeviceType == 1)
+            else if (App.DeviceType == DeviceTypes.Bloodanalyzer)
             {
                 CalibrationInstructions.Text = resourceMap.GetValue("LiquidInstructionOne/Text", context).ValueAsString + Environment.NewLine + Environment.NewLine +
                                                resourceMap.GetValue("PressContinue/Text", context).ValueAsString;

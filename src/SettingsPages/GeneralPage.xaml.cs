@@ -115,7 +115,7 @@ namespace SpectraSnap.SettingsPages
             
             // Cooler controls are revealed only when DeviceType is 1. The change is posted at high
             // priority to the dispatcher, because controls must be updated on the UI thread.
-            if (App.DeviceType == 1)
+            if (App.DeviceType == DeviceTypes.Bloodanalyzer)
             {
                 var task = Task.Run(reveal);
 
