@@ -128,9 +128,9 @@ namespace SpectraSnap.SettingsPages {
         /// once, without the delay.
         /// </summary>
         private async void ToggleSwitch_Toggled(object sender, RoutedEventArgs e)    {
-            var i = sender as ToggleSwitch;
-            if (i != null) {
-                if (i.IsOn) {
+            var toggle = sender as ToggleSwitch;
+            if (toggle != null) {
+                if (toggle.IsOn) {
                     IntegrationTimeComboBox.IsEnabled = false;
                     IntegrationTimeComboBoxDecimal.IsEnabled = false;
                     // CurrentIntegrationTime, SelectedIntegrationTime, the stored setting and
@@ -147,7 +147,7 @@ namespace SpectraSnap.SettingsPages {
                     IntegrationTimeComboBox_SelectionChangedOld(null, null);
 
                 }
-                App.AppData.ApplicationSettings.AutoIntegrationToggled = i.IsOn;
+                App.AppData.ApplicationSettings.AutoIntegrationToggled = toggle.IsOn;
                 var localFolder = ApplicationData.Current.LocalFolder;
             }
         }
@@ -193,18 +193,18 @@ namespace SpectraSnap.SettingsPages {
                 }
             }
 
-            var mytxt = number + decimalNum;
+            var integrationTime = number + decimalNum;
 
             // 0.03 is the smallest integration time accepted. A lower total resets the decimal box
             // to "03" and returns; that text change starts another delayed pass, which then stores
             // 0.03.
-            if (mytxt < 0.03) {
+            if (integrationTime < 0.03) {
                 IntegrationTimeComboBoxDecimal.Text = "03";
                 return;
             }
 
-            MainPage.CurrentIntegrationTime = mytxt;
-            MainPage.SelectedIntegrationTime = mytxt;
+            MainPage.CurrentIntegrationTime = integrationTime;
+            MainPage.SelectedIntegrationTime = integrationTime;
 
             App.AppData.ApplicationSettings.IntegrationTime = MainPage.SelectedIntegrationTime;
 
@@ -223,10 +223,10 @@ namespace SpectraSnap.SettingsPages {
         }
         private void LampOnTimeInputTextBlock_TextChangedEx(object sender, TextChangedEventArgs e) {
             var tb = (TextBox)sender;
-            var num = 0;
+            var lampOnTime = 0;
             // Text that does not parse leaves the stored lamp on time unchanged.
-            if (int.TryParse(tb.Text, out num)) {
-                App.AppData.ApplicationSettings.LampOnTime = num;
+            if (int.TryParse(tb.Text, out lampOnTime)) {
+                App.AppData.ApplicationSettings.LampOnTime = lampOnTime;
                 var localFolder = ApplicationData.Current.LocalFolder;
             }
         }
@@ -255,22 +255,22 @@ namespace SpectraSnap.SettingsPages {
         }
         private async void LampOffTimeInputTextBlock_TextChangedEx(object sender, TextChangedEventArgs e) {
             var tb = (TextBox)sender;
-            var num = 0;
-            if (int.TryParse(tb.Text, out num))
-                App.AppData.ApplicationSettings.LampOffTime = num;
+            var lampOffTime = 0;
+            if (int.TryParse(tb.Text, out lampOffTime))
+                App.AppData.ApplicationSettings.LampOffTime = lampOffTime;
 
             // An empty box is written back as "0" and stored as 0. That text change starts the
             // delayed handler once more.
             if (tb.Text == "") {
                 tb.Text = "0";
-                num = 0;
-                App.AppData.ApplicationSettings.LampOffTime = num;
+                lampOffTime = 0;
+                App.AppData.ApplicationSettings.LampOffTime = lampOffTime;
             }
         }
         private void AutoSaveModeSwitch_Toggled(object sender, RoutedEventArgs e) {
-            var i = sender as ToggleSwitch;
-            if (i != null) {
-                App.AppData.ApplicationSettings.AutoSaveMode = i.IsOn;
+            var toggle = sender as ToggleSwitch;
+            if (toggle != null) {
+                App.AppData.ApplicationSettings.AutoSaveMode = toggle.IsOn;
                 var localFolder = ApplicationData.Current.LocalFolder;
             }
         }
@@ -287,9 +287,9 @@ namespace SpectraSnap.SettingsPages {
         }
         private void HowManyInputTextBlock_TextChangedEx(object sender, TextChangedEventArgs e) {
             var tb = (TextBox)sender;
-            var num = 0;
-            if (int.TryParse(tb.Text, out num)) {
-                App.AppData.ApplicationSettings.AutoSaveHowMany = num;
+            var howMany = 0;
+            if (int.TryParse(tb.Text, out howMany)) {
+                App.AppData.ApplicationSettings.AutoSaveHowMany = howMany;
                 var localFolder = ApplicationData.Current.LocalFolder;
             }
         }
@@ -306,16 +306,16 @@ namespace SpectraSnap.SettingsPages {
         }
         private void TimeBetweenInputTextBlock_TextChangedEX(object sender, TextChangedEventArgs e) {           
             var tb = (TextBox)sender;
-            var num = 0;
-            if (int.TryParse(tb.Text, out num)) {
-                App.AppData.ApplicationSettings.AutoSaveTimeBetween = num;
+            var timeBetween = 0;
+            if (int.TryParse(tb.Text, out timeBetween)) {
+                App.AppData.ApplicationSettings.AutoSaveTimeBetween = timeBetween;
                 var localFolder = ApplicationData.Current.LocalFolder;
             }
         }
         private void PromptForTag_Toggled(object sender, RoutedEventArgs e) {
-            var i = sender as ToggleSwitch;
-            if (i != null) {
-                App.AppData.ApplicationSettings.PromptForTag = i.IsOn;
+            var toggle = sender as ToggleSwitch;
+            if (toggle != null) {
+                App.AppData.ApplicationSettings.PromptForTag = toggle.IsOn;
                 var localFolder = ApplicationData.Current.LocalFolder;
             }
         }
