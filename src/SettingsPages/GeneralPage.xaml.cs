@@ -138,9 +138,6 @@ namespace SpectraSnap.SettingsPages
         {
             if (GenLists.TimeZoneList.Count == 0)
             {
-                
-                var toffset = DateTimeOffset.Now;
-                var baseoffset = TimeZoneInfo.GetSystemTimeZones();
                 // The list holds the display names that TimeZoneSettings accepts.
                 // TimeZoneBox_SelectionChanged passes the selected one back to
                 // ChangeTimeZoneByDisplayName.
@@ -342,8 +339,6 @@ namespace SpectraSnap.SettingsPages
 
         private void Slider_Loading(FrameworkElement sender, object args)
         {
-            
-            double value = App.AppData.ApplicationSettings.Brightness;
             // The stored brightness is in slider units (percent), so it is assigned without
             // scaling.
             BrightnessSlider.Value = App.AppData.ApplicationSettings.Brightness;
@@ -421,8 +416,6 @@ namespace SpectraSnap.SettingsPages
             // and is read back.
             DateTimeSettings.SetSystemDateTime(chosenTimeOffset);
 
-            var a = chosenTimeOffset.ToUniversalTime().DateTime;
-            
             Utils.RTC.SetRTCTime(chosenTimeOffset.ToUniversalTime().DateTime);
             Utils.RTC.ReadRTCTime();
             

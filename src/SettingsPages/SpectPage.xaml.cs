@@ -110,8 +110,6 @@ namespace SpectraSnap.SettingsPages {
             }
 
             try {
-                var x = e.AddedItems[0].ToString();
-
                 App.AppData.ApplicationSettings.ScansToAverage = int.Parse(e.AddedItems[0].ToString());
                 var LocalFolder = ApplicationData.Current.LocalFolder;
                 XmlIO.SaveObjectToXml<AppSettings>(App.AppData.ApplicationSettings, "ApplicationSettings.xml", LocalFolder);
@@ -148,7 +146,6 @@ namespace SpectraSnap.SettingsPages {
 
                 }
                 App.AppData.ApplicationSettings.AutoIntegrationToggled = toggle.IsOn;
-                var localFolder = ApplicationData.Current.LocalFolder;
             }
         }
 
@@ -160,7 +157,6 @@ namespace SpectraSnap.SettingsPages {
             }
             // SelectedValue must be an int, or this cast throws.
             App.AppData.ApplicationSettings.Smoothing = (int)((ComboBox)sender).SelectedValue;
-            var localFolder = ApplicationData.Current.LocalFolder;
         }
         /// <summary>
         /// Shared by both integration time boxes. Waits 3 s and applies the value only if the text
@@ -227,7 +223,6 @@ namespace SpectraSnap.SettingsPages {
             // Text that does not parse leaves the stored lamp on time unchanged.
             if (int.TryParse(tb.Text, out lampOnTime)) {
                 App.AppData.ApplicationSettings.LampOnTime = lampOnTime;
-                var localFolder = ApplicationData.Current.LocalFolder;
             }
         }
         /// <summary>
@@ -271,7 +266,6 @@ namespace SpectraSnap.SettingsPages {
             var toggle = sender as ToggleSwitch;
             if (toggle != null) {
                 App.AppData.ApplicationSettings.AutoSaveMode = toggle.IsOn;
-                var localFolder = ApplicationData.Current.LocalFolder;
             }
         }
         /// <summary>
@@ -290,7 +284,6 @@ namespace SpectraSnap.SettingsPages {
             var howMany = 0;
             if (int.TryParse(tb.Text, out howMany)) {
                 App.AppData.ApplicationSettings.AutoSaveHowMany = howMany;
-                var localFolder = ApplicationData.Current.LocalFolder;
             }
         }
         /// <summary>
@@ -309,14 +302,12 @@ namespace SpectraSnap.SettingsPages {
             var timeBetween = 0;
             if (int.TryParse(tb.Text, out timeBetween)) {
                 App.AppData.ApplicationSettings.AutoSaveTimeBetween = timeBetween;
-                var localFolder = ApplicationData.Current.LocalFolder;
             }
         }
         private void PromptForTag_Toggled(object sender, RoutedEventArgs e) {
             var toggle = sender as ToggleSwitch;
             if (toggle != null) {
                 App.AppData.ApplicationSettings.PromptForTag = toggle.IsOn;
-                var localFolder = ApplicationData.Current.LocalFolder;
             }
         }
 
