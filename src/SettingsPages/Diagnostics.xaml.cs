@@ -116,17 +116,17 @@ namespace SpectraSnap.SettingsPages
         {
             try
             {
-                var applicationLanguages = new Windows.ApplicationModel.Resources.Core.ResourceContext();
-                applicationLanguages.Languages = new[] { language };
+                var context = new Windows.ApplicationModel.Resources.Core.ResourceContext();
+                context.Languages = new[] { language };
                 var resourceMap = Windows.ApplicationModel.Resources.Core.ResourceManager.Current.MainResourceMap.GetSubtree("Resources");
-                DiagnosticsHeader.Text = resourceMap.GetValue("Diagnostics/Text", applicationLanguages).ValueAsString;
-                GPSHeader.Text = resourceMap.GetValue("GPSInformation/Text", applicationLanguages).ValueAsString;
-                AudioHeader.Text = resourceMap.GetValue("AudioHeader/Text", applicationLanguages).ValueAsString;
-                AudioButton.Content = resourceMap.GetValue("PlaySound/Text", applicationLanguages).ValueAsString;
-                StopAudioButton.Content = resourceMap.GetValue("StopSound/Text", applicationLanguages).ValueAsString;
-                LightHeader.Text = resourceMap.GetValue("LightTest/Text", applicationLanguages).ValueAsString;
-                TopLampToggle.Header = resourceMap.GetValue("TopLamp/Text", applicationLanguages).ValueAsString;
-                BottomLampToggle.Header = resourceMap.GetValue("BottomLamp/Text", applicationLanguages).ValueAsString;
+                DiagnosticsHeader.Text = resourceMap.GetValue("Diagnostics/Text", context).ValueAsString;
+                GPSHeader.Text = resourceMap.GetValue("GPSInformation/Text", context).ValueAsString;
+                AudioHeader.Text = resourceMap.GetValue("AudioHeader/Text", context).ValueAsString;
+                AudioButton.Content = resourceMap.GetValue("PlaySound/Text", context).ValueAsString;
+                StopAudioButton.Content = resourceMap.GetValue("StopSound/Text", context).ValueAsString;
+                LightHeader.Text = resourceMap.GetValue("LightTest/Text", context).ValueAsString;
+                TopLampToggle.Header = resourceMap.GetValue("TopLamp/Text", context).ValueAsString;
+                BottomLampToggle.Header = resourceMap.GetValue("BottomLamp/Text", context).ValueAsString;
             }
             catch (Exception)
             {
@@ -143,25 +143,25 @@ namespace SpectraSnap.SettingsPages
         private async void updateGPS()
         {
 
-            var applicationLanguages = new Windows.ApplicationModel.Resources.Core.ResourceContext();
+            var context = new Windows.ApplicationModel.Resources.Core.ResourceContext();
             // The language is read once when the loop starts. A language change takes effect only
             // after the page is loaded again.
-            applicationLanguages.Languages = new[] { App.AppData.ApplicationSettings.Language };
+            context.Languages = new[] { App.AppData.ApplicationSettings.Language };
             var resourceMap = Windows.ApplicationModel.Resources.Core.ResourceManager.Current.MainResourceMap.GetSubtree("Resources");
             while (loaded)
             {
                 if (App.DeviceType == DeviceTypes.Spectrometer)
                 {
-                    GPSFix.Text = resourceMap.GetValue("GPSFix/Text", applicationLanguages).ValueAsString + Utils.GPS.Fix.ToString();
-                    GPSSatellites.Text = resourceMap.GetValue("GPSNumberOfSatellites/Text", applicationLanguages).ValueAsString + Utils.GPS.Satellites.ToString();
-                    LongitudeLatitude.Text = resourceMap.GetValue("GPSLatLong/Text", applicationLanguages).ValueAsString + Utils.GPS.Latitude.ToString() + ", " + Utils.GPS.Longitude.ToString();
-                    Altitude.Text = resourceMap.GetValue("GPSAltitude/Text", applicationLanguages).ValueAsString + Utils.GPS.Altitude.ToString() + " Meters";
+                    GPSFix.Text = resourceMap.GetValue("GPSFix/Text", context).ValueAsString + Utils.GPS.Fix.ToString();
+                    GPSSatellites.Text = resourceMap.GetValue("GPSNumberOfSatellites/Text", context).ValueAsString + Utils.GPS.Satellites.ToString();
+                    LongitudeLatitude.Text = resourceMap.GetValue("GPSLatLong/Text", context).ValueAsString + Utils.GPS.Latitude.ToString() + ", " + Utils.GPS.Longitude.ToString();
+                    Altitude.Text = resourceMap.GetValue("GPSAltitude/Text", context).ValueAsString + Utils.GPS.Altitude.ToString() + " Meters";
                 }
 
-                Temperature.Text = resourceMap.GetValue("BoardTemperature/Text", applicationLanguages).ValueAsString + MainPage.TemperatureValue.ToString() + " C";
+                Temperature.Text = resourceMap.GetValue("BoardTemperature/Text", context).ValueAsString + MainPage.TemperatureValue.ToString() + " C";
 
-                ResetSettings.Content = resourceMap.GetValue("ResetSettings/Text", applicationLanguages).ValueAsString;
-                ResetEverything.Content = resourceMap.GetValue("ResetEverything/Text", applicationLanguages).ValueAsString;
+                ResetSettings.Content = resourceMap.GetValue("ResetSettings/Text", context).ValueAsString;
+                ResetEverything.Content = resourceMap.GetValue("ResetEverything/Text", context).ValueAsString;
                 await Task.Delay(1000);
             }
         }
