@@ -54,25 +54,25 @@ namespace SpectraSnap
             {
                 ResourceContext context = new ResourceContext();
                 context.Languages = new string[] { language };
-                ResourceMap settingsS = ResourceManager.Current.MainResourceMap.GetSubtree("Resources");
+                ResourceMap resourceMap = ResourceManager.Current.MainResourceMap.GetSubtree("Resources");
         
                 for (int n = 0; n < SettingsView.Items.Count; n++)
                 {
                     string val = ((SettingsOptions)SettingsView.Items[n]).Value;
                     if (val == "1")
-                        ((SettingsOptions)SettingsView.Items[n]).Name = settingsS.GetValue("GeneralHeader/Text", context).ValueAsString;
+                        ((SettingsOptions)SettingsView.Items[n]).Name = resourceMap.GetValue("GeneralHeader/Text", context).ValueAsString;
                     else if (val == "2")
-                        ((SettingsOptions)SettingsView.Items[n]).Name = settingsS.GetValue("Spectrometer/Text", context).ValueAsString;
+                        ((SettingsOptions)SettingsView.Items[n]).Name = resourceMap.GetValue("Spectrometer/Text", context).ValueAsString;
                     else if (val == "3")
-                        ((SettingsOptions)SettingsView.Items[n]).Name = settingsS.GetValue("GraphOptions/Text", context).ValueAsString;
+                        ((SettingsOptions)SettingsView.Items[n]).Name = resourceMap.GetValue("GraphOptions/Text", context).ValueAsString;
                     else if (val == "4")
-                        ((SettingsOptions)SettingsView.Items[n]).Name = settingsS.GetValue("Calibration/Text", context).ValueAsString;
+                        ((SettingsOptions)SettingsView.Items[n]).Name = resourceMap.GetValue("Calibration/Text", context).ValueAsString;
                     else if (val == "5")
-                        ((SettingsOptions)SettingsView.Items[n]).Name = settingsS.GetValue("Wifi/Text", context).ValueAsString;
+                        ((SettingsOptions)SettingsView.Items[n]).Name = resourceMap.GetValue("Wifi/Text", context).ValueAsString;
                     else if (val == "6")
-                        ((SettingsOptions)SettingsView.Items[n]).Name = settingsS.GetValue("Diagnostics/Text", context).ValueAsString;
+                        ((SettingsOptions)SettingsView.Items[n]).Name = resourceMap.GetValue("Diagnostics/Text", context).ValueAsString;
                     else if (val == "7")
-                        ((SettingsOptions)SettingsView.Items[n]).Name = settingsS.GetValue("About/Text", context).ValueAsString;
+                        ((SettingsOptions)SettingsView.Items[n]).Name = resourceMap.GetValue("About/Text", context).ValueAsString;
                 }
             }
             catch (System.Exception ex)
@@ -86,47 +86,47 @@ namespace SpectraSnap
         /// </summary>
         private void SettingsView_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            var firstItem = (SettingsOptions)((ListView)sender).SelectedItem;
-            if (firstItem == null)
+            var selectedItem = (SettingsOptions)((ListView)sender).SelectedItem;
+            if (selectedItem == null)
                 return;
 
-            if (firstItem.Value == "5")
+            if (selectedItem.Value == "5")
             {
                 SettingsFrame.Navigate(typeof(WiPage));
                 return;
             }
 
-            if (firstItem.Value == "3")
+            if (selectedItem.Value == "3")
             {
                 SettingsFrame.Navigate(typeof(GraphPage));
                 return;
             }
 
-            if (firstItem.Value == "4")
+            if (selectedItem.Value == "4")
             {
                  SettingsFrame.Navigate(typeof(CalPage));
                 return;
             }
 
-            if (firstItem.Value == "2")
+            if (selectedItem.Value == "2")
             {
                 SettingsFrame.Navigate(typeof(SpectPage));
                 return;
             }
 
-            if (firstItem.Value == "6")
+            if (selectedItem.Value == "6")
             {
                 SettingsFrame.Navigate(typeof(Diagnostics));
                 return;
             }
 
-            if (firstItem.Value == "7")
+            if (selectedItem.Value == "7")
             {
                 SettingsFrame.Navigate(typeof(AboutPage));
                 return;
             }
 
-            if (firstItem.Value == "1")
+            if (selectedItem.Value == "1")
             {
                 SettingsFrame.Navigate(typeof(GeneralPage));
                 return;
