@@ -196,8 +196,7 @@ namespace SpectraSnap.SettingsPages
             {
                 // A saved language missing from the list gives -1, which leaves the combo box with
                 // no selection.
-                var selectedlanguage = GenLists.LanguageList.IndexOf(App.AppData.ApplicationSettings.Language);
-                LanguageSelection.SelectedIndex = selectedlanguage;
+                LanguageSelection.SelectedIndex = GenLists.LanguageList.IndexOf(App.AppData.ApplicationSettings.Language);
             }
             catch (Exception ex)
             {

@@ -60,8 +60,7 @@ namespace SpectraSnap.Utils
         public int MinimumThreshold { get => minimumThreshold; set
             {
                 minimumThreshold = value;
-                double localvalue = Convert.ToDouble(value);
-                minimumThreshold = Convert.ToInt32(localvalue / 100 * 100);
+                minimumThreshold = Convert.ToInt32(Convert.ToDouble(value) / 100 * 100);
                 App.AppData.ApplicationSettings.MinimumThreshold = minimumThreshold;
                 RaisePropertyChanged("MinimumThreshold");
             }
