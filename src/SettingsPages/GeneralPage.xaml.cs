@@ -141,11 +141,11 @@ namespace SpectraSnap.SettingsPages
                 // The list holds the display names that TimeZoneSettings accepts.
                 // TimeZoneBox_SelectionChanged passes the selected one back to
                 // ChangeTimeZoneByDisplayName.
-                List<string> c = TimeZoneSettings.SupportedTimeZoneDisplayNames.ToList();
+                List<string> displayNames = TimeZoneSettings.SupportedTimeZoneDisplayNames.ToList();
 
-                foreach (string i in c)
+                foreach (string displayName in displayNames)
                 {
-                    GenLists.TimeZoneList.Add(i);
+                    GenLists.TimeZoneList.Add(displayName);
                 }
             }
             
@@ -392,14 +392,14 @@ namespace SpectraSnap.SettingsPages
         
         private void TimePicker_Loaded(object sender, RoutedEventArgs e)
         {
-            var tempDatePicker = (TimePicker) sender;
+            var timePicker = (TimePicker) sender;
 
-            DateTime d = DateTime.Now;
+            DateTime now = DateTime.Now;
             
             // Seconds are kept in the TimeSpan and carried into the manual time set.
-            TimeSpan ds = new TimeSpan(d.Hour, d.Minute, d.Second);
+            TimeSpan timeOfDay = new TimeSpan(now.Hour, now.Minute, now.Second);
             
-            tempDatePicker.Time = ds;
+            timePicker.Time = timeOfDay;
         }
       
         private void ChangeTimeButton_Tapped(object sender, TappedRoutedEventArgs e)
