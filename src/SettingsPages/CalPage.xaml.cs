@@ -83,14 +83,14 @@ namespace SpectraSnap.SettingsPages
             CalibrationRing.IsActive = true;
             Cal_B1.IsEnabled = false;
             double iTime = MainPage.CurrentIntegrationTime;
-            int Sm = App.AppData.ApplicationSettings.Smoothing;
-            int Sc = App.AppData.ApplicationSettings.ScansToAverage;
+            int smoothing = App.AppData.ApplicationSettings.Smoothing;
+            int scansToAverage = App.AppData.ApplicationSettings.ScansToAverage;
             try
             {
                 if (App.DeviceType == DeviceTypes.Spectrometer)
                 {
                     string Mode = "Reflectance";
-                    await Task.Run(() => { return Spectrometer.LightMeasurement(iTime, Sm, Sc, Mode); })
+                    await Task.Run(() => { return Spectrometer.LightMeasurement(iTime, smoothing, scansToAverage, Mode); })
                         .ContinueWith((t) =>
                         {
                             Spectrometer.TempReflectanceLightCalibrationValues = t.Result.Values;
@@ -111,7 +111,7 @@ namespace SpectraSnap.SettingsPages
                 else if (App.DeviceType == DeviceTypes.Bloodanalyzer)
                 {
                     string Mode = "Transmittance";
-                    await Task.Run(() => { return Spectrometer.LightMeasurement(iTime, Sm, Sc, Mode); })
+                    await Task.Run(() => { return Spectrometer.LightMeasurement(iTime, smoothing, scansToAverage, Mode); })
                         .ContinueWith((t) =>
                         {
                             Spectrometer.TempTransmittanceLightCalibrationValues = t.Result.Values;
@@ -123,7 +123,7 @@ namespace SpectraSnap.SettingsPages
                                 CalibrationProgress.Value = 75;
                             });
                         });
-                    await Task.Run(() => { return Spectrometer.DarkMeasurement(iTime, Sm, Sc, Mode); })
+                    await Task.Run(() => { return Spectrometer.DarkMeasurement(iTime, smoothing, scansToAverage, Mode); })
                         .ContinueWith((t) =>
                         {
                             Spectrometer.TempTransmittanceDarknessCalibrationValues = t.Result.Values;
@@ -171,16 +171,16 @@ namespace SpectraSnap.SettingsPages
             CalibrationRing.IsActive = true;
             string Mode = "Reflectance";
             double iTime = MainPage.CurrentIntegrationTime;
-            int Sm = App.AppData.ApplicationSettings.Smoothing;
-            int Sc = App.AppData.ApplicationSettings.ScansToAverage;
+            int smoothing = App.AppData.ApplicationSettings.Smoothing;
+            int scansToAverage = App.AppData.ApplicationSettings.ScansToAverage;
             try
             {
-                await Task.Run(() => { return Spectrometer.DarkOFFMeasurement(iTime, Sm, Sc, Mode); })
+                await Task.Run(() => { return Spectrometer.DarkOFFMeasurement(iTime, smoothing, scansToAverage, Mode); })
                        .ContinueWith((t) =>
                        {
                            Spectrometer.ReflectanceDarknessLampOFFCalibrationValues = t.Result.Values;
                        });
-                await Task.Run(() => { return Spectrometer.DarkMeasurement(iTime, Sm, Sc, Mode); })
+                await Task.Run(() => { return Spectrometer.DarkMeasurement(iTime, smoothing, scansToAverage, Mode); })
                     .ContinueWith((t) =>
                     {
                         Spectrometer.TempReflectanceDarknessCalibrationValues = t.Result.Values;
@@ -231,12 +231,12 @@ namespace SpectraSnap.SettingsPages
             CalibrationRing.IsActive = true;
             Cal_B3.IsEnabled = false;
             double iTime = MainPage.CurrentIntegrationTime;
-            int Sm = App.AppData.ApplicationSettings.Smoothing;
-            int Sc = App.AppData.ApplicationSettings.ScansToAverage;
+            int smoothing = App.AppData.ApplicationSettings.Smoothing;
+            int scansToAverage = App.AppData.ApplicationSettings.ScansToAverage;
             string Mode = "Transmittance";
             try
             {
-                await Task.Run(() => { return Spectrometer.LightMeasurement(iTime, Sm, Sc, Mode); })
+                await Task.Run(() => { return Spectrometer.LightMeasurement(iTime, smoothing, scansToAverage, Mode); })
                     .ContinueWith((t) =>
                     {
                         Spectrometer.TempTransmittanceLightCalibrationValues = t.Result.Values;
@@ -248,7 +248,7 @@ namespace SpectraSnap.SettingsPages
                             CalibrationProgress.Value = 75;
                         });
                     });
-                await Task.Run(() => { return Spectrometer.DarkMeasurement(iTime, Sm, Sc, Mode); })
+                await Task.Run(() => { return Spectrometer.DarkMeasurement(iTime, smoothing, scansToAverage, Mode); })
                     .ContinueWith((t) =>
                     {
                         Spectrometer.TempTransmittanceDarknessCalibrationValues = t.Result.Values;
