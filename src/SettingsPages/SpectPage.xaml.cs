@@ -110,8 +110,6 @@ namespace SpectraSnap.SettingsPages {
             }
 
             try {
-                var x = e.AddedItems[0].ToString();
-
                 App.AppData.ApplicationSettings.ScansToAverage = int.Parse(e.AddedItems[0].ToString());
                 var LocalFolder = ApplicationData.Current.LocalFolder;
                 XmlIO.SaveObjectToXml<AppSettings>(App.AppData.ApplicationSettings, "ApplicationSettings.xml", LocalFolder);
@@ -128,9 +126,9 @@ namespace SpectraSnap.SettingsPages {
         /// once, without the delay.
         /// </summary>
         private async void ToggleSwitch_Toggled(object sender, RoutedEventArgs e)    {
-            var i = sender as ToggleSwitch;
-            if (i != null) {
-                if (i.IsOn) {
+            var toggle = sender as ToggleSwitch;
+            if (toggle != null) {
+                if (toggle.IsOn) {
                     IntegrationTimeComboBox.IsEnabled = false;
                     IntegrationTimeComboBoxDecimal.IsEnabled = false;
                     // CurrentIntegrationTime, SelectedIntegrationTime, the stored setting and
@@ -147,8 +145,7 @@ namespace SpectraSnap.SettingsPages {
                     IntegrationTimeComboBox_SelectionChangedOld(null, null);
 
                 }
-                App.AppData.ApplicationSettings.AutoIntegrationToggled = i.IsOn;
-                var localFolder = ApplicationData.Current.LocalFolder;
+                App.AppData.ApplicationSettings.AutoIntegrationToggled = toggle.IsOn;
             }
         }
 
@@ -160,7 +157,6 @@ namespace SpectraSnap.SettingsPages {
             }
             // SelectedValue must be an int, or this cast throws.
             App.AppData.ApplicationSettings.Smoothing = (int)((ComboBox)sender).SelectedValue;
-            var localFolder = ApplicationData.Current.LocalFolder;
         }
         /// <summary>
         /// Shared by both integration time boxes. Waits 3 s and applies the value only if the text
@@ -193,18 +189,18 @@ namespace SpectraSnap.SettingsPages {
                 }
             }
 
-            var mytxt = number + decimalNum;
+            var integrationTime = number + decimalNum;
 
             // 0.03 is the smallest integration time accepted. A lower total resets the decimal box
             // to "03" and returns; that text change starts another delayed pass, which then stores
             // 0.03.
-            if (mytxt < 0.03) {
+            if (integrationTime < 0.03) {
                 IntegrationTimeComboBoxDecimal.Text = "03";
                 return;
             }
 
-            MainPage.CurrentIntegrationTime = mytxt;
-            MainPage.SelectedIntegrationTime = mytxt;
+            MainPage.CurrentIntegrationTime = integrationTime;
+            MainPage.SelectedIntegrationTime = integrationTime;
 
             App.AppData.ApplicationSettings.IntegrationTime = MainPage.SelectedIntegrationTime;
 
@@ -223,11 +219,10 @@ namespace SpectraSnap.SettingsPages {
         }
         private void LampOnTimeInputTextBlock_TextChangedEx(object sender, TextChangedEventArgs e) {
             var tb = (TextBox)sender;
-            var num = 0;
+            var lampOnTime = 0;
             // Text that does not parse leaves the stored lamp on time unchanged.
-            if (int.TryParse(tb.Text, out num)) {
-                App.AppData.ApplicationSettings.LampOnTime = num;
-                var localFolder = ApplicationData.Current.LocalFolder;
+            if (int.TryParse(tb.Text, out lampOnTime)) {
+                App.AppData.ApplicationSettings.LampOnTime = lampOnTime;
             }
         }
         /// <summary>
@@ -255,23 +250,22 @@ namespace SpectraSnap.SettingsPages {
         }
         private async void LampOffTimeInputTextBlock_TextChangedEx(object sender, TextChangedEventArgs e) {
             var tb = (TextBox)sender;
-            var num = 0;
-            if (int.TryParse(tb.Text, out num))
-                App.AppData.ApplicationSettings.LampOffTime = num;
+            var lampOffTime = 0;
+            if (int.TryParse(tb.Text, out lampOffTime))
+                App.AppData.ApplicationSettings.LampOffTime = lampOffTime;
 
             // An empty box is written back as "0" and stored as 0. That text change starts the
             // delayed handler once more.
             if (tb.Text == "") {
                 tb.Text = "0";
-                num = 0;
-                App.AppData.ApplicationSettings.LampOffTime = num;
+                lampOffTime = 0;
+                App.AppData.ApplicationSettings.LampOffTime = lampOffTime;
             }
         }
         private void AutoSaveModeSwitch_Toggled(object sender, RoutedEventArgs e) {
-            var i = sender as ToggleSwitch;
-            if (i != null) {
-                App.AppData.ApplicationSettings.AutoSaveMode = i.IsOn;
-                var localFolder = ApplicationData.Current.LocalFolder;
+            var toggle = sender as ToggleSwitch;
+            if (toggle != null) {
+                App.AppData.ApplicationSettings.AutoSaveMode = toggle.IsOn;
             }
         }
         /// <summary>
@@ -287,10 +281,9 @@ namespace SpectraSnap.SettingsPages {
         }
         private void HowManyInputTextBlock_TextChangedEx(object sender, TextChangedEventArgs e) {
             var tb = (TextBox)sender;
-            var num = 0;
-            if (int.TryParse(tb.Text, out num)) {
-                App.AppData.ApplicationSettings.AutoSaveHowMany = num;
-                var localFolder = ApplicationData.Current.LocalFolder;
+            var howMany = 0;
+            if (int.TryParse(tb.Text, out howMany)) {
+                App.AppData.ApplicationSettings.AutoSaveHowMany = howMany;
             }
         }
         /// <summary>
@@ -306,17 +299,15 @@ namespace SpectraSnap.SettingsPages {
         }
         private void TimeBetweenInputTextBlock_TextChangedEX(object sender, TextChangedEventArgs e) {           
             var tb = (TextBox)sender;
-            var num = 0;
-            if (int.TryParse(tb.Text, out num)) {
-                App.AppData.ApplicationSettings.AutoSaveTimeBetween = num;
-                var localFolder = ApplicationData.Current.LocalFolder;
+            var timeBetween = 0;
+            if (int.TryParse(tb.Text, out timeBetween)) {
+                App.AppData.ApplicationSettings.AutoSaveTimeBetween = timeBetween;
             }
         }
         private void PromptForTag_Toggled(object sender, RoutedEventArgs e) {
-            var i = sender as ToggleSwitch;
-            if (i != null) {
-                App.AppData.ApplicationSettings.PromptForTag = i.IsOn;
-                var localFolder = ApplicationData.Current.LocalFolder;
+            var toggle = sender as ToggleSwitch;
+            if (toggle != null) {
+                App.AppData.ApplicationSettings.PromptForTag = toggle.IsOn;
             }
         }
 

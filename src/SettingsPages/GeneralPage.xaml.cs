@@ -115,7 +115,7 @@ namespace SpectraSnap.SettingsPages
             
             // Cooler controls are revealed only when DeviceType is 1. The change is posted at high
             // priority to the dispatcher, because controls must be updated on the UI thread.
-            if (App.DeviceType == 1)
+            if (App.DeviceType == DeviceTypes.Bloodanalyzer)
             {
                 var task = Task.Run(reveal);
 
@@ -138,17 +138,14 @@ namespace SpectraSnap.SettingsPages
         {
             if (GenLists.TimeZoneList.Count == 0)
             {
-                
-                var toffset = DateTimeOffset.Now;
-                var baseoffset = TimeZoneInfo.GetSystemTimeZones();
                 // The list holds the display names that TimeZoneSettings accepts.
                 // TimeZoneBox_SelectionChanged passes the selected one back to
                 // ChangeTimeZoneByDisplayName.
-                List<string> c = TimeZoneSettings.SupportedTimeZoneDisplayNames.ToList();
+                List<string> displayNames = TimeZoneSettings.SupportedTimeZoneDisplayNames.ToList();
 
-                foreach (string i in c)
+                foreach (string displayName in displayNames)
                 {
-                    GenLists.TimeZoneList.Add(i);
+                    GenLists.TimeZoneList.Add(displayName);
                 }
             }
             
@@ -199,8 +196,7 @@ namespace SpectraSnap.SettingsPages
             {
                 // A saved language missing from the list gives -1, which leaves the combo box with
                 // no selection.
-                var selectedlanguage = GenLists.LanguageList.IndexOf(App.AppData.ApplicationSettings.Language);
-                LanguageSelection.SelectedIndex = selectedlanguage;
+                LanguageSelection.SelectedIndex = GenLists.LanguageList.IndexOf(App.AppData.ApplicationSettings.Language);
             }
             catch (Exception ex)
             {
@@ -342,8 +338,6 @@ namespace SpectraSnap.SettingsPages
 
         private void Slider_Loading(FrameworkElement sender, object args)
         {
-            
-            double value = App.AppData.ApplicationSettings.Brightness;
             // The stored brightness is in slider units (percent), so it is assigned without
             // scaling.
             BrightnessSlider.Value = App.AppData.ApplicationSettings.Brightness;
@@ -398,14 +392,14 @@ namespace SpectraSnap.SettingsPages
         
         private void TimePicker_Loaded(object sender, RoutedEventArgs e)
         {
-            var tempDatePicker = (TimePicker) sender;
+            var timePicker = (TimePicker) sender;
 
-            DateTime d = DateTime.Now;
+            DateTime now = DateTime.Now;
             
             // Seconds are kept in the TimeSpan and carried into the manual time set.
-            TimeSpan ds = new TimeSpan(d.Hour, d.Minute, d.Second);
+            TimeSpan timeOfDay = new TimeSpan(now.Hour, now.Minute, now.Second);
             
-            tempDatePicker.Time = ds;
+            timePicker.Time = timeOfDay;
         }
       
         private void ChangeTimeButton_Tapped(object sender, TappedRoutedEventArgs e)
@@ -421,8 +415,6 @@ namespace SpectraSnap.SettingsPages
             // and is read back.
             DateTimeSettings.SetSystemDateTime(chosenTimeOffset);
 
-            var a = chosenTimeOffset.ToUniversalTime().DateTime;
-            
             Utils.RTC.SetRTCTime(chosenTimeOffset.ToUniversalTime().DateTime);
             Utils.RTC.ReadRTCTime();
             
