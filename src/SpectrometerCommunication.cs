@@ -74,8 +74,8 @@ namespace SpectraSnap
 
         public bool GetID()
         {
-            bool flag = false;
-            byte[] array = Execute(new byte[6]{
+            bool result = false;
+            byte[] response = Execute(new byte[6]{
                 32,
                 0,
                 2,
@@ -83,8 +83,8 @@ namespace SpectraSnap
                 19,
                 0
             }, 92);
-            string text = Encoding.ASCII.GetString(array, 18, 9);
-            return flag;
+            string id = Encoding.ASCII.GetString(response, 18, 9);
+            return result;
         }
 
         public DeviceConfigType GetConfig()
@@ -132,7 +132,7 @@ namespace SpectraSnap
             cfg.m_Control.m_StoreToRam = 0;
             cfg.m_Control.m_LaserWaveLength = 0f;
             byte[] bytes = getBytes(cfg);
-            byte[] source = new byte[6]{
+            byte[] header = new byte[6]{
                 32,
                 0,
                 43,
@@ -142,11 +142,11 @@ namespace SpectraSnap
             };
             // The packet is the 6-byte header followed directly by the packed measurement
             // settings.
-            byte[] array = new byte[source.Length + bytes.Length - 1 + 1];
-            System.Buffer.BlockCopy(source, 0, array, 0, source.Length);
-            System.Buffer.BlockCopy(bytes, 0, array, source.Length, bytes.Length);
+            byte[] packet = new byte[header.Length + bytes.Length - 1 + 1];
+            System.Buffer.BlockCopy(header, 0, packet, 0, header.Length);
+            System.Buffer.BlockCopy(bytes, 0, packet, header.Length, bytes.Length);
 
-            Execute(array, 6);
+            Execute(packet, 6);
         }
 
         private DeviceConfigType fromBytes(byte[] arr, int aPos)
@@ -164,14 +164,14 @@ namespace SpectraSnap
 
         private byte[] getBytes(MeasConfigType str)
         {
-            int num = Marshal.SizeOf(str);
-            // Same size as num; the "- 1 + 1" has no effect.
-            var array = new byte[num - 1 + 1];
-            IntPtr intPtr = Marshal.AllocHGlobal(num);
+            int size = Marshal.SizeOf(str);
+            // The "- 1 + 1" has no effect.
+            var bytes = new byte[size - 1 + 1];
+            IntPtr intPtr = Marshal.AllocHGlobal(size);
             Marshal.StructureToPtr(str, intPtr, true);
-            Marshal.Copy(intPtr, array, 0, num);
+            Marshal.Copy(intPtr, bytes, 0, size);
             Marshal.FreeHGlobal(intPtr);
-            return array;
+            return bytes;
         }
 
         public async void RestartAvantes()
@@ -219,7 +219,7 @@ namespace SpectraSnap
 
         public double[] CalibrationMeasurement(double IntegrationTime, int Smoothing, int ScansToAverage)
         {
-            var array = new double[2048];
+            var spectrum = new double[2048];
             var list = new List<double[]>();
             for (int i = 0; i < ScansToAverage; i++)
             {
@@ -227,38 +227,38 @@ namespace SpectraSnap
             }
 
             // First throws when ScansToAverage is zero or less, because the list is then empty.
-            array = list.First<double[]>();
+            spectrum = list.First<double[]>();
             list.RemoveAt(0);
             foreach (double[] current in list)
             {
-                for (int i = 0; i < array.Length; i++)
+                for (int i = 0; i < spectrum.Length; i++)
                 {
                     // Each further scan is averaged with the running result, so later scans weigh
                     // more: with three scans a, b, c the result is a/4 + b/4 + c/2, not the plain
                     // mean.
-                    array[i] = (array[i] + current[i]) / 2d;
+                    spectrum[i] = (spectrum[i] + current[i]) / 2d;
                 }
             }
-            return array;
+            return spectrum;
         }
         public double[] StartMeasurement(double IntegrationTime, int Smoothing, int ScansToAverage, bool SkipAuto)
         {
-            var array = new double[2048];
+            var spectrum = new double[2048];
             var list = new List<double[]>();
-            double num = IntegrationTime;
+            double time = IntegrationTime;
             if (!SkipAuto)
             {
                 if (App.AppData.ApplicationSettings.AutoIntegrationToggled)
                 {
-                    num = AutoIntegration(Smoothing, ScansToAverage);
-                    MainPage.CurrentIntegrationTime = num;
+                    time = AutoIntegration(Smoothing, ScansToAverage);
+                    MainPage.CurrentIntegrationTime = time;
                 }
             }
             else
             {
                 // With SkipAuto the caller's IntegrationTime is ignored and the last stored time
                 // is used instead.
-                num = MainPage.CurrentIntegrationTime;
+                time = MainPage.CurrentIntegrationTime;
             }
 
             // Checked after auto integration, so a stop during the search returns null here rather
@@ -276,35 +276,35 @@ namespace SpectraSnap
                 }
 
                 // Very short integration times below 1 get a 20 ms pause before each scan.
-                if (num < 1d)
+                if (time < 1d)
                 {
                     Task.Delay(20).Wait();
                 }
 
-                list.Add(QuickMeasure(num, Smoothing, 1));
+                list.Add(QuickMeasure(time, Smoothing, 1));
             }
 
-            array = list.First<double[]>();
+            spectrum = list.First<double[]>();
             list.RemoveAt(0);
             foreach (double[] current in list)
             {
-                for (int i = 0; i < array.Length; i++)
+                for (int i = 0; i < spectrum.Length; i++)
                 {
-                    array[i] = (array[i] + current[i]) / 2d;
+                    spectrum[i] = (spectrum[i] + current[i]) / 2d;
                 }
             }
 
-            double num2 = array.Max<double>();
+            double peak = spectrum.Max<double>();
             if (Spectrometer.AbortReading)
             {
                 return null;
             }
 
-            return array;
+            return spectrum;
         }
         public double[] QuickMeasure(double IntegrationTime, int Smoothing, int ScansToAverage)
         {
-            byte[] response1;
+            byte[] response;
             DataReader Mreader;
             // RestartAvantes is async void and returns at its first await; the wait on ready below
             // is what blocks until a device has been found.
@@ -322,51 +322,51 @@ namespace SpectraSnap
             Mreader = new DataReader(transitInputStream);
             // The receive buffer is 4106 bytes: pixel data starts at offset 10 and 2048 pixels
             // take two bytes each, so the loop below reads offsets 10 through 4105.
-            response1 = new byte[4105 + 1];
-            response1 = new byte[4105 + 1];
+            response = new byte[4105 + 1];
+            response = new byte[4105 + 1];
             double num = IntegrationTime;
             PrepMeasure(num, Smoothing, ScansToAverage);
-            var array = new double[2048];
+            var spectrum = new double[2048];
             // The lock is taken again inside AutoIntegration's lock on the same thread, which
             // Monitor allows because it is re-entrant.
             lock (SpectrometerLock)
             {
-                byte[] array2 = new byte[8];
+                byte[] startPacket = new byte[8];
                 // Start-measurement packet: after sending, the spectrum arrives on the same
                 // bulk-in pipe and is read right after.
-                array2[0] = 32;
-                array2[1] = 0;
-                array2[2] = 4;
+                startPacket[0] = 32;
+                startPacket[1] = 0;
+                startPacket[2] = 4;
                
-                array2[4] = 6;
-                array2[7] = 1;
+                startPacket[4] = 6;
+                startPacket[7] = 1;
 
-                Execute(array2, 6);
+                Execute(startPacket, 6);
                 // Blocks on a thread-pool task so the asynchronous read can finish while this
                 // thread holds the lock.
                 _ = Task.Run(async () =>
                 {
-                    uint num2 = await Mreader.LoadAsync((uint)response1.Length);
+                    uint num2 = await Mreader.LoadAsync((uint)response.Length);
                     return num2;
                 }).Result;
-                Mreader.ReadBytes(response1);
-                int num3 = 10;
+                Mreader.ReadBytes(response);
+                int offset = 10;
                
-                int num4 = 0;
-                while (num4 < array.Length)
+                int pixel = 0;
+                while (pixel < spectrum.Length)
                 {
                     // Pixel values come big-endian and are swapped to host order before widening
                     // to double.
-                    array[num4] = BigEndian.Swap(BitConverter.ToUInt16(new byte[2]
+                    spectrum[pixel] = BigEndian.Swap(BitConverter.ToUInt16(new byte[2]
                     {
-                        response1[num3],
-                        response1[num3 + 1]
+                        response[offset],
+                        response[offset + 1]
                     }, 0));
-                    num3 += 2;
-                    num4++;
+                    offset += 2;
+                    pixel++;
                 }
 
-                byte[] array3 = new byte[6]{
+                byte[] ackPacket = new byte[6]{
                     33,
                     0,
                     2,
@@ -374,7 +374,7 @@ namespace SpectraSnap
                     192,
                     0
                 };
-                CryptographicBuffer.CreateFromByteArray(array3);
+                CryptographicBuffer.CreateFromByteArray(ackPacket);
                 UsbBulkOutPipe usbBulkOutPipe = USBDevice.DefaultInterface.BulkOutPipes[0];
                  
                 usbBulkOutPipe.WriteOptions = usbBulkOutPipe.WriteOptions | UsbWriteOptions.ShortPacketTerminate;
@@ -382,7 +382,7 @@ namespace SpectraSnap
                 var outputTransitStream = usbBulkOutPipe.OutputStream;
                  
                 var dw = new DataWriter(outputTransitStream);
-                dw.WriteBytes(array3);
+                dw.WriteBytes(ackPacket);
                 _ = Task.Run(async () =>
                 {
                     uint num5 = await dw.StoreAsync();
@@ -397,7 +397,7 @@ namespace SpectraSnap
                     0
                 }, 6);
             }
-            return array;
+            return spectrum;
         }
         /// <summary>
         /// Searches for an integration time whose peak count lands just below MaxCountValue,
@@ -405,15 +405,15 @@ namespace SpectraSnap
         /// </summary>
         public double AutoIntegration(int Smoothing, int ScansToAverage)
         {
-            bool flag = false;
+            bool saturatedBefore = false;
             // Averaging is forced to one scan here; the caller's ScansToAverage only matters for
             // the real measurement that follows.
             ScansToAverage = 1;
-            double num = FoundIntegrationTime;
-            bool flag2 = false;
+            double integrationTime = FoundIntegrationTime;
+            bool found = false;
             lock (SpectrometerLock)
             {
-                while (!flag2)
+                while (!found)
                 {
                     if (!Spectrometer.Calibrating & !Spectrometer.Reading)
                     {
@@ -422,32 +422,32 @@ namespace SpectraSnap
                         return 2d;
                     }
 
-                    var array = new double[2048];
+                    var spectrum = new double[2048];
                     var list = new List<double[]>();
                     for (int i = 0; i < ScansToAverage; i++)
                     {
-                        if (num < 1d)
+                        if (integrationTime < 1d)
                         {
                             Task.Delay(20).Wait();
                         }
 
-                        list.Add(QuickMeasure(num, Smoothing, 1));
+                        list.Add(QuickMeasure(integrationTime, Smoothing, 1));
                     }
 
-                    array = list.First<double[]>();
+                    spectrum = list.First<double[]>();
                     list.RemoveAt(0);
                     foreach (double[] current in list)
                     {
-                        for (int i = 0; i < array.Length; i++)
+                        for (int i = 0; i < spectrum.Length; i++)
                         {
-                            array[i] = (array[i] + current[i]) / 2d;
+                            spectrum[i] = (spectrum[i] + current[i]) / 2d;
                         }
                     }
 
-                    double num2 = array.Max<double>();
+                    double peak = spectrum.Max<double>();
                     // At 0.03 the time cannot go lower, so a still-saturated reading is returned
                     // as is instead of looping forever.
-                    if (num == 0.03 & num2 >= MaxCountValue)
+                    if (integrationTime == 0.03 & peak >= MaxCountValue)
                     {
                         return 0.03;
                     }
@@ -466,9 +466,9 @@ namespace SpectraSnap
                     // A reading between 90% and 98% of MaxCountValue ends the search; only this
                     // path stores the result in FoundIntegrationTime, so every early return leaves
                     // the next search starting from the previous successful time.
-                    if (num2 < MaxCountValue * 0.98 & array.Max() > MaxCountValue * 0.9)
+                    if (peak < MaxCountValue * 0.98 & spectrum.Max() > MaxCountValue * 0.9)
                     {
-                        flag2 = true;
+                        found = true;
                     }
                     else
                     {
@@ -479,72 +479,72 @@ namespace SpectraSnap
 
                         // The search gives up once the time reaches 60000, whether a growth step
                         // lands on it or past it.
-                        if (num >= 60000d)
+                        if (integrationTime >= 60000d)
                         {
                             return 2d;
                         }
 
-                        if (num2 >= MaxCountValue)
+                        if (peak >= MaxCountValue)
                         {
-                            double num3 = MathUtils.PercentDifference(num2, MaxCountValue);
-                            if (num == 0.03)
+                            double percentDifference = MathUtils.PercentDifference(peak, MaxCountValue);
+                            if (integrationTime == 0.03)
                             {
                                 return 0.03;
                             }
 
-                            if (flag)
+                            if (saturatedBefore)
                             {
                                 return 0.03;
                             }
 
-                            flag = true;
+                            saturatedBefore = true;
                             // After one saturated reading the time drops straight to 0.03; a
-                            // second saturated reading (flag already set) gives up and returns
+                            // second saturated reading (saturatedBefore already set) gives up and returns
                             // 0.03 rather than looping.
-                            if (num2 >= MaxCountValue)
+                            if (peak >= MaxCountValue)
                             {
-                                num = 0.03;
+                                integrationTime = 0.03;
                             }
                         }
-                        else if (MaxCountValue > num2)
+                        else if (MaxCountValue > peak)
                         {
                             // Step sizes shrink as the peak nears saturation. Example with
                             // MaxCountValue 16000 and time 10: peak 2000 (under 20%) gives 15,
                             // peak 7000 (under 50%) gives 16.67, peak 11000 (under 75%) gives 12,
                             // peak 12500 (over 75%) gives 10.5, peak 14000 (over 84%) gives 10.1.
-                            if (num2 > MaxCountValue * 0.84)
+                            if (peak > MaxCountValue * 0.84)
                             {
-                                num += num * 0.01;
+                                integrationTime += integrationTime * 0.01;
                             }
-                            else if (num2 > MaxCountValue * 0.75)
+                            else if (peak > MaxCountValue * 0.75)
                             {
-                                num += num * 0.05;
+                                integrationTime += integrationTime * 0.05;
                             }
-                            else if (num2 < MaxCountValue * 0.2)
+                            else if (peak < MaxCountValue * 0.2)
                             {
-                                num = num * 1.5;
+                                integrationTime = integrationTime * 1.5;
                             }
-                            else if (num2 < MaxCountValue * 0.5)
+                            else if (peak < MaxCountValue * 0.5)
                             {
-                                num += num / 1.5;
+                                integrationTime += integrationTime / 1.5;
                             }
-                            else if (num2 < MaxCountValue * 0.75)
+                            else if (peak < MaxCountValue * 0.75)
                             {
-                                num += num / 5d;
+                                integrationTime += integrationTime / 5d;
                             }
                             else
                             {
                                 // Reached only when the peak is exactly 75% of MaxCountValue,
                                 // since every other value below the maximum falls into an earlier
                                 // branch.
-                                num += 0.05;
+                                integrationTime += 0.05;
                             }
                         }
                     }
                 }
             }
-            FoundIntegrationTime = num;
-            return num;
+            FoundIntegrationTime = integrationTime;
+            return integrationTime;
         }
 
         // The first search starts from 1 ms, the app's default integration time: every growth
