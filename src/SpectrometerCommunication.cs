@@ -142,7 +142,7 @@ namespace SpectraSnap
             };
             // The packet is the 6-byte header followed directly by the packed measurement
             // settings.
-            byte[] packet = new byte[header.Length + bytes.Length - 1 + 1];
+            byte[] packet = new byte[header.Length + bytes.Length];
             System.Buffer.BlockCopy(header, 0, packet, 0, header.Length);
             System.Buffer.BlockCopy(bytes, 0, packet, header.Length, bytes.Length);
 
@@ -165,8 +165,7 @@ namespace SpectraSnap
         private byte[] getBytes(MeasConfigType str)
         {
             int size = Marshal.SizeOf(str);
-            // The "- 1 + 1" has no effect.
-            var bytes = new byte[size - 1 + 1];
+            var bytes = new byte[size];
             IntPtr intPtr = Marshal.AllocHGlobal(size);
             Marshal.StructureToPtr(str, intPtr, true);
             Marshal.Copy(intPtr, bytes, 0, size);
