@@ -322,9 +322,7 @@ namespace SpectraSnap
             // The receive buffer is 4106 bytes: pixel data starts at offset 10 and 2048 pixels
             // take two bytes each, so the loop below reads offsets 10 through 4105.
             response = new byte[4105 + 1];
-            response = new byte[4105 + 1];
-            double num = IntegrationTime;
-            PrepMeasure(num, Smoothing, ScansToAverage);
+            PrepMeasure(IntegrationTime, Smoothing, ScansToAverage);
             var spectrum = new double[2048];
             // The lock is taken again inside AutoIntegration's lock on the same thread, which
             // Monitor allows because it is re-entrant.
@@ -345,8 +343,7 @@ namespace SpectraSnap
                 // thread holds the lock.
                 _ = Task.Run(async () =>
                 {
-                    uint num2 = await Mreader.LoadAsync((uint)response.Length);
-                    return num2;
+                    return await Mreader.LoadAsync((uint)response.Length);
                 }).Result;
                 Mreader.ReadBytes(response);
                 int offset = 10;
@@ -384,8 +381,7 @@ namespace SpectraSnap
                 dw.WriteBytes(ackPacket);
                 _ = Task.Run(async () =>
                 {
-                    uint num5 = await dw.StoreAsync();
-                    return num5;
+                    return await dw.StoreAsync();
                 }).Result;
                 Execute(new byte[6]{
                     32,
@@ -583,8 +579,7 @@ namespace SpectraSnap
             dw.WriteBytes(aDataToSend);
             _ = Task.Run(async () =>
             {
-                uint num = await dw.StoreAsync();
-                return num;
+                return await dw.StoreAsync();
             }).Result;
             response = new byte[aResponseSize];
             usbBulkInPipe.ReadOptions = usbBulkInPipe.ReadOptions | UsbReadOptions.AutoClearStall;
@@ -594,8 +589,7 @@ namespace SpectraSnap
             reader = new DataReader(transitInputStream);
             _ = Task.Run(async () =>
             {
-                uint num2 = await reader.LoadAsync((uint)response.Length);
-                return num2;
+                return await reader.LoadAsync((uint)response.Length);
             }).Result;
             reader.ReadBytes(response);
 
