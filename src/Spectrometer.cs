@@ -361,7 +361,7 @@ namespace SpectraSnap
                     case "Absorbance":
                         // Only device type 0 measures reflectance in absorbance mode, because its
                         // absorbance formula combines R and T.
-                        if (App.DeviceType is 0)
+                        if (App.DeviceType is DeviceTypes.Spectrometer)
                         {
                             MeasureResult.ReflectanceData = await ReflectanceMeasurement(IntegrationTime, ScansToAverage, Smoothing);
                         }
@@ -702,7 +702,7 @@ namespace SpectraSnap
             {
                 // For any other device type the value stays 0. For device type 1, ReflectanceData
                 // may be null because Measure only fetches reflectance for type 0.
-                if (App.DeviceType is 0)
+                if (App.DeviceType is DeviceTypes.Spectrometer)
                 {
                     // For device type 0, absorbance is 2 - log10(T% + R%). Each term is floored at
                     // 0.05 so the log stays finite. For example, T 10 and R 0 gives 2 -
@@ -712,7 +712,7 @@ namespace SpectraSnap
                     // example, 0.998 becomes about 33.3.
                     AbsorbanceData.AdjustedValues[i] = ((AbsorbanceData.AdjustedValues[i] * 100) / 3);
                 }
-                else if (App.DeviceType is 1)
+                else if (App.DeviceType is DeviceTypes.Bloodanalyzer)
                 {
                     // Device type 1 uses transmittance alone with no floor. T = 0 gives infinity,
                     // which the infinity check below handles.
