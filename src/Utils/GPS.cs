@@ -273,19 +273,19 @@ namespace SpectraSnap.Utils
                                                 // For example, "123519" and "230394" give 12:35:19
                                                 // on 23 March 2094, because years are taken as 2000
                                                 // plus two digits.
-                                                string date = GPS.RMCParam[1].ToString();
-                                                if (date != null)
-                                                    if (date.Length > 0)
+                                                string time = GPS.RMCParam[1].ToString();
+                                                if (time != null)
+                                                    if (time.Length > 0)
                                                     {
-                                                        string thisa = date.Substring(4, 2);
-                                                        string thisb = date.Substring(2, 2);
-                                                        string thisc = date.Substring(0, 2);
+                                                        string second = time.Substring(4, 2);
+                                                        string minute = time.Substring(2, 2);
+                                                        string hour = time.Substring(0, 2);
 
                                                         string ndate = GPS.RMCParam[9].ToString();
                                                         string ngDay = ndate.Substring(0, 2);
                                                         string ngMonth = ndate.Substring(2, 2);
                                                         string ngYear = ndate.Substring(4, 2);
-                                                        GPS.RMCTime = new DateTime(int.Parse(ngYear) + 2000, int.Parse(ngMonth), int.Parse(ngDay), int.Parse(thisc), int.Parse(thisb), int.Parse(thisa));
+                                                        GPS.RMCTime = new DateTime(int.Parse(ngYear) + 2000, int.Parse(ngMonth), int.Parse(ngDay), int.Parse(hour), int.Parse(minute), int.Parse(second));
                                                         int timeDiff = GPS.RMCTime.CompareTo(RTC.RTCTime);
                                                         // The clock is written only when automatic time
                                                         // setting is on and the GPS time differs from the
