@@ -71,7 +71,6 @@ namespace SpectraSnap.Utils
         /// </summary>
         async public void ConnectGPS()
         {
-            GPS gps = this;
             try
             {
                 if (GPS.serialDevice == null)
@@ -93,7 +92,7 @@ namespace SpectraSnap.Utils
                         GPS.serialDevice.ReadTimeout = new TimeSpan(0, 0, 10);
                         GPS.serialDevice.WriteTimeout = new TimeSpan(0, 0, 10);
 
-                        GPS.serialDevice.ErrorReceived += gps.SerialDevice_ErrorReceived;
+                        GPS.serialDevice.ErrorReceived += SerialDevice_ErrorReceived;
 
                         // The task is not awaited. Listen loops on its own until serialDevice
                         // becomes null.
@@ -113,7 +112,7 @@ namespace SpectraSnap.Utils
                 // Blocks the calling thread for 500 ms before retrying the connection, and the
                 // retry continues indefinitely while failures persist.
                 Task.Delay(500).Wait();
-                gps.ConnectGPS();
+                ConnectGPS();
             }
         }
         /// <summary>
