@@ -214,9 +214,9 @@ namespace SpectraSnap
         public void CloseArduino()
         {
             // Takes the same lock object as RTC, so the connection is not ended while code holding
-            // RTC.balanceLock runs. If end() throws, the error is ignored and LattePandaArduino is
+            // RTC.i2cLock runs. If end() throws, the error is ignored and LattePandaArduino is
             // left as it was.
-            lock (RTC.balanceLock)
+            lock (RTC.i2cLock)
             {
                 try
                 {

@@ -16,7 +16,7 @@ namespace SpectraSnap.Utils
         public static byte NewTime;
         public static DateTime timeSet;
         public static DateTime RTCTime;
-        public static readonly object balanceLock = new object();
+        public static readonly object i2cLock = new object();
         public static int setter;
 
         public static async Task ReadAsync()
@@ -42,7 +42,7 @@ namespace SpectraSnap.Utils
 
             // Shares the lock with every other RTC call so that I2C transactions from different
             // callers never interleave.
-            lock (balanceLock)
+            lock (i2cLock)
             {
                 // Convert Time to BCD
                 var second = IntToBCD(date.Second);
@@ -126,7 +126,7 @@ namespace SpectraSnap.Utils
         /// </summary>
         public static void ReadRTCTime()
         {
-            lock (balanceLock)
+            lock (i2cLock)
             {
                 if (LattePandaArduino != null)
                 {
@@ -147,7 +147,7 @@ namespace SpectraSnap.Utils
         /// <param name="value"></param>
         public static async void WriteRTCRegister(byte Register, byte value)
         {
-            lock (balanceLock)
+            lock (i2cLock)
             {
                 // Unlike ReadRTCTime, this does not check for a null board first.
                 App.LattePandaArduino.I2c.beginTransmission(0x52);
@@ -166,7 +166,7 @@ namespace SpectraSnap.Utils
         public static void ReadRTCRegister(byte Register, byte NumberOfReg)
         {
 
-            lock (balanceLock)
+            lock (i2cLock)
             {
                 App.LattePandaArduino.I2c.beginTransmission(0x52);
                 App.LattePandaArduino.I2c.write(Register);
