@@ -62,14 +62,14 @@ namespace SpectraSnap {
                         DateTime time = DateTime.UtcNow;
 
                         // Convert Byte Code From HEX to Int
-                        int second = RTC.HextoInt(data_[0]);
+                        int second = RTC.BCDToInt(data_[0]);
                         // Byte 3 of the reply is never read. Only seconds, minutes, hours, day,
                         // month and year (bytes 0-2 and 4-6) are used.
-                        int minute = RTC.HextoInt(data_[1]);
-                        int hour = RTC.HextoInt(data_[2]);
-                        int day = RTC.HextoInt(data_[4]);
-                        int month = RTC.HextoInt(data_[5]);
-                        int year = RTC.HextoInt(data_[6]);
+                        int minute = RTC.BCDToInt(data_[1]);
+                        int hour = RTC.BCDToInt(data_[2]);
+                        int day = RTC.BCDToInt(data_[4]);
+                        int month = RTC.BCDToInt(data_[5]);
+                        int year = RTC.BCDToInt(data_[6]);
 
                         // Create new DateTime object from data gathered from RTC
                         RTC.RTCTime = new DateTime(year + 2000, month, day, hour, minute, second);

@@ -12,7 +12,7 @@ namespace SpectraSnap.Tests
         public void ClockRegistersWrittenAsBcdReadBackAsTheDate()
         {
             // SetRTCTime writes seconds..year with IntToBCD; the I2C reply handler reads the same
-            // registers back with HextoInt.
+            // registers back with BCDToInt.
             var date = new DateTime(2026, 12, 31, 23, 59, 58);
             byte[] reply =
             {
@@ -22,8 +22,8 @@ namespace SpectraSnap.Tests
 
             Assert.Equal(0x58, reply[0]);
             Assert.Equal(0x26, reply[6]);
-            var read = new DateTime(RTC.HextoInt(reply[6]) + 2000, RTC.HextoInt(reply[5]), RTC.HextoInt(reply[4]),
-                RTC.HextoInt(reply[2]), RTC.HextoInt(reply[1]), RTC.HextoInt(reply[0]));
+            var read = new DateTime(RTC.BCDToInt(reply[6]) + 2000, RTC.BCDToInt(reply[5]), RTC.BCDToInt(reply[4]),
+                RTC.BCDToInt(reply[2]), RTC.BCDToInt(reply[1]), RTC.BCDToInt(reply[0]));
             Assert.Equal(date, read);
         }
 

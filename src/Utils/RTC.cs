@@ -87,7 +87,7 @@ namespace SpectraSnap.Utils
         /// </summary>
         /// <param name="input"></param>
         /// <returns></returns>
-        public static int HextoInt(byte input)
+        public static int BCDToInt(byte input)
         {
 
             int decVal = 0x0 * 100;
