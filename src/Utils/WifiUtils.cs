@@ -292,15 +292,15 @@ namespace SpectraSnap.Utils
                         if (NetworkInformation.GetInternetConnectionProfile()?.NetworkAdapter != null)
                         {
                             var hostnames = NetworkInformation.GetHostNames();
-                            HostName ipv6 = null;
+                            HostName ipAddress = null;
                             foreach (var hostname in hostnames)
                             {
                                 if (countLetters(hostname.CanonicalName, '.') > 2)
                                 {
-                                    ipv6 = hostname;
+                                    ipAddress = hostname;
                                 }
                             }
-                            MainPage.LineGraphSettings.IPAddress = ipv6?.CanonicalName;
+                            MainPage.LineGraphSettings.IPAddress = ipAddress?.CanonicalName;
                         }
                     }
 
