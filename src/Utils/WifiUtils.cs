@@ -455,14 +455,14 @@ namespace SpectraSnap.Utils
                 foreach (var network in App.wifiAdapter.NetworkReport.AvailableNetworks)
                 {
 
-                    var results = new WiFiNetworkDisplay(network, App.wifiAdapter);
-                    await results.UpdateConnectivityLevel();
+                    var networkDisplay = new WiFiNetworkDisplay(network, App.wifiAdapter);
+                    await networkDisplay.UpdateConnectivityLevel();
 
                     // Networks with an empty SSID are dropped, but each one is still built and has
                     // its connectivity queried first.
-                    if (results.Ssid != "")
+                    if (networkDisplay.Ssid != "")
                     {
-                        App.NetworkList.Add(results);
+                        App.NetworkList.Add(networkDisplay);
                     }
                 }
                 // The address is cleared here and again at the start of UpdateAllConnectivities;
