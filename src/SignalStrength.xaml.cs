@@ -50,8 +50,8 @@ DependencyPropertyChangedEventArgs e)
             // Routing the callback through the setter gives bound or styled values the same
             // capping and redraw. The setter's SetValue only raises this callback again when the
             // stored value changes: 7 comes back once as 3, then stops.
-            if (sender is SignalStrength sure)
-                sure.Strength = (int)e.NewValue;
+            if (sender is SignalStrength control)
+                control.Strength = (int)e.NewValue;
         }
 
         public int SecurityOption
@@ -71,8 +71,8 @@ DependencyPropertyChangedEventArgs e)
         private static void OnSecurityChanged(DependencyObject sender,
 DependencyPropertyChangedEventArgs e)
         {
-            if (sender is SignalStrength sure)
-                sure.SecurityOption = (int)e.NewValue;
+            if (sender is SignalStrength control)
+                control.SecurityOption = (int)e.NewValue;
         }
 
         public void SetState(State aState, bool aSecure)
