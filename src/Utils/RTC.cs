@@ -190,7 +190,6 @@ namespace SpectraSnap.Utils
             try
             {
                 var time = GetNetworkTime();
-                var westernTime = new TimeSpan(8, 00, 00);
                 if (time.CompareTo(RTCTime) != 0)
                 {
                     // The RTC is written in UTC, so the local time returned by GetNetworkTime is
