@@ -14,8 +14,7 @@ namespace SpectraSnap.Utils
         /// </summary>
         public static double PercentDifference(double First, double Second)
         {
-            var howmuch = (Math.Abs((First - Second) / ((First + Second) / 2d)) * 100);
-            return howmuch;
+            return Math.Abs((First - Second) / ((First + Second) / 2d)) * 100;
         }
 
         public static IList<int> FindPeaks(IList<double> values, double aBaseline, int rangeOfPeaks, double minPeakHeight, int minPeakWidth)
@@ -40,7 +39,7 @@ namespace SpectraSnap.Utils
                     subrange = subrange.Skip(n - startOfSearch);
                 }
 
-                subrange = subrange.Take((int)rangeOfPeaks);
+                subrange = subrange.Take(rangeOfPeaks);
                 // Check to make sure it is the max Y Value of the Range and above the baseline
                 if (subrange.Count() > 0 && point == subrange.Max() && subrange.Max() != subrange.Min()
                     && point >= aBaseline
