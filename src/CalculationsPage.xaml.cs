@@ -282,9 +282,6 @@ namespace SpectraSnap
                     if(FakeMeasurement.ReflectanceData == null)
                     {
                         Measurement newMeasurement = new Measurement();
-                        var now = DateTime.Now;
-                        string strID = now.ToString("yyyyMMddHHmmssfff"); // "en-us"
-                        DateTime dateTimeValue = DateTime.Now;
                         newMeasurement.IntegrationTime =  MainPage.CurrentIntegrationTime.ToString();
                         newMeasurement.Smoothing = App.AppData.ApplicationSettings.Smoothing.ToString();
                         newMeasurement.ScansToAverage = App.AppData.ApplicationSettings.ScansToAverage.ToString();
@@ -314,7 +311,7 @@ namespace SpectraSnap
                     CancellationToken token = tokenSource.Token;
                     // Only whether this throws matters; the returned string is not used. The token
                     // is never cancelled.
-                    string LocalQCString = await MyBarGraph.BuildJavaScriptForCalculation(ms, calcList, token);
+                    await MyBarGraph.BuildJavaScriptForCalculation(ms, calcList, token);
 
                     EditCalcIncorrect.Visibility = Windows.UI.Xaml.Visibility.Collapsed;
                     EditCalcSaveButton.IsEnabled = true;
