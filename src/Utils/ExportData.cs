@@ -192,7 +192,7 @@ namespace SpectraSnap.Utils
             name = ExportDate + "Calculations";
 
             StorageFile file = null;
-            StorageFile tempFile = null;
+            StorageFile removableFile = null;
 
             if (RemovableDevice != null)
                 USBDetected = true;
@@ -264,8 +264,8 @@ namespace SpectraSnap.Utils
             {
                 if (USBDetected)
                 {
-                    tempFile = await RemovableDevice.CreateFileAsync(name + ".csv", CreationCollisionOption.ReplaceExisting);
-                    CachedFileManager.DeferUpdates(tempFile);
+                    removableFile = await RemovableDevice.CreateFileAsync(name + ".csv", CreationCollisionOption.ReplaceExisting);
+                    CachedFileManager.DeferUpdates(removableFile);
                 }
             }
 
@@ -283,13 +283,13 @@ namespace SpectraSnap.Utils
             {
                 if (USBDetected)
                 {
-                    await FileIO.AppendTextAsync(tempFile, stringBuilder.ToString());
-                    await CachedFileManager.CompleteUpdatesAsync(tempFile);
+                    await FileIO.AppendTextAsync(removableFile, stringBuilder.ToString());
+                    await CachedFileManager.CompleteUpdatesAsync(removableFile);
                 }
             }
 
             file = null;
-            tempFile = null;
+            removableFile = null;
             stringBuilder = null;
         }
 
@@ -313,7 +313,7 @@ namespace SpectraSnap.Utils
 
             name = ExportDate + "RawMeasurementsData";
 
-            StorageFile file = null;
+            StorageFile removableFile = null;
 
             if (RemovableDevice != null)
                 USBDetected = true;
@@ -461,35 +461,35 @@ namespace SpectraSnap.Utils
 
             if (ToNetwork)
             {
-                StorageFile file2 = await storageFolder.CreateFileAsync(name + ".csv", CreationCollisionOption.ReplaceExisting);
-                CachedFileManager.DeferUpdates(file2);
+                StorageFile file = await storageFolder.CreateFileAsync(name + ".csv", CreationCollisionOption.ReplaceExisting);
+                CachedFileManager.DeferUpdates(file);
 
                 // This call is not awaited, so the write below does not wait for its polling to
                 // finish.
-                WaitForFile(file2);
+                WaitForFile(file);
 
                 // Write is used here, not WriteLine, so this file ends right after the last row's
                 // line break.
-                using (StreamWriter sw = new StreamWriter(file2.Path, true))
+                using (StreamWriter sw = new StreamWriter(file.Path, true))
                 {
                     sw.Write(stringBuilder.ToString());
                 }
-                await CachedFileManager.CompleteUpdatesAsync(file2);
+                await CachedFileManager.CompleteUpdatesAsync(file);
             }
             else
             {
                 if (USBDetected)
                 {
-                    file = await RemovableDevice.CreateFileAsync(name + ".csv", CreationCollisionOption.ReplaceExisting);
-                    CachedFileManager.DeferUpdates(file);
+                    removableFile = await RemovableDevice.CreateFileAsync(name + ".csv", CreationCollisionOption.ReplaceExisting);
+                    CachedFileManager.DeferUpdates(removableFile);
 
-                    await FileIO.AppendTextAsync(file, stringBuilder.ToString());
+                    await FileIO.AppendTextAsync(removableFile, stringBuilder.ToString());
 
-                    await CachedFileManager.CompleteUpdatesAsync(file);
+                    await CachedFileManager.CompleteUpdatesAsync(removableFile);
                 }
             }
 
-            file = null;
+            removableFile = null;
             stringBuilder = null;
         }
 
@@ -699,7 +699,7 @@ namespace SpectraSnap.Utils
                 }
             }
 
-            StorageFile tempFile = null;
+            StorageFile removableFile = null;
 
             // The file is created first and written afterwards. With neither destination
             // available, both branches skip and the built text is dropped.
@@ -712,8 +712,8 @@ namespace SpectraSnap.Utils
             {
                 if (USBDetected)
                 {
-                    tempFile = await RemovableDevice.CreateFileAsync(name + ".csv", CreationCollisionOption.ReplaceExisting);
-                    CachedFileManager.DeferUpdates(tempFile);
+                    removableFile = await RemovableDevice.CreateFileAsync(name + ".csv", CreationCollisionOption.ReplaceExisting);
+                    CachedFileManager.DeferUpdates(removableFile);
                 }
             }
             if (ToNetwork)
@@ -730,13 +730,13 @@ namespace SpectraSnap.Utils
             {
                 if (USBDetected)
                 {
-                    await FileIO.AppendTextAsync(tempFile, stringBuilder.ToString());
-                    await CachedFileManager.CompleteUpdatesAsync(tempFile);
+                    await FileIO.AppendTextAsync(removableFile, stringBuilder.ToString());
+                    await CachedFileManager.CompleteUpdatesAsync(removableFile);
                 }
             }
 
             file = null;
-            tempFile = null;
+            removableFile = null;
             stringBuilder = null;
         }
 
