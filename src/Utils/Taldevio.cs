@@ -53,21 +53,21 @@ namespace SpectraSnap.Utils
                 }
                 // The JSON is percent-encoded by hand (%7B is {, %22 is ", %20 is a space); only
                 // spaces and quotes are replaced in the inserted text.
-                string Cal = "/devices/f710/?json=%7B%20%22DeviceId%22:%22" + SerialNumber.Trim() + "%22,%20%22Date%22:%22" + DataTime.Replace(" ", "%20") +
+                string pathAndQuery = "/devices/f710/?json=%7B%20%22DeviceId%22:%22" + SerialNumber.Trim() + "%22,%20%22Date%22:%22" + DataTime.Replace(" ", "%20") +
                                 "%22,%20%22Location%22:%22" + m.Coordinates.Replace(" ", "%20").Replace("\"", "") + "%22,%20%22Key%22:%22%7BYOUR-DEVICE-KEY%7D%22,%20%22Lot%22:%22"+"1".Replace("\\", "%5C%5C").Replace(" ", "%20")+"%22,%20%22Data%22:%7B";
 
                 for (int i = 0; i < Title.Length; i++)
                 {
-                    Cal += "%22Value" + i + "%22:%7B%20%22ReferenceValue%22:%22" + Title[i].Replace(" ", "%20") + "%22,%20%22Prediction%22:" + Value[i].ToString(System.Globalization.CultureInfo.InvariantCulture).Trim() + ",%20%22ModelPredictionFit%22:"
+                    pathAndQuery += "%22Value" + i + "%22:%7B%20%22ReferenceValue%22:%22" + Title[i].Replace(" ", "%20") + "%22,%20%22Prediction%22:" + Value[i].ToString(System.Globalization.CultureInfo.InvariantCulture).Trim() + ",%20%22ModelPredictionFit%22:"
                         + "0".Trim() + ",%20%22PCBasedEstimatedError%22:" + "0".Trim() + ",%20%22PCScore%22:0,%20%22PredictionValueScore%22:" + ("0").Trim() + "%7D";
 
                     // A comma goes between entries, not after the last one.
                     if (i < (Title.Length - 1))
-                        Cal += ",";
+                        pathAndQuery += ",";
                 }
-                Cal += "%7D%7D";
+                pathAndQuery += "%7D%7D";
 
-                Uri uri = new Uri("https://orchard-upload.example" + Cal);
+                Uri uri = new Uri("https://orchard-upload.example" + pathAndQuery);
                 
                 // Any exception from the request stops the loop, and measurements not yet sent are
                 // not sent.
