@@ -111,7 +111,7 @@ namespace SpectraSnap
         // Calculation editor, tags and export
         private bool TestCalcWorks = false;
         private string testequation = "";
-        private IEnumerable<Calculation> CalculationList => CalcUtils.result;
+        private IEnumerable<Calculation> CalculationList => CalcUtils.SystemCalculations;
         private bool EditingTags = false;
         private bool EditTagsOpen = false;
         private bool ExportToNetwork = false;

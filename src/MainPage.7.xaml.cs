@@ -127,7 +127,7 @@ namespace SpectraSnap
                 }
 
                 CalcUtils.getSystemCalculations();
-                DefaultIndices = new List<Calculation>(CalcUtils.result);
+                DefaultIndices = new List<Calculation>(CalcUtils.SystemCalculations);
 
                 foreach (LazyCalculation LazyCalculation in listOfCalculations)
                 {

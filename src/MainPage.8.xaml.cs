@@ -142,19 +142,19 @@ namespace SpectraSnap
                 // to the result list.
                 if (TempNewCalc.Title != "Custom")
                 {
-                    CalcUtils.result.Add(TempNewCalc);
+                    CalcUtils.SystemCalculations.Add(TempNewCalc);
                 }
             }
             else
             {
-                Calculation tempCalc = CalcUtils.result.Where(x => x.Title == TempNewCalc.Title).FirstOrDefault();
+                Calculation tempCalc = CalcUtils.SystemCalculations.Where(x => x.Title == TempNewCalc.Title).FirstOrDefault();
                 // The result entry is only swapped when the title is not among DefaultIndices, so
                 // default entries stay in place.
                 if (tempCalc != null && DefaultIndices.Where(x => x.Title == TempNewCalc.Title).FirstOrDefault() == null)
                 {
-                    CalcUtils.result.Remove(tempCalc);
+                    CalcUtils.SystemCalculations.Remove(tempCalc);
 
-                    CalcUtils.result.Add(TempNewCalc);
+                    CalcUtils.SystemCalculations.Add(TempNewCalc);
                 }
 
                 LazyCalculation DuplicateCalc = listOfCalculations.Where(x => x.CalculationAccess.Title == TempNewCalc.Title).FirstOrDefault();

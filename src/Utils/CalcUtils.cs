@@ -13,7 +13,7 @@ namespace SpectraSnap.Utils
 	{
 
 		//calculations that are loaded on the first launch of the app
-		public static ObservableCollection<Calculation> result = new ObservableCollection<Calculation>();
+		public static ObservableCollection<Calculation> SystemCalculations = new ObservableCollection<Calculation>();
 		/// <summary>
 		/// Set after the first call to getSystemCalculations, even when nothing was added, so the
 		/// list is filled at most once per process.
@@ -28,8 +28,8 @@ namespace SpectraSnap.Utils
 	  /// </summary>
 	  public static ObservableCollection<Calculation> getSystemCalculations()
 		{
-		  // Anything that sets alreadyloaded back to false without clearing result would add every
-		  // entry a second time.
+		  // Anything that sets alreadyloaded back to false without clearing SystemCalculations
+		  // would add every entry a second time.
 		  if (!alreadyloaded)
 		  {
 			//calculations are only supported for the sensor device.
@@ -39,7 +39,7 @@ namespace SpectraSnap.Utils
 						// The Custom entry comes first and has an empty Equation, a null Type and
 						// no Color, so code reading these entries has to handle it apart from the
 						// measured indices.
-						result.Add(new Calculation()
+						SystemCalculations.Add(new Calculation()
 						{
 							Title = "Custom",
 							Description = "",
@@ -54,7 +54,7 @@ namespace SpectraSnap.Utils
 						// The letter R, T or A sets which kind of spectrum the value comes from
 						// and matches the Type string. The Mask is a .NET custom number format, so
 						// with "0.####" a value of 0.123456 shows as 0.1235.
-						result.Add(new Calculation()
+						SystemCalculations.Add(new Calculation()
 				{
 				  Title = "ARI1",
 				  Description = "Anthocyanin Reflectance Index 1",
@@ -68,7 +68,7 @@ namespace SpectraSnap.Utils
 				});
 				// ARI2 is ARI1 scaled by R800. With R550 = 0.1, R700 = 0.2 and R800 = 0.5, ARI1 =
 				// 10 - 5 = 5 and ARI2 = 2.5.
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "ARI2",
 				  Description = "Anthocyanin Reflectance Index 2",
@@ -83,7 +83,7 @@ namespace SpectraSnap.Utils
 				// Normalized differences of this form stay between -1 and 1 whenever both
 				// reflectances are positive. For example, R750 = 0.5 and R705 = 0.3 give 0.2 / 0.8
 				// = 0.25.
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "CNDVI",
 				  Description = "Chlorophyll Normalized Difference Vegetation Index",
@@ -97,7 +97,7 @@ namespace SpectraSnap.Utils
 				});
 				// Reciprocal indices grow very large when a band reading is near zero, so the dark
 				// and light references decide how stable the result is.
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "CRI1",
 				  Description = "Carotenoid Reflectance Index 1",
@@ -109,7 +109,7 @@ namespace SpectraSnap.Utils
 					Type = "Reflectance",
 					TitleColor = Windows.UI.Colors.Black
 				});
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "CRI2",
 				  Description = "Carotenoid Reflectance Index 2",
@@ -121,7 +121,7 @@ namespace SpectraSnap.Utils
 					Type = "Reflectance",
 					TitleColor = Windows.UI.Colors.Black
 				});
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "Ctr1",
 				  Description = "Carter Index 1",
@@ -133,7 +133,7 @@ namespace SpectraSnap.Utils
 					Type = "Reflectance",
 					TitleColor = Windows.UI.Colors.Black
 				});
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "Ctr2",
 				  Description = "Carter Index 2",
@@ -145,7 +145,7 @@ namespace SpectraSnap.Utils
 					Type = "Reflectance",
 					TitleColor = Windows.UI.Colors.Black
 				});
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "G",
 				  Description = "Greenness Index",
@@ -157,7 +157,7 @@ namespace SpectraSnap.Utils
 					Type = "Reflectance",
 					TitleColor = Windows.UI.Colors.Black
 				});
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "GM1",
 				  Description = "Gitelson and Merzlyak Index 1",
@@ -169,7 +169,7 @@ namespace SpectraSnap.Utils
 					Type = "Reflectance",
 					TitleColor = Windows.UI.Colors.Black
 				});
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "GM2",
 				  Description = "Gitelson and Merzlyak Index 2",
@@ -183,7 +183,7 @@ namespace SpectraSnap.Utils
 				});
 				// Lic1 and NDVI below use the same equation, (R800 - R680) / (R800 + R680), but
 				// differ in Mask and Color, so they can display differently.
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "Lic1",
 				  Description = "Lichtenthaler Index 1",
@@ -195,7 +195,7 @@ namespace SpectraSnap.Utils
 					Type = "Reflectance",
 					TitleColor = Windows.UI.Colors.Black
 				});
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "Lic2",
 				  Description = "Lichtenthaler Index 2",
@@ -207,7 +207,7 @@ namespace SpectraSnap.Utils
 					Type = "Reflectance",
 					TitleColor = Windows.UI.Colors.Black
 				});
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "MCARI1",
 				  Description = "Modified Chlorophyll Absorption Ratio Index 1",
@@ -219,7 +219,7 @@ namespace SpectraSnap.Utils
 					Type = "Reflectance",
 					TitleColor = Windows.UI.Colors.Black
 				});
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "MCARI",
 				  Description = "Modified Chlorophyll Absorption Ratio Index",
@@ -233,7 +233,7 @@ namespace SpectraSnap.Utils
 				});
 				// Both terms subtract R445, so this entry needs three distinct bands: R750, R705 and
 				// R445.
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "MRESRI",
 				  Description = "Modified Red Edge Simple Ratio Index",
@@ -245,7 +245,7 @@ namespace SpectraSnap.Utils
 					Type = "Reflectance",
 					TitleColor = Windows.UI.Colors.Black
 				});
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "NDVI",
 				  Description = "Normalized Difference Vegetation Index",
@@ -257,7 +257,7 @@ namespace SpectraSnap.Utils
 					Type = "Reflectance",
 					TitleColor = Windows.UI.Colors.Black
 				});
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "NPCI",
 				  Description = "Normalized Pigment Chlorophyll Index",
@@ -269,7 +269,7 @@ namespace SpectraSnap.Utils
 					Type = "Reflectance",
 					TitleColor = Windows.UI.Colors.Black
 				});
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "NPQI",
 				  Description = "Normalized Phaeophytinization Index",
@@ -281,7 +281,7 @@ namespace SpectraSnap.Utils
 					Type = "Reflectance",
 					TitleColor = Windows.UI.Colors.Black
 				});
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "PRI",
 				  Description = "Photochemical Reflectance Index",
@@ -293,7 +293,7 @@ namespace SpectraSnap.Utils
 					Type = "Reflectance",
 					TitleColor = Windows.UI.Colors.Black
 				});
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "PSRI",
 				  Description = "Plant Senescence Reflectance Index",
@@ -305,7 +305,7 @@ namespace SpectraSnap.Utils
 					Type = "Reflectance",
 					TitleColor = Windows.UI.Colors.Black
 				});
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "RENDVI",
 				  Description = "Red Edge Normalized Difference Vegetation Index",
@@ -319,7 +319,7 @@ namespace SpectraSnap.Utils
 				});
 				// Uses R445 on top and R680 below, so the result is not limited to -1 to 1 the way
 				// the symmetric normalized entries are.
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "SIPI",
 				  Description = "Structure Intensive Pigment Index",
@@ -331,7 +331,7 @@ namespace SpectraSnap.Utils
 					Type = "Reflectance",
 					TitleColor = Windows.UI.Colors.Black
 				});
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "SRPI",
 				  Description = "Simple Ratio Pigment Index",
@@ -346,7 +346,7 @@ namespace SpectraSnap.Utils
 				// Here the 0.2 factor multiplies the ratio term inside the bracket. In MCARI the
 				// ratio term multiplies the whole difference instead, so the two equations are not
 				// arranged the same way.
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "TCARI",
 				  Description = "Transformed CAR Index",
@@ -360,7 +360,7 @@ namespace SpectraSnap.Utils
 				});
 				// The constants 120 and 200 act on plain reflectance differences. For example,
 				// R750 = 0.5, R550 = 0.1 and R670 = 0.05 give 0.5 * (48 + 10) = 29.
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "TVI",
 				  Description = "Triangular Vegetation Index",
@@ -372,7 +372,7 @@ namespace SpectraSnap.Utils
 					Type = "Reflectance",
 					TitleColor = Windows.UI.Colors.Black
 				});
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "VREI1",
 				  Description = "Vogelmann Red Edge Index 1",
@@ -386,7 +386,7 @@ namespace SpectraSnap.Utils
 				});
 				// VREI2 and VREI3 differ only in the last band of the denominator, R726 versus
 				// R720.
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "VREI2",
 				  Description = "Vogelmann Red Edge Index 2",
@@ -398,7 +398,7 @@ namespace SpectraSnap.Utils
 					Type = "Reflectance",
 					TitleColor = Windows.UI.Colors.Black
 				});
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "VREI3",
 				  Description = "Vogelmann Red Edge Index 3",
@@ -410,7 +410,7 @@ namespace SpectraSnap.Utils
 					Type = "Reflectance",
 					TitleColor = Windows.UI.Colors.Black
 				});
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "WBI",
 				  Description = "Water Band Index",
@@ -422,7 +422,7 @@ namespace SpectraSnap.Utils
 					Type = "Reflectance",
 					TitleColor = Windows.UI.Colors.Black
 				});
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "FRI",
 				  Description = "Flavonols Reflectance Index",
@@ -434,7 +434,7 @@ namespace SpectraSnap.Utils
 					Type = "Reflectance",
 					TitleColor = Windows.UI.Colors.Black
 				});
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "ZMI",
 				  Description = "Zarco-Tejada & Miller Index",
@@ -447,7 +447,7 @@ namespace SpectraSnap.Utils
 					TitleColor = Windows.UI.Colors.Black
 				});
 				// The denominator goes to zero when R719 equals R743.
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "MDATT",
 				  Description = "Modified DATT Index",
@@ -461,7 +461,7 @@ namespace SpectraSnap.Utils
 				});
 				// Type is "Transmittance" because the bands come from the transmittance spectrum
 				// (the T prefix), not the reflectance one.
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "CCI",
 				  Description = "Chlorophyll Content Index ",
@@ -473,7 +473,7 @@ namespace SpectraSnap.Utils
 					Type = "Transmittance",
 					TitleColor = Windows.UI.Colors.Black
 				});
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "IAD",
 				  Description = "Absorbance Difference Index",
@@ -487,7 +487,7 @@ namespace SpectraSnap.Utils
 				});
 				// These three entries read absorbance bands (A663, A645) but carry Type
 				// "Reflectance", unlike IAD.
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "CPHLA",
 				  Description = "Chlorophyll A (µg/cm^3)",
@@ -499,7 +499,7 @@ namespace SpectraSnap.Utils
 					Type = "Reflectance",
 					TitleColor = Windows.UI.Colors.Black
 				});
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "CPHLB",
 				  Description = "Chlorophyll B (µg/cm^3)",
@@ -511,7 +511,7 @@ namespace SpectraSnap.Utils
 					Type = "Reflectance",
 					TitleColor = Windows.UI.Colors.Black
 				});
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "CPHLT",
 				  Description = "Chlorophyll Total (µg/cm^3)",
@@ -526,7 +526,7 @@ namespace SpectraSnap.Utils
 				// Unlike every other entry, this equation calls a function, Math.pow. The whole
 				// string is the expression given to the evaluator, so that evaluator has to accept
 				// this exact function name.
-				result.Add(new Calculation()
+				SystemCalculations.Add(new Calculation()
 				{
 				  Title = "SPAD",
 				  Description = "Soil-Plant Analysis Development",
@@ -545,7 +545,7 @@ namespace SpectraSnap.Utils
 		  }
 		  // The same instance is returned every time, so any change a caller makes to the
 		  // collection is seen by every other caller.
-		  return result;
+		  return SystemCalculations;
 		}
 	}
 }
