@@ -1599,7 +1599,7 @@ namespace SpectraSnap
                 // aligned. MoveLines relies on these entries being consecutive.
                 if(Measurements.Count() != 0)
                 {
-                    if(App.DeviceType == 0)
+                    if(App.DeviceType == DeviceTypes.Spectrometer)
                     {
                         // Dash pattern 12,12 makes long dashes, and 2,2 below makes dots,
                         // so the three series can be told apart in the same colour.
